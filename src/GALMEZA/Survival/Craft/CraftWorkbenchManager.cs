@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace GALMEZA.Survival.Craft
+{
+    public class CraftWorkbenchManager : MonoBehaviour
+    {
+    }
+}

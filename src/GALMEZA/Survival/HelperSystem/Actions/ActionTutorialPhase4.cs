@@ -1,0 +1,62 @@
+using System.Collections;
+using GALMEZA.Portable.Singletons;
+using GALMEZA.Survival.DataBase.GameClasses;
+using GALMEZA.Survival.HelperSystem;
+using GALMEZA.Survival.HelperSystem.Data;
+using GALMEZA.Survival.Inventory;
+using GALMEZA.Survival.UI;
+using GALMEZA.Survival.UI.Gestures;
+using GALMEZA.Survival.UI.Helper;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Zenject;
+
+namespace GALMEZA.Survival.HelperSystem.Actions
+{
+    /// <summary>
+    /// Same use-input wait as phase 3, but it reports the TutorialPhase3 message type and Execute
+    /// does not reset its static flag.
+    /// </summary>
+    public class ActionTutorialPhase4 : AbstractHelperAction
+    {
+        private const int DEFAULT_CANVAS_ORDER = 10;
+
+        /// <summary>
+        /// Never reset here, so once set true later runs complete on the first frame of waiting.
+        /// </summary>
+        public static bool _isUseClicked;
+
+        public ActionTutorialPhase4(System.Action<HelperMessageType> callback)
+        {
+            OnCompleteAction = callback;
+            _messageType = HelperMessageType.TutorialPhase3;
+        }
+
+        public override void Execute()
+        {
+            HelperController.Instance.UIController.SetCanvasOrder(DEFAULT_CANVAS_ORDER);
+
+            HelperController.Instance.StartCoroutine(WaitCoroutine());
+        }
+        
+        private IEnumerator WaitCoroutine()
+        {
+            SmartUseController.OnUseInput += OnUseInputInputCallback;
+            
+            HelperMessageData data = GetData();
+            HelperController.Instance.UIController.ShowMessage(data, visibleTapState: false);
+
+            yield return new WaitUntil(() => _isUseClicked);
+
+            RaiseOnCompleteAction();
+            HelperController.Instance.UIController.HideMessage();
+        }
+        
+        private void OnUseInputInputCallback(bool state)
+        {
+            // Removes itself so only the first use input counts.
+            SmartUseController.OnUseInput -= OnUseInputInputCallback;
+            _isUseClicked = true;
+        }
+    }
+}

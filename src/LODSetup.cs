@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class LODSetup : MonoBehaviour
+{
+    [SerializeField]
+    private LODGroup _lodGroup;
+    public float    CULL_PERCENTS = 0.05f;
+
+    void Reset()
+    {
+        _lodGroup = GetComponent<LODGroup>();
+    }
+
+    [ContextMenu("SetUp")]
+    void SetUp()
+    {
+        // Hierarchy order sets the level order; the first renderer becomes LOD 0.
+        MeshRenderer[]  renderers = GetComponentsInChildren<MeshRenderer>();
+        LOD[]           lods = new LOD[renderers.Length];
+
+        for (var i = 0; i < lods.Length; ++i)
+        {
+            lods[i] = new LOD();
+            // Each level gets an equal share, so 0.05 over 4 renderers gives 0.0125.
+            lods[i].screenRelativeTransitionHeight = CULL_PERCENTS / renderers.Length;
+            lods[i].renderers = new Renderer[1] { renderers[i] };
+        }
+        _lodGroup.SetLODs(lods);
+        _lodGroup.RecalculateBounds();
+    }
+}

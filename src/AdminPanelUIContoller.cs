@@ -59,7 +59,7 @@ public class AdminPanelUIContoller : UIControllerParent
 
     public void Connect()
     {
-        Singleton<GooglePlayConnection>.Instance.Connect();
+        SA.Common.Pattern.Singleton<GooglePlayConnection>.Instance.Connect();
     }
 
     public void LoadAvalible()

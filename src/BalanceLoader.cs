@@ -1,7 +1,7 @@
 using System.Collections;
 using System.IO;
 using System.Linq;
-using PG.Patterns;
+using GALMEZA.Patterns;
 using UnityEngine;
 
 /// <summary>

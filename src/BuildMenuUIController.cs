@@ -5,7 +5,6 @@ using GALMEZA.Portable.UI.Modules;
 using GALMEZA.Survival.DataBase;
 using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.Inventory;
-using GALMEZA.Survival.Map;
 using GALMEZA.Survival.Craft;
 using GALMEZA.Survival.UI;
 using UnityEngine;

@@ -115,7 +115,7 @@ public class BuildingUpgradeManager : MonoBehaviour
        // before it goes back to the pool, while the old object still holds its HandlerId.
        SingletonMono<MatrixManager>.Instance.ReplaceElementWith(sourceBuildObject, buildObj);
        BuildController.BuildSaveModule.Remove(_activeUpgrade.gameObject, sourceBuildObject.InstanceSave.HandlerId);
-       buildObj.Place();
+       buildObj.Place(null);
        AutoSingletonMonoBehaviour<SmartPool>.Instance.Despawn(sourceBuildObject.gameObject);
     }
     

@@ -4,7 +4,6 @@ using DG.Tweening;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
-using GALMEZA.Survival.Character.Player;
 using GALMEZA.Survival.Craft;
 using GALMEZA.Survival.DataBase;
 using GALMEZA.Survival.Inventory;

@@ -3,7 +3,6 @@ using UnityEngine;
 using GALMEZA.Survival.Person;
 using GALMEZA.Portable.Singletons;
 
-public enum OffsetType { Global, Local, TargetLocal }
 /// <summary>
 /// Moving object by godgiven fingers without physics.
 /// </summary>

@@ -20,7 +20,7 @@ internal static class GameConveter
         return datum.Value;
     }
 
-    public static int ToId(string name)
+    public static int ToId(this string name)
     {
         if(string.IsNullOrEmpty(name))
         {
@@ -37,12 +37,12 @@ internal static class GameConveter
         }
         return datum.Id;
     }  
-    public static ItemTypes ToItemType(int id)
+    public static ItemTypes ToItemType(this int id)
     {
        // The type is read from the millions: 12003000 / 1000000 = 12, and 12 - 10 gives type 2.
        return (ItemTypes)(id / 1000000 - 10);
     }
-    public static int ToType(int id)
+    public static int ToType(this int id)
     {
         // Ids below 10000000 give a negative type; this is logged but still returned.
         int result = id / 1000000 - 10;
@@ -60,7 +60,7 @@ internal static class GameConveter
     {
        return ToItemType(ToId(name));
     }  
-    public static int ToItemTypeId(int id)
+    public static int ToItemTypeId(this int id)
     {
        return id / 1000000 - 10;
     }
@@ -77,7 +77,7 @@ internal static class GameConveter
         return result;
     }
    
-    public static Sprite ToSprite(string name)
+    public static Sprite ToSprite(this string name)
     {
         return SpriteManager.Instance.ToSprite(name);
     }
@@ -88,7 +88,7 @@ internal static class GameConveter
         return ToSprite(ToName(id));
     }
 
-    public static string GetResourcesPath(string objectName)
+    public static string GetResourcesPath(this string objectName)
     {
         string origin = null;
         string folder = null;

@@ -9,9 +9,7 @@ using UnityEngine.UI;
 using GALMEZA.Patterns;
 using GALMEZA.Portable;
 using GALMEZA.Portable.UI;
-using GALMEZA.Survival.AdsModule;
 using UnityEngine.SceneManagement;
-using GALMEZA.Utility.Loaders;
 using GALMEZA.Localization;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Survival.Person;
-using GALMEZA.Survival.Person.Inputs;
 using UnityEngine;
 
 public class GameSoundManager : MonoBehaviour

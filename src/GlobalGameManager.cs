@@ -9,17 +9,13 @@ using GALMEZA.Survival.DataBase;
 using GALMEZA.Reusable;
 using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.SaveLoadModule;
-using GALMEZA.Portable.Audio;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.Pool;
 using GALMEZA.Services.Analytics;
-using GALMEZA.Portable.LoadingScreen;
 using GALMEZA.Plugins.Splunk;
 using GALMEZA.Survival.Person;
 using GALMEZA.Survival.Environment;
 using GALMEZA.Survival.UI;
-using GALMEZA.Survival.Person.Animations;
-using GALMEZA.Survival.Utilities;
 
 public class GlobalGameManager : SingletonMonoBehaviour<GlobalGameManager>
 {

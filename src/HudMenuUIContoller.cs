@@ -2,7 +2,6 @@ using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
 using GALMEZA.Survival.Chests;
-using GALMEZA.Survival.Tutorial;
 using GALMEZA.Survival.UI;
 using UnityEngine;
 using UnityEngine.UI;

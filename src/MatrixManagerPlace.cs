@@ -255,19 +255,19 @@ public partial class MatrixManager
             case BuildType.Null:
                 break;
             case BuildType.Foundation:
-                var found1 = matrix.NotNullElements(matrixPosition + buildObject.Size, Vector3.one);
+                var found1 = matrix.NotNullElements<BuildObject>(matrixPosition + buildObject.Size, Vector3.one);
                 Debug.Log(buildObject.BuildType + " " + found1);
                 return found1;
 
 
             case BuildType.Floor:
-                var found2 = matrix.NotNullElements(matrixPosition + buildObject.Size, Vector3.one);
+                var found2 = matrix.NotNullElements<BuildObject>(matrixPosition + buildObject.Size, Vector3.one);
                 Debug.Log(buildObject.BuildType + " " + found2);
                 return found2;
 
 
             case BuildType.Wall:
-                var found3 = matrix.NotNullElements(matrixPosition + buildObject.Size, Vector3.one - Vector3.up);
+                var found3 = matrix.NotNullElements<BuildObject>(matrixPosition + buildObject.Size, Vector3.one - Vector3.up);
                 Debug.Log(buildObject.BuildType + " " + found3);
                 return found3;
 
@@ -277,7 +277,7 @@ public partial class MatrixManager
 
             case BuildType.Pole:
 
-                var found4 = matrix.NotNullElements(matrixPosition + buildObject.Size, Vector3.one - Vector3.up);
+                var found4 = matrix.NotNullElements<BuildObject>(matrixPosition + buildObject.Size, Vector3.one - Vector3.up);
                 Debug.Log(buildObject.BuildType + " " + found4.Count + " " + (matrixPosition + buildObject.Size + Vector3.up));
                 return found4;
 
@@ -376,7 +376,7 @@ public partial class MatrixManager
 
         // Drops cells where the X and Z offsets are equal, which removes both the piece's own cell
         // and its diagonal neighbour, leaving edge neighbours.
-        var nyPositions = matrix.NotNullElementsPositions(matrixPosition, flatSize).Where(x => (x.value - matrixPosition).x != (x.value - matrixPosition).z).ToList();
+        var nyPositions = matrix.NotNullElementsPositions<BuildObject>(matrixPosition, flatSize).Where(x => (x.value - matrixPosition).x != (x.value - matrixPosition).z).ToList();
         // This array is returned unfilled; every entry stays Vector3.zero.
         Vector3[] deactivate = new Vector3[nyPositions.Count];
 
@@ -405,7 +405,7 @@ public partial class MatrixManager
     {
         Vector3 flatSize = (Vector3.right + Vector3.forward) * 2;
 
-        var nyPositions = matrix.NotNullElementsPositions(matrixPosition, flatSize).Where(x => (x.value - matrixPosition).x != (x.value - matrixPosition).z).ToList();
+        var nyPositions = matrix.NotNullElementsPositions<BuildObject>(matrixPosition, flatSize).Where(x => (x.value - matrixPosition).x != (x.value - matrixPosition).z).ToList();
 
         for (int i = 0; i < nyPositions.Count; i++)
         {

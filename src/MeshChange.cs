@@ -1,6 +1,5 @@
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Survival.Inventory;
-using GALMEZA.Survival.Items;
 using UnityEngine;
 
 [ExecuteInEditMode]

@@ -2,11 +2,8 @@ using GALMEZA.Portable.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Economy;
 using AssetBundles;
 using UnityEngine.UI;
-using GALMEZA.Serialization;
-using GALMEZA.Survival.GameConfigs;
 using GALMEZA.Survival.Inventory;
 using GALMEZA.Reusable.SceneLoader;
 

@@ -1,7 +1,7 @@
 using System.Linq;
 using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Pool;
+using GALMEZA.Portable.Pool;
 using GALMEZA.Patterns;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
 using GALMEZA.Patterns;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI;
-using GALMEZA.Services.Common;
-using GALMEZA.Services.Common.Utils;
 using GALMEZA.Services.PlayServices;
 using GALMEZA.Survival.Person;
 using SA.Common.Pattern;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using GALMEZA.Portable.Attributes;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Shading;
 using UnityEngine;

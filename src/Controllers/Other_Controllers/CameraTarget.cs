@@ -1,6 +1,6 @@
 using GALMEZA.Reusable;
 using UnityEngine;
-using PG.Patterns;
+using GALMEZA.Patterns;
 
 namespace Controllers.Other_Controllers
 {

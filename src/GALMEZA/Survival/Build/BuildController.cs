@@ -5,7 +5,6 @@ namespace GALMEZA.Survival.Build
     using System;
     using System.Collections;
     using System.Linq;
-    using Assets.Utility;
     using DataBase;
     using DataBase.GameClasses;
     using Patterns;
@@ -16,10 +15,8 @@ namespace GALMEZA.Survival.Build
     using Portable.Singletons;
     using Services.Analytics;
     using Tips;
-    using Utility;
     using GALMEZA.Survival.Environment;
     using Reusable.Scriptable;
-    using Unity.Collections;
     using UnityEngine;
 
     /// <summary>

@@ -5,6 +5,7 @@ using GALMEZA.Plugins.Splunk;
 using GALMEZA.Portable.Extensions;
 using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.Singletons;
+using GALMEZA.Survival.Build.Matrix;
 using GALMEZA.Survival.SaveLoadModule;
 using UnityEngine;
 using Object = System.Object;
@@ -56,6 +57,39 @@ namespace GALMEZA.Survival.Build {
                         Elements[bladeIndex][rowIndex][columnIndex] = matrix as T;
                         matrix.MatrixId = sm.matrixID;
                     }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Rebuilds a saved grid: each saved piece is spawned where it stood, keeps its handler id,
+        /// goes back into its cell and is linked again to its root piece.
+        /// </summary>
+        public Matrix(MatrixPivot pivot, MatrixData[] data, int id) {
+            Debug.Log("[Matrix] -> Loading. matrixID: " + id);
+            Id = id;
+            MatrixRotation = Quaternion.Euler(pivot.EulerRotation);
+            var size = pivot.MatrixSize;
+            Elements = CreateMatrix(Mathf.RoundToInt(size.x), Mathf.RoundToInt(size.z), Mathf.RoundToInt(size.y));
+            var parts = new System.Collections.Generic.Dictionary<int, BuildObject>();
+            foreach (var element in data) {
+                var go = AutoSingletonMonoBehaviour<SmartPool>.Instance.Spawn("BuildPrimitives/" + GameConveter.GetResourcesPath(element.ObjectId));
+                go.transform.position = element.ParsedPosition;
+                go.transform.rotation = Quaternion.Euler(element.EulerRotation);
+                var build = go.GetComponent<BuildObject>();
+                if (build == null) {
+                    Debug.LogError("[Matrix] No BuildObject on " + element.ObjectId);
+                    continue;
+                }
+                build.MatrixId = id;
+                build.InstanceSave.HandlerId = element.InstanceId;
+                build.Place(null, false);
+                SetElement(element.ParsedMatrixPosition, build);
+                parts[element.InstanceId] = build;
+            }
+            foreach (var element in data) {
+                if (parts.TryGetValue(element.InstanceId, out var build) && parts.TryGetValue(element.RootInstanceId, out var root)) {
+                    build.Parent = root as BuildData;
                 }
             }
         }

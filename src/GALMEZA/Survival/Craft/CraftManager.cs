@@ -6,7 +6,6 @@ using GALMEZA.Survival.Craft.UI;
 using GALMEZA.Survival.DataBase;
 using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.Enums;
-using GALMEZA.Survival.Interfaces;
 using GALMEZA.Survival.Inventory;
 using GALMEZA.Survival.Person;
 using GALMEZA.Survival.Person.Level;
@@ -234,6 +233,44 @@ namespace GALMEZA.Survival.Craft
                 OnMultiplierChange(_multiplier);
 
             return _multiplier;
+        }
+
+        #endregion
+
+        #region Start
+
+        /// <summary>
+        /// Starts one craft of the recipe at the current multiplier: checks it, takes the
+        /// resources, saves the job under the active workbench and runs its progress.
+        /// </summary>
+        public void StartCraft(CraftPivot[] pivots)
+        {
+            if (pivots == null || pivots.Length == 0)
+            {
+                Debug.LogError("[CraftManager] -> StartCraft without recipe");
+                return;
+            }
+
+            if (HasActiveCraft)
+            {
+                Debug.LogWarning("[CraftManager] -> StartCraft: a craft is already running");
+                return;
+            }
+
+            var records = DataBaseManager.BalanceDataBase.Table<CraftRecord>().Where(rec => rec.RecepieId == pivots[0].RecepieId).ToArray();
+            var canCraft = CanCraft(pivots, records);
+            if (canCraft != CanCraftResult.Yes)
+            {
+                Debug.LogWarning("[CraftManager] -> StartCraft: can't craft, " + canCraft);
+                return;
+            }
+
+            DiscardResources(records, CurrentMultiplier);
+            _craftingData = new CraftingData(CurrentInstanceId, pivots[0].RecepieId, pivots[0].Time, CurrentMultiplier, TimeManager.CurrentDateTime);
+            SaveData(_craftingData);
+
+            AnalyticsService.SendEvent("Craft", "Started", GameConveter.ToName(pivots[0].ResultId));
+            StartCraftCoroutine(_craftingData);
         }
 
         #endregion

@@ -1,9 +1,9 @@
 using System;
-using GALMEZA.Patterns.Base;
+using static GALMEZA.Patterns.Base;
 using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.Enums;
 using GALMEZA.Survival.Interact;
-using GALMEZA.Survival.Pool;
+using GALMEZA.Portable.Pool;
 using UnityEngine;
 using GALMEZA.Survival.SaveLoadModule;
 using UnityEngine.Serialization;

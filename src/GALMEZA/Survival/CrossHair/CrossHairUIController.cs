@@ -6,7 +6,6 @@ using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.Enums;
 using GALMEZA.Survival.Person;
 using GALMEZA.Survival.Person.Attack;
-using GALMEZA.Survival.Person.Controller;
 using GALMEZA.Survival.Person.Equip;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,8 +1,6 @@
 using GALMEZA.Patterns;
-using GALMEZA.Portable.Attributes;
 using GALMEZA.Survival.Person;
 using GALMEZA.Survival.SaveLoadModule;
-using GALMEZA.Survival.Utilities;
 using UnityEngine.SceneManagement;
 
 namespace GALMEZA.Survival.Cutscenes

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Newtonsoft.Json.Utilities;
-using GALMEZA.Common.Collections;
 using GALMEZA.Patterns;
 using GALMEZA.Servicies.Database;
 using GALMEZA.Survival.AI;
@@ -14,12 +13,11 @@ using GALMEZA.Survival.DataBase.GameClasses.Build;
 using GALMEZA.Survival.Build.Matrix;
 using GALMEZA.Survival.Craft;
 using GALMEZA.Survival.Database.Clases;
-using GALMEZA.Survival.DataBase.GameClasses.Statistics;
 using GALMEZA.Survival.Enums;
 using GALMEZA.Survival.Shop;
 using GALMEZA.SaveSystem.Database;
 using GALMEZA.Plugins.Splunk;
-using GALMEZA.Survival.Statistic.PlayerLevelStatistic;
+using static GALMEZA.Survival.Statistic.PlayerLevelStatistic;
 
 using SceneManager = UnityEngine.SceneManagement.SceneManager;
 
@@ -89,7 +87,7 @@ namespace GALMEZA.Survival.DataBase
                     Debug.LogError("globalSaveId == 99");
                     GALMEZA.Portable.Singletons.SingletonMonoBehaviour<SplunkController>.Instance.SendException(
                         "(DataBaseManager) globalSaveId == 99",
-                        Environment.StackTrace);
+                        System.Environment.StackTrace);
                     globalSaveId = 1;
                     break;
             }

@@ -10,7 +10,6 @@ using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.Interact;
 using GALMEZA.Survival.Person.Attack;
 using GALMEZA.Survival.SaveLoadModule;
-using GALMEZA.Survival.Player;
 using System;
 using System.Linq;
 using UnityEngine;

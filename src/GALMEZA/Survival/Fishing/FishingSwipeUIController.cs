@@ -1,4 +1,3 @@
-using GALMEZA.GesturesEngine.Gestures;
 using GALMEZA.Portable.UI;
 using UnityEngine;
 using UnityEngine.UI;

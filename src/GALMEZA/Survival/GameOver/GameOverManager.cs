@@ -1,5 +1,5 @@
 using GALMEZA.Patterns;
-using GALMEZA.Patterns.Base;
+using static GALMEZA.Patterns.Base;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Reusable.SceneLoader;
 using GALMEZA.SaveSystem.Database;

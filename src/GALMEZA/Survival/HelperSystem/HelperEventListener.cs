@@ -8,7 +8,6 @@ using GALMEZA.Survival.Craft;
 using GALMEZA.Survival.Craft.UI;
 using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.Environment;
-using GALMEZA.Survival.Generation;
 using GALMEZA.Survival.HelperSystem.Data;
 using GALMEZA.Survival.Interact;
 using GALMEZA.Survival.Inventory;

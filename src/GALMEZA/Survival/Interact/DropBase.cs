@@ -97,7 +97,7 @@ namespace GALMEZA.Survival.Interact
                 var outItem = outList.FirstOrDefault(x => x.Id == drop.Id);
                 if (outItem == null)
                 {
-                    outList.Add(new ItemRecord(drop));
+                    outList.Add(new ItemRecord(drop, null, null, 0, 0));
                 }
                 else
                 {
@@ -182,7 +182,7 @@ namespace GALMEZA.Survival.Interact
         {
             var _id = SourceName.ToId();
             DropItems = new DropItem[1];
-            DropItems[0] = new DropItem(_id, gameObject.name);
+            DropItems[0] = new DropItem(_id, gameObject.name, 1, 1);
             if (DropItems.Length > 0)
             {
                 _isPickupAble = true;

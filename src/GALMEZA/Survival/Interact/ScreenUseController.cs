@@ -2,15 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GALMEZA.Patterns;
-using GALMEZA.Places;
 using GALMEZA.Portable;
 using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI.Modules;
 using GALMEZA.Survival.DataBase.GameClasses;
-using GALMEZA.Survival.Location;
 using GALMEZA.Survival.Person.Equip;
-using GALMEZA.Sound;
 using UnityEngine;
 using UnityEngine.Profiling;
 

@@ -5,9 +5,7 @@ using GALMEZA.Patterns;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Survival.DataBase;
 using GALMEZA.Survival.DataBase.GameClasses;
-using GALMEZA.Survival.Person.Abilities;
 using GALMEZA.Survival.Person.Equip;
-using GALMEZA.Survival.Person.Inventory;
 using UnityEngine;
 
 namespace GALMEZA.Survival.Inventory {

@@ -4,14 +4,8 @@ using GALMEZA.Patterns;
 using GALMEZA.Survival.SeamlessWorld;
 using GALMEZA.Survival.UI;
 using GALMEZA.Survival.SaveLoadModule;
-using GALMEZA.Survival.MapSystem;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.SaveSystem.Database;
-using GALMEZA.Survival.Analytic;
-using GALMEZA.Survival.Encounters;
-using GALMEZA.Survival.Tutorial;
-using GALMEZA.Survival.Person.Interactions.Workshops;
-using GALMEZA.Survival.MonoEvents;
 
 namespace GALMEZA.Survival.Person
 {

@@ -1,13 +1,11 @@
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Reusable;
-using GALMEZA.Reusable.MyWeb;
 using GALMEZA.SaveSystem.Database;
 using GALMEZA.Survival.DataBase;
 using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.Environment;
 using GALMEZA.Survival.Inventory;
 using GALMEZA.Survival.Person.Equip;
-using GALMEZA.Survival.Person.StatUpdater;
 using GALMEZA.Survival.SaveLoadModule;
 using GALMEZA.Survival.Tips;
 using System;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GALMEZA.Pool;
+using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI;

@@ -5,13 +5,6 @@ using System.Text;
 
 namespace GALMEZA.Survival.QuestSystem
 {
-	public enum QuestState
-	{
-		New,
-		InProgress,
-		Complete
-	}
-
 	/// <summary>
 	/// A runtime copy of a quest config with a state; equality and hashing use ID only, so two
 	/// instances with the same ID are equal.

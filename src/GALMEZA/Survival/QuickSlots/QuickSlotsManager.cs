@@ -3,15 +3,12 @@ using System.Linq;
 using Newtonsoft.Json.Utilities;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI.Modules;
-using GALMEZA.Portable.Attributes;
 using GALMEZA.Portable.UI;
-using GALMEZA.Survival.Behaviour;
-using GALMEZA.Survival.DataBase.Controllers;
 using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.Inventory;
 using GALMEZA.Survival.Person.Equip;
 using GALMEZA.Survival.SaveLoadModule;
-using GALMEZA.Patterns.Base;
+using static GALMEZA.Patterns.Base;
 using GALMEZA.SaveSystem.Database;
 using UnityEngine;
 

@@ -1,13 +1,17 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using Tutorial.UI;
 using GALMEZA.Portable.UI;
 
 namespace GALMEZA.Survival.Tips
 {
     public class TipsManager : GALMEZA.Portable.Singletons.AutoSingletonMonoBehaviour<TipsManager>
     {
+        public enum TipType
+        {
+            Notification
+        }
+
         public TipsUIController UIContoller;
 
         [SerializeField]
@@ -18,6 +22,14 @@ namespace GALMEZA.Survival.Tips
         public void AddTip(string message, float expirationTime = 3, int priority = 0)
         {
             AddTip(new GameTip(message, expirationTime, priority));
+        }
+
+        /// <summary>
+        /// The type is the tip's priority.
+        /// </summary>
+        public void AddTip(string message, float expirationTime, TipType type)
+        {
+            AddTip(message, expirationTime, (int)type);
         }
 
         public void AddTip(GameTip tip)

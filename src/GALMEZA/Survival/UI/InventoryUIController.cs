@@ -8,7 +8,6 @@ using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
 using GALMEZA.Survival.Chests;
 using GALMEZA.Survival.DataBase.GameClasses;
-using GALMEZA.Survival.DataBase.Tables;
 using GALMEZA.Survival.Inventory;
 using GALMEZA.Survival.Person.Equip;
 using GALMEZA.Survival.UI;

@@ -1,7 +1,6 @@
 using System;
 using CnControls;
 using GALMEZA.Patterns;
-using GALMEZA.Portable.Events;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Survival.Build;
 using GALMEZA.Survival.DataBase.GameClasses;

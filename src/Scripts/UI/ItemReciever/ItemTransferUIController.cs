@@ -5,7 +5,7 @@ using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
-using GALMEZA.Survival.GameSurvival;
+using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.Inventory;
 using GALMEZA.Survival.UI;
 using UnityEngine;

@@ -1,7 +1,6 @@
 namespace GALMEZA.Services.DailyBonus.UI
 {
     using GALMEZA.Localization;
-    using GALMEZA.Survival.Person.Money;
     using GALMEZA.Survival.Shop;
     using UnityEngine;
     using UnityEngine.UI;

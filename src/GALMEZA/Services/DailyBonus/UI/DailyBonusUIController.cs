@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI.Base;
 using UnityEngine.SceneManagement;
 using GALMEZA.Services.Analytics;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using GALMEZA.Survival.DataBase;
 using GALMEZA.Survival.DataBase.GameClasses;
-using GALMEZA.Portable.Utilits;
 using GALMEZA.Portable.Pool;
 
 namespace GALMEZA.Survival.AI.Tame {
@@ -40,7 +39,7 @@ namespace GALMEZA.Survival.AI.Tame {
         /// </summary>
         void OnEnable()
         {
-            Person.PlayerStats.OnPlayerStart += OnPlayerStart;
+            Survival.Person.PlayerStats.OnPlayerStart += OnPlayerStart;
             SeamlessWorld.LocationManager_v2.OnSceneLoaded += Load;
             SeamlessWorld.LocationManager_v2.OnSceneUnloaded += Unload;
 
@@ -49,7 +48,7 @@ namespace GALMEZA.Survival.AI.Tame {
         }
         void OnDisable()
         {
-            Person.PlayerStats.OnPlayerStart -= OnPlayerStart;
+            Survival.Person.PlayerStats.OnPlayerStart -= OnPlayerStart;
             SeamlessWorld.LocationManager_v2.OnSceneLoaded -= Load;
             SeamlessWorld.LocationManager_v2.OnSceneUnloaded -= Unload;
 

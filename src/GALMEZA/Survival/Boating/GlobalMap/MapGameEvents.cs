@@ -3,9 +3,7 @@ using GALMEZA.Portable.Singletons;
 using GALMEZA.Survival.Boating.GlobalMap;
 using GALMEZA.Survival.DataBase;
 using GALMEZA.Survival.SaveLoadModule;
-using GALMEZA.Survival.SaveLoadModule.Portable;
 using GALMEZA.Survival.UI;
-using GALMEZA.Utility;
 using UnityEngine;
 using UnityEngine.AI;
 

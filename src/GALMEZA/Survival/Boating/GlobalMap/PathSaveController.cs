@@ -1,4 +1,4 @@
-using GALMEZA.Patterns.Base;
+using static GALMEZA.Patterns.Base;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.SaveSystem.Database;
 using GALMEZA.Survival.SaveLoadModule;

@@ -7,9 +7,7 @@ using GALMEZA.Survival.Inventory;
 
 using GALMEZA.Localization;
 using GALMEZA.Survival.Build;
-using Tutorial.UI;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Survival.Map;
 using GALMEZA.Survival.Craft;
 using GALMEZA.Survival.UI;
 using GALMEZA.Survival.Tips;

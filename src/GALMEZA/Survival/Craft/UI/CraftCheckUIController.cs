@@ -7,7 +7,6 @@ using GALMEZA.Portable.UI;
 using GALMEZA.Survival.Enums;
 using GALMEZA.Survival.Inventory;
 using GALMEZA.Survival.UI;
-using GALMEZA.Survival.UI.Dialogs;
 using UnityEngine;
 using UnityEngine.UI;
 

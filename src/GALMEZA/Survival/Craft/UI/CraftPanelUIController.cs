@@ -7,15 +7,11 @@ using GALMEZA.Patterns;
 using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI;
-using GALMEZA.Survival.Characteristics;
 using GALMEZA.Survival.DataBase;
 using GALMEZA.Survival.Enums;
 using GALMEZA.Survival.Inventory;
 using GALMEZA.Survival.Person;
-using GALMEZA.Survival.Person.Effects;
-using GALMEZA.Survival.Person.Furnace;
 using GALMEZA.Survival.UI;
-using GALMEZA.Time;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -5,7 +5,6 @@ using GALMEZA.Patterns;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
-using GALMEZA.Survival.Characteristics;
 using GALMEZA.Survival.DataBase;
 using GALMEZA.Survival.Enums;
 using GALMEZA.Survival.Person.Level;

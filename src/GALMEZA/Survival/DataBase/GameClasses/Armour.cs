@@ -1,6 +1,5 @@
 using System;
 using GALMEZA.Survival.Enums;
-using GALMEZA.Survival.Interfaces;
 
 namespace GALMEZA.Survival.DataBase.GameClasses
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using GALMEZA.Common.Collections;
 using GALMEZA.Survival.Enums;
 using GALMEZA.Survival.Interact;
 using SQLite4Unity3d;

@@ -1,7 +1,6 @@
 using System.Collections;
 using CnControls;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Survival.Analytics;
 using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.HelperSystem;
 using GALMEZA.Survival.HelperSystem.Data;
@@ -47,7 +46,7 @@ namespace GALMEZA.Survival.HelperSystem.Actions
         {
             HelperMessageData data = GetData();
             
-            HelperController.Instance.UIController.ShowMessage(data, visibleTapState: false);
+            HelperController.Instance.UIController.ShowMessage(data, activateOptionalBlock: false);
 
             yield return WaitForInput();
             

@@ -1,6 +1,5 @@
 using System.Collections;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Survival.Analytics;
 using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.HelperSystem;
 using GALMEZA.Survival.HelperSystem.Data;
@@ -49,7 +48,7 @@ namespace GALMEZA.Survival.HelperSystem.Actions
             SmartUseController.OnUseInput += OnUseInputInputCallback;
             
             HelperMessageData data = GetData();
-            HelperController.Instance.UIController.ShowMessage(data, visibleTapState: false);
+            HelperController.Instance.UIController.ShowMessage(data, activateOptionalBlock: false);
             
             // Polled each frame until the callback sets the flag.
             yield return new WaitUntil(() => _isUseClicked);

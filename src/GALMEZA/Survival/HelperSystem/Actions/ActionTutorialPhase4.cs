@@ -44,7 +44,7 @@ namespace GALMEZA.Survival.HelperSystem.Actions
             SmartUseController.OnUseInput += OnUseInputInputCallback;
             
             HelperMessageData data = GetData();
-            HelperController.Instance.UIController.ShowMessage(data, visibleTapState: false);
+            HelperController.Instance.UIController.ShowMessage(data, activateOptionalBlock: false);
 
             yield return new WaitUntil(() => _isUseClicked);
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Reusable.Audio;
 using GALMEZA.Reusable.Scriptable;
 using GALMEZA.Survival.Person.Equip;
 using GALMEZA.Survival.DataBase;
@@ -69,7 +68,7 @@ namespace GALMEZA.Survival.Person.Attack
             var supply = SingletonMonoBehaviour<EquipController>.Instance.GetEquipedSupply(PlayerAttack.EquipedWeapon);
             
 
-            SingletonMonoBehaviour<EquipController>.Instance.DiscardSupply(supply);
+            SingletonMonoBehaviour<EquipController>.Instance.DiscardSupply(supply, 1);
             SingletonMonoBehaviour<EquipController>.Instance.Disdurable(PlayerAttack.EquipedWeaponDurability, PlayerAttack.EquipedWeapon); 
 
 

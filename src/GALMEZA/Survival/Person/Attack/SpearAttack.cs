@@ -1,8 +1,6 @@
 using UnityEngine;
-using GALMEZA.Portable.Animations;
-using GALMEZA.Reusable.Animations;
 using GALMEZA.Survival.Environment;
-using Extensions;
+using static Extensions;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Survival.Person.Equip;
 using GALMEZA.Survival.Enums;

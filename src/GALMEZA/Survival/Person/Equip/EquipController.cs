@@ -3,7 +3,6 @@ using GALMEZA.Portable.Singletons;
 using GALMEZA.Servicies.Database;
 using GALMEZA.Survival.DataBase;
 using GALMEZA.Survival.DataBase.GameClasses;
-using GALMEZA.Survival.DataBase.Lite;
 using GALMEZA.Survival.Environment;
 using GALMEZA.Survival.Enums;
 using GALMEZA.Survival.Inventory;

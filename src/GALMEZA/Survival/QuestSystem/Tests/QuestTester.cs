@@ -10,8 +10,6 @@ using System.Collections.Generic;
 using GALMEZA.Survival.DataBase.GameClasses;
 using System;
 using Newtonsoft.Json;
-using GALMEZA.Survival.Person.Stats;
-using GALMEZA.Survival.DataBase.Suitabilities;
 
 namespace GALMEZA.Survival.QuestSystem.Tests
 {

@@ -10,7 +10,6 @@ using GALMEZA.Survival.Tips;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Localization;
-using GALMEZA.Survival.Person.Money;
 using GALMEZA.Survival.Person.Level;
 
 

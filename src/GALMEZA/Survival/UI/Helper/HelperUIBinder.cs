@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Survival.DataBase.GameClasses;
-using GALMEZA.Survival.DataBase.Tutorial;
 using GALMEZA.Survival.HelperSystem;
 using GALMEZA.Survival.HelperSystem.Utils;
 using GALMEZA.Survival.Inventory;

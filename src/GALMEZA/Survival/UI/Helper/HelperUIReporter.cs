@@ -1,5 +1,4 @@
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Survival.DataBase.Tutorial;
 using GALMEZA.Survival.HelperSystem;
 using UnityEngine;
 

@@ -46,7 +46,7 @@ namespace GALMEZA.Survival.Person.Level.UI
             {
 				// Bonus preview shows the level reached once pending bonus experience is added on
 				// top of current experience.
-				ExperienceBonusEffect effect = GameEffectsManager.Instance.GetEffect(x =>  x as ExperienceBonusEffect) as ExperienceBonusEffect;
+				ExperienceBonusEffect effect = GameEffectsManager.Instance.GetEffect(x =>  x is ExperienceBonusEffect) as ExperienceBonusEffect;
 				if (effect != null)
 				{
 					var level = PlayerLevelManager.Instance.GetLevel(PlayerLevelManager.Instance.Experience + effect.Data.LastExperience);

@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using Microsoft.Data.Sqlite;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    /// <summary>
+    /// Does the engine's and the device's part: lays out the app's files, points the server addresses at this
+    /// machine, registers the scene builders and starts the first scene.
+    /// </summary>
+    public static class HostApp
+    {
+        public const string Identifier = "org.standin.host";
+
+        /// <summary>The fixed addresses written in the code; each is pointed at the content-server folder.</summary>
+        private static readonly string[] FixedAddresses = { "http://game-cdn.example", "http://203.0.113.10" };
+
+        public static HostSettings Settings { get; private set; }
+
+        public static string CdnPath { get; private set; }
+
+        public static void Boot(HostSettings settings, bool withLicence)
+        {
+            Settings = settings;
+            Engine.Reset();
+            Application.Configure(settings.DataPath, settings.PersistentPath, Identifier);
+            Resources.Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+            Resources.ClearPrefabCache();
+            CdnPath = Path.Combine(AppContext.BaseDirectory, "cdn");
+            var server = (settings.Server ?? new Uri(CdnPath).AbsoluteUri).TrimEnd('/');
+            LayOutFiles();
+            ServerManager._activeServer = server;
+            WWW.AddressMap.Clear();
+            foreach (var address in FixedAddresses)
+            {
+                WWW.AddressMap[address] = server;
+            }
+            SceneBuilders.Register(withLicence);
+        }
+
+        public static void StartScene(string name)
+        {
+            SceneManager.Load(name, LoadSceneMode.Single);
+        }
+
+        /// <summary>Copies the streaming assets into the data folder and builds each .db from its committed .sql.</summary>
+        private static void LayOutFiles()
+        {
+            var assets = Path.Combine(Application.dataPath, "assets");
+            Directory.CreateDirectory(assets);
+            var source = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+            foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                var relative = Path.GetRelativePath(source, file);
+                if (Path.GetExtension(file) == ".sql")
+                {
+                    var db = Path.ChangeExtension(relative, ".db");
+                    BuildDatabase(file, Path.Combine(assets, db));
+                    foreach (var copy in Directory.GetFiles(CdnPath, Path.GetFileName(db) + ".placeholder", SearchOption.AllDirectories))
+                    {
+                        BuildDatabase(file, copy.Substring(0, copy.Length - ".placeholder".Length));
+                    }
+                }
+                else
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(assets, relative)));
+                    File.Copy(file, Path.Combine(assets, relative), true);
+                }
+            }
+        }
+
+        private static void BuildDatabase(string sqlFile, string dbFile)
+        {
+            if (File.Exists(dbFile) && File.GetLastWriteTimeUtc(dbFile) >= File.GetLastWriteTimeUtc(sqlFile))
+            {
+                return;
+            }
+            File.Delete(dbFile);
+            using (var connection = new SqliteConnection("Data Source=" + dbFile + ";Pooling=False"))
+            {
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = File.ReadAllText(sqlFile);
+                command.ExecuteNonQuery();
+            }
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            var settings = HostSettings.Read(args);
+            HostApp.Boot(settings, withLicence: true);
+            HostApp.StartScene(Scenes.CONTENT_MANAGER);
+            new PlayerInput(Console.Out).Run(Console.In);
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using GALMEZA.Plugins.Splunk;
+using GALMEZA.Portable.UI;
+using GALMEZA.Portable.UI.Modules;
+using GALMEZA.Reusable.SceneLoader;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>FirstScene: the content manager - save slots, balance and bundle downloads, privacy consent.</summary>
+    public static class FirstScene
+    {
+        public static void Build(bool withLicence)
+        {
+            if (withLicence)
+            {
+                Make.Component<ApplicationLicence>("ApplicationLicence");
+            }
+            Make.Component<ServerManager>("ServerManager");
+            Make.Component<SplunkController>("SplunkController");
+            var canvas = Make.Canvas("Canvas").transform;
+
+            var update = Make.Ui("UpdateData", canvas).AddComponent<UpdateDataUIController>();
+            Make.Set(update, "_title", Make.Text("Title", update.transform));
+            Make.Set(update, "_message", Make.Text("Message", update.transform));
+            Make.Set(update, "_errorMessage", Make.Text("Error", update.transform));
+            Make.Set(update, "_sizeText", Make.Text("Size", update.transform));
+            Make.Set(update, "_progress", Make.Image("Progress", update.transform));
+            Make.Set(update, "_offlineState", Make.Ui("Offline", update.transform));
+
+            var chooser = Make.Ui("ServerChoose", canvas).AddComponent<ServerChooseUIController>();
+            chooser.panel = chooser.gameObject;
+            chooser.GameButtons = new GameButton[3];
+            for (int i = 0; i < chooser.GameButtons.Length; i++)
+            {
+                var button = Make.Button("Slot" + (i + 1), chooser.transform);
+                button.onClick.AddPersistentListener<int>(chooser.SelectServer, i + 1);
+                chooser.GameButtons[i] = button.gameObject.AddComponent<GameButton>();
+                Make.Set(chooser.GameButtons[i], "_active", Make.Ui("Selected", button.transform));
+                var description = button.gameObject.AddComponent<DescriptionUIModule>();
+                Make.Set(description, "_description", Make.Text("SaveTime", button.transform));
+            }
+            Make.Button("Connect", chooser.transform, chooser.Connect);
+
+            var privacy = Make.Ui("PrivacyPolicy", canvas).AddComponent<PrivacyPolicyUIController>();
+            privacy.ReadToggle = Make.Toggle("Read", privacy.transform);
+            privacy.CloseButton = Make.Button("Close", privacy.transform);
+
+            var bundles = Make.Ui("BundleManager", canvas).AddComponent<BundleManagerUIController>();
+            bundles.UiController = update;
+            bundles.retryButton = Make.Button("Retry", bundles.transform, bundles.Retry);
+
+            var balanceLoader = Make.Component<BalanceLoader>("BalanceLoader");
+            Make.Set(balanceLoader, "_uiController", update);
+            var bundlesLoader = Make.Component<BundlesLoader>("BundlesLoader");
+            Make.Set(bundlesLoader, "_uiController", update);
+
+            SceneLoaderObject(canvas);
+
+            var project = Make.Component<ProjectManager>("ProjectManager");
+            project._controller1 = chooser;
+            project._privacyController = privacy;
+            project._loader1 = balanceLoader;
+            project._loader2 = bundlesLoader;
+            project._UiController = bundles;
+        }
+
+        /// <summary>The scene-load queue and its loading screen, which each scene that loads others holds.</summary>
+        public static void SceneLoaderObject(Transform canvas)
+        {
+            Make.Component<SceneLoader>("SceneLoader");
+            var loading = Make.Ui("Loading", canvas).AddComponent<SceneLoaderUIController>();
+            var panel = Make.Ui("Panel", loading.transform);
+            Make.Set(loading, "_panel", panel);
+            Make.Set(loading, "_progress", Make.Image("Progress", panel.transform));
+            panel.SetActive(false);
+        }
+    }
+}

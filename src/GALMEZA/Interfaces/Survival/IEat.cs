@@ -1,0 +1,12 @@
+using GALMEZA.Reusable;
+
+namespace GALMEZA.Interfaces.Survival
+{
+    /// <summary>
+    /// Something that gets hungry.
+    /// </summary>
+    public interface IEat
+    {
+        RangedFloatValue Hunger { get; }
+    }
+}

@@ -1,0 +1,12 @@
+using GALMEZA.Reusable;
+
+namespace GALMEZA.Interfaces.Survival
+{
+    /// <summary>
+    /// Something that gets thirsty.
+    /// </summary>
+    public interface IWater
+    {
+        RangedFloatValue Thirst { get; }
+    }
+}

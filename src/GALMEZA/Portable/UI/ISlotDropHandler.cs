@@ -1,0 +1,10 @@
+namespace GALMEZA.Portable.UI
+{
+    /// <summary>
+    /// Told when one slot is dropped onto another (see DropUIModule).
+    /// </summary>
+    public interface ISlotDropHandler
+    {
+        void HandleDrop(SimpleUISlot dragObect, SimpleUISlot dropObject);
+    }
+}

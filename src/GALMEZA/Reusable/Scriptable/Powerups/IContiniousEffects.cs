@@ -1,0 +1,14 @@
+namespace GALMEZA.Reusable.Scriptable.Powerups
+{
+    /// <summary>
+    /// An effect that runs every frame until it completes.
+    /// </summary>
+    public interface IContiniousEffects
+    {
+        bool IsComplete { get; }
+
+        void Execute();
+
+        void Exit();
+    }
+}

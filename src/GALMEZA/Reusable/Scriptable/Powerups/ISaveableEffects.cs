@@ -1,0 +1,16 @@
+namespace GALMEZA.Reusable.Scriptable.Powerups
+{
+    /// <summary>
+    /// An effect whose state is saved under its handler id.
+    /// </summary>
+    public interface ISaveableEffects
+    {
+        string HandlerId { get; }
+
+        void Save();
+
+        void Load();
+
+        void Delete();
+    }
+}

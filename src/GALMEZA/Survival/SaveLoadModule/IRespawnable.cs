@@ -1,0 +1,12 @@
+namespace GALMEZA.Survival.SaveLoadModule
+{
+    /// <summary>
+    /// Something that comes back a set time after it is gone.
+    /// </summary>
+    public interface IRespawnable
+    {
+        bool Respawn { get; }
+
+        float RespawnTime { get; }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for UnityEngine's GradientColorKey: a colour at a time of a Gradient.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct GradientColorKey
+    {
+        public Color color;
+        public float time;
+
+        public GradientColorKey(Color color, float time)
+        {
+            this.color = color;
+            this.time = time;
+        }
+    }
+}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Microsoft.Data.Sqlite;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -56,11 +57,17 @@ namespace Host
                 var relative = Path.GetRelativePath(source, file);
                 if (Path.GetExtension(file) == ".sql")
                 {
+                    var name = Path.GetFileNameWithoutExtension(file);
+                    if (name.Contains('.'))
+                    {
+                        continue;
+                    }
+                    var parts = Directory.GetFiles(Path.GetDirectoryName(file), name + ".*.sql").OrderBy(p => p, StringComparer.Ordinal).Prepend(file).ToArray();
                     var db = Path.ChangeExtension(relative, ".db");
-                    BuildDatabase(file, Path.Combine(assets, db));
+                    BuildDatabase(parts, Path.Combine(assets, db));
                     foreach (var copy in Directory.GetFiles(CdnPath, Path.GetFileName(db) + ".placeholder", SearchOption.AllDirectories))
                     {
-                        BuildDatabase(file, copy.Substring(0, copy.Length - ".placeholder".Length));
+                        BuildDatabase(parts, copy.Substring(0, copy.Length - ".placeholder".Length));
                     }
                 }
                 else
@@ -71,9 +78,10 @@ namespace Host
             }
         }
 
-        private static void BuildDatabase(string sqlFile, string dbFile)
+        /// <summary>Builds a .db from its schema file and the row files beside it (name.area.sql), when any is newer.</summary>
+        private static void BuildDatabase(string[] sqlFiles, string dbFile)
         {
-            if (File.Exists(dbFile) && File.GetLastWriteTimeUtc(dbFile) >= File.GetLastWriteTimeUtc(sqlFile))
+            if (File.Exists(dbFile) && sqlFiles.All(f => File.GetLastWriteTimeUtc(dbFile) >= File.GetLastWriteTimeUtc(f)))
             {
                 return;
             }
@@ -82,7 +90,7 @@ namespace Host
             {
                 connection.Open();
                 var command = connection.CreateCommand();
-                command.CommandText = File.ReadAllText(sqlFile);
+                command.CommandText = string.Join("\n", sqlFiles.Select(File.ReadAllText));
                 command.ExecuteNonQuery();
             }
         }

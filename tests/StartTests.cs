@@ -22,16 +22,15 @@ namespace Game.Tests
         [Fact]
         public void FirstSceneBehindTheCheckDownloadsContentForTheChosenSlot()
         {
-            using (var host = new TestHost(Scenes.CONTENT_MANAGER))
+            using (var host = new TestHost())
             {
-                var printed = host.Play("wait 1", "tap Canvas/ServerChoose/Slot2", "tap Canvas/ServerChoose/Connect", "wait 3",
-                    "tap Canvas/PrivacyPolicy/Read", "tap Canvas/PrivacyPolicy/Close", "wait 2");
+                var printed = host.StartToMenu(2);
 
                 Assert.False(Engine.QuitRequested);
                 Assert.Equal(2, SaveController.GlobalSaveId);
                 Assert.Contains("[BalanceLoader] -> Loaded: BalanceUltimate.db", printed);
                 Assert.Equal("y", PlayerPrefs.GetString(PrivacyPolicyUIController.PRIVACY_POLICY_KEY));
-                Assert.Contains("Add To queue 'MenuScene'", printed);
+                Assert.Contains("Loaded MenuScene", printed);
             }
         }
     }

@@ -16,8 +16,12 @@ namespace Host
             {
                 Make.Component<ApplicationLicence>("ApplicationLicence");
             }
-            Make.Component<ServerManager>("ServerManager");
-            Make.Component<SplunkController>("SplunkController");
+            // The content manager's loaders serve every later scene (bundle scenes load through BundlesLoader),
+            // so their root is kept across scene loads.
+            var manager = Make.Object("ContentManager");
+            Object.DontDestroyOnLoad(manager);
+            Make.Component<ServerManager>("ServerManager", manager.transform);
+            Make.Component<SplunkController>("SplunkController", manager.transform);
             var canvas = Make.Canvas("Canvas").transform;
 
             var update = Make.Ui("UpdateData", canvas).AddComponent<UpdateDataUIController>();
@@ -50,12 +54,17 @@ namespace Host
             bundles.UiController = update;
             bundles.retryButton = Make.Button("Retry", bundles.transform, bundles.Retry);
 
-            var balanceLoader = Make.Component<BalanceLoader>("BalanceLoader");
+            var balanceLoader = Make.Component<BalanceLoader>("BalanceLoader", manager.transform);
             Make.Set(balanceLoader, "_uiController", update);
-            var bundlesLoader = Make.Component<BundlesLoader>("BundlesLoader");
+            var bundlesLoader = Make.Component<BundlesLoader>("BundlesLoader", manager.transform);
             Make.Set(bundlesLoader, "_uiController", update);
 
-            SceneLoaderObject(canvas);
+            Make.Component<SceneLoader>("SceneLoader", manager.transform);
+            var loading = Make.Ui("Loading", manager.transform).AddComponent<SceneLoaderUIController>();
+            var panel = Make.Ui("Panel", loading.transform);
+            Make.Set(loading, "_panel", panel);
+            Make.Set(loading, "_progress", Make.Image("Progress", panel.transform));
+            panel.SetActive(false);
 
             var project = Make.Component<ProjectManager>("ProjectManager");
             project._controller1 = chooser;
@@ -63,17 +72,6 @@ namespace Host
             project._loader1 = balanceLoader;
             project._loader2 = bundlesLoader;
             project._UiController = bundles;
-        }
-
-        /// <summary>The scene-load queue and its loading screen, which each scene that loads others holds.</summary>
-        public static void SceneLoaderObject(Transform canvas)
-        {
-            Make.Component<SceneLoader>("SceneLoader");
-            var loading = Make.Ui("Loading", canvas).AddComponent<SceneLoaderUIController>();
-            var panel = Make.Ui("Panel", loading.transform);
-            Make.Set(loading, "_panel", panel);
-            Make.Set(loading, "_progress", Make.Image("Progress", panel.transform));
-            panel.SetActive(false);
         }
     }
 }

@@ -1,10 +1,12 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using CnControls;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace Host
@@ -80,14 +82,35 @@ namespace Host
             Engine.Step();
         }
 
+        /// <summary>
+        /// Finds the active object at a scene path: root/child/child, from any loaded scene. "name#2" is the
+        /// second active object of that name at its level, for lists of like-named slots.
+        /// </summary>
         private GameObject Find(string path)
         {
-            var go = GameObject.Find(path);
-            if (go == null)
+            IEnumerable<Transform> level = SceneRoots();
+            Transform found = null;
+            foreach (var part in path.Split('/'))
             {
-                _output.WriteLine("[Host] no active object at " + path);
+                var hash = part.LastIndexOf('#');
+                var name = hash > 0 ? part.Substring(0, hash) : part;
+                var index = hash > 0 ? int.Parse(part.Substring(hash + 1), CultureInfo.InvariantCulture) - 1 : 0;
+                found = level.Where(t => t.name == name && t.gameObject.activeInHierarchy).Skip(index).FirstOrDefault();
+                if (found == null)
+                {
+                    _output.WriteLine("[Host] no active object at " + path);
+                    return null;
+                }
+                level = found.Cast<Transform>();
             }
-            return go;
+            return found.gameObject;
+        }
+
+        private static IEnumerable<Transform> SceneRoots()
+        {
+            var roots = Enumerable.Range(0, SceneManager.sceneCount).SelectMany(i => SceneManager.GetSceneAt(i).GetRootGameObjects());
+            return roots.Concat(UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject))
+                .Distinct().Select(g => g.transform);
         }
 
         private void Tap(string path)

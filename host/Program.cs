@@ -9,7 +9,7 @@ namespace Host
         {
             var settings = HostSettings.Read(args);
             HostApp.Boot(settings, withLicence: true);
-            HostApp.StartScene(Scenes.CONTENT_MANAGER);
+            HostApp.StartScene(settings.Quiz ? QuizScene.Name : Scenes.CONTENT_MANAGER);
             new PlayerInput(Console.Out).Run(Console.In);
             return 0;
         }

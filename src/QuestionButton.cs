@@ -42,6 +42,7 @@ public class QuestionButton : MonoBehaviour
             return;
         }
 
+        QuestionManager.Instance.SetTheme(_theme);
         QuestionManager.Instance.InitQuestions(new QuestionStruct { Theme = _theme });
         GameInterface.Instance.SetActive(QUESTIONS_SCREEN);
     }

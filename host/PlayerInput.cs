@@ -12,7 +12,7 @@ using UnityEngine.UI;
 namespace Host
 {
     /// <summary>
-    /// The player's input, one command a line: tap, set, axis, button, wait, show, quit.
+    /// The player's input, one command a line: tap, set, drag, axis, button, wait, show, quit.
     /// Every command but wait runs one frame after it, so that its effect shows.
     /// </summary>
     public sealed class PlayerInput
@@ -60,15 +60,27 @@ namespace Host
                     Set(rest.Substring(0, Math.Max(cut, 0)), rest.Substring(cut + 1));
                     break;
                 case "axis":
-                    var parts = rest.Split(' ');
-                    CnInputManager.SetAxis(parts[0], float.Parse(parts[1], CultureInfo.InvariantCulture));
+                    var last = rest.LastIndexOf(' ');
+                    CnInputManager.SetAxis(rest.Substring(0, Math.Max(last, 0)), float.Parse(rest.Substring(last + 1), CultureInfo.InvariantCulture));
                     break;
                 case "button":
+                    // "button <name> [x y]": a tap, at a screen point when given (e.g. "button Map Screen Touch 920 460").
+                    var words = rest.Split(' ');
+                    if (words.Length > 2 && float.TryParse(words[words.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out var x)
+                        && float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out var y))
+                    {
+                        CnInputManager.PressButton(string.Join(" ", words, 0, words.Length - 2), new Vector3(x, y, 0f));
+                        break;
+                    }
                     CnInputManager.PressButton(rest);
                     break;
                 case "wait":
                     Engine.RunSeconds(float.Parse(rest, CultureInfo.InvariantCulture));
                     return;
+                case "drag":
+                    var to = rest.IndexOf(' ');
+                    Drag(rest.Substring(0, Math.Max(to, 0)), rest.Substring(to + 1));
+                    break;
                 case "show":
                     Show(rest);
                     break;
@@ -88,22 +100,33 @@ namespace Host
         /// </summary>
         private GameObject Find(string path)
         {
-            IEnumerable<Transform> level = SceneRoots();
-            Transform found = null;
-            foreach (var part in path.Split('/'))
+            var found = Find(SceneRoots(), path.Split('/'), 0);
+            if (found == null)
             {
-                var hash = part.LastIndexOf('#');
-                var name = hash > 0 ? part.Substring(0, hash) : part;
-                var index = hash > 0 ? int.Parse(part.Substring(hash + 1), CultureInfo.InvariantCulture) - 1 : 0;
-                found = level.Where(t => t.name == name && t.gameObject.activeInHierarchy).Skip(index).FirstOrDefault();
-                if (found == null)
-                {
-                    _output.WriteLine("[Host] no active object at " + path);
-                    return null;
-                }
-                level = found.Cast<Transform>();
+                _output.WriteLine("[Host] no active object at " + path);
             }
-            return found.gameObject;
+            return found?.gameObject;
+        }
+
+        /// <summary>Tries each like-named object at a level in turn (two scenes may each have a "Canvas").</summary>
+        private static Transform Find(IEnumerable<Transform> level, string[] parts, int depth)
+        {
+            var hash = parts[depth].LastIndexOf('#');
+            var name = hash > 0 ? parts[depth].Substring(0, hash) : parts[depth];
+            var matches = level.Where(t => t.name == name && t.gameObject.activeInHierarchy);
+            if (hash > 0)
+            {
+                matches = matches.Skip(int.Parse(parts[depth].Substring(hash + 1), CultureInfo.InvariantCulture) - 1).Take(1);
+            }
+            foreach (var match in matches.ToList())
+            {
+                var found = depth + 1 == parts.Length ? match : Find(match.Cast<Transform>(), parts, depth + 1);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
         }
 
         private static IEnumerable<Transform> SceneRoots()
@@ -111,6 +134,14 @@ namespace Host
             var roots = Enumerable.Range(0, SceneManager.sceneCount).SelectMany(i => SceneManager.GetSceneAt(i).GetRootGameObjects());
             return roots.Concat(UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject))
                 .Distinct().Select(g => g.transform);
+        }
+
+        /// <summary>Drops the object at one path onto another, as the event system tells the first drop handler up from the target.</summary>
+        private void Drag(string from, string to)
+        {
+            var dragged = Find(from);
+            var target = dragged == null ? null : Find(to);
+            target?.GetComponentInParent<IDropHandler>()?.OnDrop(new PointerEventData { pointerDrag = dragged });
         }
 
         private void Tap(string path)

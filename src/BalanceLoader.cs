@@ -123,7 +123,7 @@ public class BalanceLoader : MonoBehaviour
 
                 yield return Base.WWWLoad(FINAL_BALANCE_PATH + prefab, progress =>
                 {
-                    _uiController.UpdateProgress((i / _balanceConfig.BalanceFiles.Length) + progress);
+                    _uiController.UpdateProgress((i + progress) / _balanceConfig.BalanceFiles.Length);
                 }, error =>
                 {
                     _uiController.SetErrorMessage(error);

@@ -74,7 +74,7 @@ public class PlayerNameManager : MonoBehaviour
 
         if ((result != null))
         {
-            InputField.text = result.meta.Title;
+            InputField.text = System.Text.Encoding.Default.GetString(result.bytes);
         }
         else
         {

@@ -45,6 +45,8 @@ public class ProjectManager : SingletonMonoBehaviour<ProjectManager>
 			yield return null;
 		}
 
+		// The login config loads first; the bundle loader then points AssetBundleManager back at bundles.
+		LoginManager.Instance.CallInitialize();
 		_loader2.CallInitialize();
 		while (!_loader2.Connected)
 		{

@@ -182,7 +182,8 @@ public class ShipWreckGenerator : MonoBehaviour
 
     public bool Load()
     {
-        if (DataBasePrefs.HasKey(saveModule.HandlerId + WRECK_KEY))
+        // A wreck already showing (another event picked this generator) loads no second set.
+        if (!_isActive && DataBasePrefs.HasKey(saveModule.HandlerId + WRECK_KEY))
         {
             string str = DataBasePrefs.GetKey<string>(saveModule.HandlerId + WRECK_KEY);
             SerialArray ws = JsonUtility.FromJson<SerialArray>(str);

@@ -5,12 +5,14 @@ using GALMEZA.Survival.GameOver;
 using GALMEZA.Survival.Interact;
 using GALMEZA.Survival.Person;
 using UnityEngine;
+using Zenject;
 using static GALMEZA.Patterns.Base;
 
 public class SleepingPlaceInteractable : InteractableBase
 {
     private IEnumerator _sleep;
     public Transform  layingPosition;
+    [Inject] private PlayerSignal _playerSignal;
 
     public override IconPath IconName => IconPath.SleepIcon;
 
@@ -35,6 +37,7 @@ public class SleepingPlaceInteractable : InteractableBase
         // seen.
         yield return ColorFade(OverlayManager.Instance.FadeImage, Color.black, 1, null);
         SetSpawnPoint();
+        _playerSignal?.Fire(EventConstants.Player.SLEEP, string.Empty);
         // Asks to advance a quarter of the day cycle's maximum; ProgressStats decides how much is
         // actually used.
         var possibleTime = PlayerStats.Instance.ProgressStats(SingletonMonoBehaviour<DayCycleManager>.Instance.DayCycle.MaxValue * 0.25f);

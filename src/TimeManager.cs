@@ -2,16 +2,20 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The game's clock: wall time for timers and saves, the first launch time, and the engine time
-/// scale.
+/// The game's clock for timers and saves, the first launch time, and the engine time scale.
 /// </summary>
 public static class TimeManager
 {
     private const string FIRST_LAUNCH_KEY = "FIRST_LAUNCH_TIME";
 
+    private static readonly DateTime _launchTime = DateTime.Now;
+
+    /// <summary>
+    /// The device clock at launch, advanced by the engine's real-time clock.
+    /// </summary>
     public static DateTime CurrentDateTime
     {
-        get { return DateTime.Now; }
+        get { return _launchTime.AddSeconds(Time.realtimeSinceStartup); }
     }
 
     /// <summary>

@@ -1,4 +1,7 @@
+using System.IO;
+using AssetBundles;
 using GALMEZA.Survival.SaveLoadModule;
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +35,113 @@ namespace Game.Tests
                 Assert.Equal("y", PlayerPrefs.GetString(PrivacyPolicyUIController.PRIVACY_POLICY_KEY));
                 Assert.Contains("Loaded MenuScene", printed);
             }
+        }
+
+        [Fact]
+        public void SlotsShowTheirSaveTimeAndTheConsentWaitsForTheTick()
+        {
+            using (var host = new TestHost(null))
+            {
+                var save = Path.Combine(Application.persistentDataPath, "2AndroidGameUltimate.db");
+                File.WriteAllText(save, string.Empty);
+                HostApp.StartScene(Scenes.CONTENT_MANAGER);
+
+                var printed = host.Play("wait 1", "show Canvas/ServerChoose", "tap Canvas/ServerChoose/Slot2", "tap Canvas/ServerChoose/Connect",
+                    "wait 3", "tap Canvas/PrivacyPolicy/Close", "wait 3");
+
+                Assert.Contains("Slot2/SaveTime: " + File.GetLastWriteTime(save), printed);
+                Assert.Contains("Slot1/SaveTime: \n", printed.Replace("\r", string.Empty));
+                Assert.Equal(2, PlayerPrefs.GetInt(ServerChooseUIController.DEFAULT_SERVER_KEY));
+                Assert.Contains("Canvas/PrivacyPolicy/Close is not interactable", printed);
+                Assert.DoesNotContain("Loaded MenuScene", printed);
+
+                printed = host.Play("tap Canvas/PrivacyPolicy/Read", "tap Canvas/PrivacyPolicy/Close", "wait 3");
+
+                Assert.Contains("Loaded MenuScene", printed);
+            }
+        }
+
+        [Fact]
+        public void BalanceFallsBackToTheSavedConfigWhenTheServerHasNone()
+        {
+            using (var host = new TestHost(null))
+            {
+                ServerManager._activeServer = ServerCopy(host, "Balance");
+                HostApp.StartScene(Scenes.CONTENT_MANAGER);
+
+                var printed = host.StartToMenu();
+
+                Assert.Contains("ERROR CODE: BA5", printed);
+                Assert.Contains("[BalanceLoader] -> Config loading failed!", printed);
+                Assert.DoesNotContain("Loaded MenuScene", printed);
+            }
+            using (var host = new TestHost(null))
+            {
+                ServerManager._activeServer = ServerCopy(host, "Balance");
+                File.WriteAllText(Path.Combine(Application.persistentDataPath, "BalanceConfig.txt"), "{\"version\":1,\"BalanceFiles\":[\"BalanceUltimate.db\"]}");
+                PlayerPrefs.SetInt(BalanceLoader.DOWNLOADED_CONFIG_VERSION_KEY, 1);
+                HostApp.StartScene(Scenes.CONTENT_MANAGER);
+
+                var printed = host.StartToMenu();
+
+                Assert.Contains("ERROR CODE: BA5", printed);
+                Assert.DoesNotContain("[BalanceLoader] -> Loaded", printed);
+                Assert.Contains("Loaded MenuScene", printed);
+            }
+        }
+
+        [Fact]
+        public void AMissingBundleShowsTheErrorAndRetryLoadsTheMenu()
+        {
+            using (var host = new TestHost(null))
+            {
+                var server = ServerCopy(host);
+                var bundles = Path.Combine(new System.Uri(server).LocalPath, "Android", "com.examplestudio.survival.clans", "Bundles", "15");
+                File.WriteAllText(Path.Combine(bundles, "BundlesConfig.txt"), "{\"version\":1,\"BaseBundles\":[\"gamecore\",\"extras\"],\"ManifestBundlesName\":\"Android\"}");
+                ServerManager._activeServer = server;
+                AssetBundleManager.AssetBundleManifestObject = null; // as at a fresh start: an earlier test's is kept in the static
+                HostApp.StartScene(Scenes.CONTENT_MANAGER);
+
+                var printed = host.StartToMenu() + host.Play("show Canvas/UpdateData");
+
+                Assert.Contains("Failed downloading bundle extras", printed);
+                Assert.Contains("UpdateData/Title: Data is not downloaded!", printed);
+                Assert.DoesNotContain("Loaded MenuScene", printed);
+
+                File.WriteAllText(Path.Combine(bundles, "extras"), string.Empty);
+                printed = host.Play("tap Canvas/BundleManager/Retry", "wait 2");
+
+                Assert.Contains("Loaded MenuScene", printed);
+            }
+        }
+
+        [Fact]
+        public void TheLoginConfigIsFetchedAndCached()
+        {
+            using (var host = new TestHost())
+            {
+                host.StartToMenu();
+
+                var cached = File.ReadAllText(Path.Combine(Application.persistentDataPath, "LoginConfig.txt"));
+                Assert.Contains("\"LoginInformation\":\"Stand-in login config\"", cached);
+                Assert.EndsWith("/Bundles/15/", AssetBundleManager.BaseDownloadingURL);
+            }
+        }
+
+        /// <summary>A copy of the content server, less one of its folders, as a file:// address.</summary>
+        private static string ServerCopy(TestHost host, string without = null)
+        {
+            var copy = Path.Combine(host.Root, "cdn");
+            foreach (var file in Directory.GetFiles(HostApp.CdnPath, "*", SearchOption.AllDirectories))
+            {
+                var relative = Path.GetRelativePath(HostApp.CdnPath, file);
+                if (without == null || !relative.Contains(Path.DirectorySeparatorChar + without + Path.DirectorySeparatorChar))
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(copy, relative)));
+                    File.Copy(file, Path.Combine(copy, relative));
+                }
+            }
+            return new System.Uri(copy).AbsoluteUri;
         }
     }
 }

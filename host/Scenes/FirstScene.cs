@@ -2,6 +2,7 @@ using GALMEZA.Plugins.Splunk;
 using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
 using GALMEZA.Reusable.SceneLoader;
+using GALMEZA.Survival.UI.RateUs;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -22,6 +23,10 @@ namespace Host
             Object.DontDestroyOnLoad(manager);
             Make.Component<ServerManager>("ServerManager", manager.transform);
             Make.Component<SplunkController>("SplunkController", manager.transform);
+            SaveServices.AddTo(manager.transform);
+            // Settings apply from the start (settings.xml), and the rate-us gate hears every later scene load.
+            Make.Component<SettingsController>("SettingsController", manager.transform);
+            Make.Component<RateUsManager>("RateUsManager", manager.transform);
             var canvas = Make.Canvas("Canvas").transform;
 
             var update = Make.Ui("UpdateData", canvas).AddComponent<UpdateDataUIController>();
@@ -58,12 +63,14 @@ namespace Host
             Make.Set(balanceLoader, "_uiController", update);
             var bundlesLoader = Make.Component<BundlesLoader>("BundlesLoader", manager.transform);
             Make.Set(bundlesLoader, "_uiController", update);
+            Make.Set(Make.Component<LoginManager>("LoginManager", manager.transform), "_uiController", update);
 
             Make.Component<SceneLoader>("SceneLoader", manager.transform);
             var loading = Make.Ui("Loading", manager.transform).AddComponent<SceneLoaderUIController>();
             var panel = Make.Ui("Panel", loading.transform);
             Make.Set(loading, "_panel", panel);
             Make.Set(loading, "_progress", Make.Image("Progress", panel.transform));
+            Make.Text("Text", panel.transform, "Loading...");
             panel.SetActive(false);
 
             var project = Make.Component<ProjectManager>("ProjectManager");

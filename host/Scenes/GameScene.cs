@@ -45,6 +45,7 @@ namespace Host
             BuildQuests();
             BuildShop();
             BuildWorld();
+            BuildMenus();
 
             foreach (var pair in _children)
             {
@@ -67,6 +68,8 @@ namespace Host
         static partial void BuildShop();
 
         static partial void BuildWorld();
+
+        static partial void BuildMenus();
 
         /// <summary>The scene's one object holding T, made on first use, so that parts share it.</summary>
         public static T Manager<T>() where T : Component

@@ -20,14 +20,18 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
 {
     public static event Action<GooglePlayerTemplate> OnPlayerDataRecived;
 
-    public GooglePlayerTemplate player { get; private set; }
+    // The signed-in player lasts as long as the static connection state does.
+    private static GooglePlayerTemplate _player;
+    private static string _currentAccount = string.Empty;
 
-    public string currentAccount { get; private set; } = string.Empty;
+    public GooglePlayerTemplate player => _player;
+
+    public string currentAccount => _currentAccount;
 
     internal void LoadPlayer()
     {
-        currentAccount = Environment.UserName;
-        player = new GooglePlayerTemplate { playerId = currentAccount, name = currentAccount, icon = new Texture2D(1, 1) };
-        OnPlayerDataRecived?.Invoke(player);
+        _currentAccount = Environment.UserName;
+        _player = new GooglePlayerTemplate { playerId = _currentAccount, name = _currentAccount, icon = new Texture2D(1, 1) };
+        OnPlayerDataRecived?.Invoke(_player);
     }
 }

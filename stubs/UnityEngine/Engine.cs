@@ -451,9 +451,13 @@ namespace UnityEngine
         /// <summary>Destroys every object and forgets all state, so that a new run starts clean.</summary>
         public static void Reset()
         {
-            foreach (var go in _objects.Where(g => g.transform.parent == null).ToList())
+            // A script's OnDisable or OnDestroy may make new objects while the old ones go.
+            for (int pass = 0; pass < 10 && _objects.Count > 0; pass++)
             {
-                DestroyNow(go);
+                foreach (var go in _objects.Where(g => g.transform.parent == null).ToList())
+                {
+                    DestroyNow(go);
+                }
             }
             _objects.Clear();
             _behaviours.Clear();

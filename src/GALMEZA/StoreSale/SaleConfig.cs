@@ -9,6 +9,7 @@ namespace GALMEZA.StoreSale
         public SaleConfig[] ActionSurvival;
     }
 
+    [Serializable]
     public sealed class SaleConfig
     {
         public string SKU;

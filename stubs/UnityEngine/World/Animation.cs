@@ -1,15 +1,77 @@
 // Stand-in for UnityEngine's Animator and Animation: an Animator keeps its parameters and per-layer states; nothing is animated.
+// A clip state that the host adds (AddClip, in place of a controller asset) plays as the engine would play it: it is entered
+// from its layer's current state while its bool parameter is set, its time stands still while its pause parameter is set, its
+// animation events call their methods by name on the object's scripts at their times, and at its end it goes back.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
-    public class Animator : Behaviour
+    public class Animator : MonoBehaviour
     {
         [NonSerialized]
         private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
         [NonSerialized]
         private readonly Dictionary<int, string> _states = new Dictionary<int, string>();
+        [NonSerialized]
+        private readonly Dictionary<int, Clip> _playing = new Dictionary<int, Clip>();
+        [NonSerialized]
+        private readonly Dictionary<int, float> _times = new Dictionary<int, float>();
+        private List<Clip> _clips = new List<Clip>();
+
+        private sealed class Clip
+        {
+            public int Layer;
+            public string Name;
+            public string EnterWhen;
+            public string PauseWhen;
+            public float Length;
+            public (float Time, string Function)[] Events;
+            public string From;
+        }
+
+        /// <summary>Host side: a clip state on a layer, entered while the bool enterWhen is set and paused while pauseWhen is set.</summary>
+        public void AddClip(int layer, string name, string enterWhen, string pauseWhen, float length, params (float Time, string Function)[] events)
+        {
+            _clips.Add(new Clip { Layer = layer, Name = name, EnterWhen = enterWhen, PauseWhen = pauseWhen, Length = length, Events = events });
+        }
+
+        private void Update()
+        {
+            foreach (var clip in _clips)
+            {
+                if (!_playing.ContainsKey(clip.Layer) && GetBool(clip.EnterWhen))
+                {
+                    clip.From = _states.TryGetValue(clip.Layer, out var from) ? from : null;
+                    _states[clip.Layer] = clip.Name;
+                    _playing[clip.Layer] = clip;
+                    _times[clip.Layer] = 0f;
+                }
+            }
+            foreach (var layer in _playing.Keys.ToList())
+            {
+                var clip = _playing[layer];
+                if (GetBool(clip.PauseWhen))
+                {
+                    continue;
+                }
+                float time = _times[layer], next = time + Time.deltaTime;
+                _times[layer] = next;
+                foreach (var e in clip.Events.Where(e => e.Time >= time && e.Time < next))
+                {
+                    foreach (var script in GetComponents<MonoBehaviour>())
+                    {
+                        Engine.Send(script, e.Function);
+                    }
+                }
+                if (next >= clip.Length)
+                {
+                    _playing.Remove(layer);
+                    _states[layer] = clip.From;
+                }
+            }
+        }
 
         public void SetBool(string name, bool value)
         {

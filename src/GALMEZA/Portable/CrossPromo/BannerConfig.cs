@@ -11,6 +11,7 @@ namespace GALMEZA.Portable.CrossPromo
     {
 		public Banner[] Banners;
 
+		[Serializable]
 		public class Banner
 		{
 			public string ImageURL;

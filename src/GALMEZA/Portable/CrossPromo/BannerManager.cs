@@ -15,7 +15,7 @@ namespace GALMEZA.Portable.CrossPromo
         BannerConfig _bannerConfig;
         IEnumerator Start()
         {
-            yield return Base.WWWLoad(FINAL_BANNER_PATH + string.Empty, null,error =>
+            yield return Base.WWWLoad(FINAL_BANNER_PATH + "BannerConfig.txt", null,error =>
             {
                 Debug.LogError("[BulanceLoader] -> LoadingConfigError: " + error);
                 _bannerConfig = null;

@@ -80,6 +80,7 @@ namespace GALMEZA.Portable.UI
             SetInteractable(true);
             _callback = null;
             OnClickData = null;
+            GetModule<SpawnerUIModule>()?.Clear();
         }
 
         public void SetText(string text)

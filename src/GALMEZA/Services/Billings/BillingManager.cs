@@ -19,6 +19,11 @@ namespace GALMEZA.Services.Billings
         [SerializeField]
         private BillingVerificator _verificator;
 
+        protected override void OnAwake()
+        {
+            SetupVerificator();
+        }
+
         /// <summary>
         /// Builds the verifier's timers, server endpoint and client certificate, then subscribes to
         /// its results; results arriving before this subscription are not handled here.

@@ -120,11 +120,13 @@ namespace GALMEZA.Services.Cloud {
         }
 
         void WriteData(GP_Snapshot Snapshot) {
-            File.WriteAllBytes(Application.persistentDataPath + "/" + Snapshot.meta.Title, Snapshot.bytes);
-            // Caches are dropped after each file so the next read picks up the restored data from
-            // disk.
-            SaveController.DropCache();
+            // The open database is dropped before its file is replaced, so its rollback lands in the
+            // old file; the next read picks up the restored data from disk.
             DataBaseManager.Instance.DropGameDatabase();
+            File.WriteAllBytes(Application.persistentDataPath + "/" + Snapshot.meta.Title, Snapshot.bytes);
+            SaveController.DropCache();
+            // The slot holds the restored save now, so the next player start loads it.
+            SaveController.IsNewGame = false;
             Debug.Log("[CloudSavesLoader] Fetching data complete. " + Snapshot.meta.Title);
         }
     }

@@ -63,6 +63,7 @@ namespace GALMEZA.Survival.AI {
                 return;
             }
 
+            SpawnAi(CurrentAI);
             ChooseLeader();
         }
         private void OnEnable()
@@ -154,6 +155,8 @@ namespace GALMEZA.Survival.AI {
                 if (i >= ActiveAIs.Count) {
                     var newSpawnAI = AutoSingletonMonoBehaviour<SmartPool>.Instance.Spawn(prefab, position, Quaternion.identity);
                     var ai = newSpawnAI.GetComponent<SmartAI>();
+                    // Members take ids from the group's, so a load finds the same creature again.
+                    ai.InstanceSave.HandlerId = InstanceSave.HandlerId + i + 1;
                     ai.transform.SetParent(transform);
                     AddMember(ai);
                     ai.DamageReciever.Health.CurrentValue = ai.DamageReciever.Health.MaxValue;

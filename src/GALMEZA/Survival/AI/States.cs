@@ -10,6 +10,7 @@ namespace GALMEZA.Survival.AI
         Purscue,
         Escape,
         Evade,
-        Stay
+        Stay,
+        Swim
     }
 }

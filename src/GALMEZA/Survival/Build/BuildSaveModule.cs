@@ -58,10 +58,9 @@ namespace GALMEZA.Survival.Build {
 				go.transform.rotation = Quaternion.Euler(poi.EulerRotation);
 				go.name = poi.ObjectId;
 				var buildObject = go.GetComponent<BuildObject>();
-				// This return ends the loop, so rows after the first piece lacking BuildObject are
-				// not loaded.
+				// A row whose piece lacks BuildObject is skipped; the rows after it still load.
 				if (buildObject == null) {
-					return;
+					continue;
 				}
 
 				var instanceSave = buildObject.InstanceSave;

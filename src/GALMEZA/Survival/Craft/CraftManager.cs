@@ -17,6 +17,7 @@ using GALMEZA.Survival.Shop;
 using System.Linq;
 using SQLite4Unity3d;
 using GALMEZA.Portable.Singletons;
+using Zenject;
 
 namespace GALMEZA.Survival.Craft
 {
@@ -34,6 +35,9 @@ namespace GALMEZA.Survival.Craft
         public static event System.Action<int> OnMultiplierChange;
         public static event System.Action OnCraftFinished;
         public static event System.Action<ItemRecord> OnItemTaked;
+
+        [Inject]
+        private CraftSignal _craftSignal;
 
         /// <summary>
         /// Starts at 1; it is reset to 1 after every finished craft and whenever a workbench has no
@@ -481,6 +485,10 @@ namespace GALMEZA.Survival.Craft
             // The saved record is deleted only after every item was added.
             DeleteData(ActiveCraftingData);
             _craftingData = null;
+
+            // The craft is complete once its items are taken; the quest observers count them.
+            foreach (var item in itemsToAdd)
+                _craftSignal.Fire(EventConstants.Craft.CRAFT_OBJECT, item.Id.ToString(), item.Count.ToString());
 
             if (OnItemTaked != null)
                 OnItemTaked(itemsToAdd.FirstOrDefault());

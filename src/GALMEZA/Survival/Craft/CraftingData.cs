@@ -28,6 +28,7 @@ namespace GALMEZA.Survival.Craft
         {
             InstanceId = instanceId;
             PivotRecepieId = recepieId;
+            SingleCraftTime = singleCraftTime;
             Multiplier = multiplier;
             StartTime = currenTime;
             // The total duration is the single time multiplied by the count: 30 s × 4 gives an

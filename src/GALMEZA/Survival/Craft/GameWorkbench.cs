@@ -73,10 +73,10 @@ namespace GALMEZA.Survival.Craft
             {
                 if (string.IsNullOrEmpty(_sourceName))
                 {
-                    // This first value is overwritten on the next line, so only the text before
-                    // '(' in the name is kept; for "Forge (1)" that gives "Forge ".
+                    // The name up to its first space, then up to its first '(': "Forge (1)" and
+                    // "Forge(Clone)" both give "Forge".
                     _sourceName = gameObject.name.Split(' ')[0];
-                    _sourceName = name.Split('(')[0];
+                    _sourceName = _sourceName.Split('(')[0];
                 }
                 return _sourceName;
             }

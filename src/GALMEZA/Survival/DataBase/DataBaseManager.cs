@@ -41,9 +41,9 @@ namespace GALMEZA.Survival.DataBase
             {
                 if (Instance._balanceDataBase == null)
                 {
-                    // The balance database is opened from persistent data only when that path
-                    // exists as a file; otherwise the default location is used.
-                    if (System.IO.File.Exists(Application.persistentDataPath))
+                    // The balance database is opened from persistent data when the downloaded
+                    // file exists there; otherwise the default location is used.
+                    if (System.IO.File.Exists(Application.persistentDataPath + System.IO.Path.DirectorySeparatorChar + balanceName))
                     {
                         Debug.LogWarning("[DataBaseManager] -> Connection loaded balance. ");
                         Instance._balanceDataBase = new UltimateDataService(Application.persistentDataPath + System.IO.Path.DirectorySeparatorChar, balanceName);
@@ -215,6 +215,8 @@ namespace GALMEZA.Survival.DataBase
             {
                 Debug.LogError("[DatabaseManager] Hard Drop Cache : Database Was In Transaction. Data Lost.");
             }
+            // Closing rolls the transaction back and frees the file's lock for the reopened connection.
+            _gameDataBase?.CloseConnection();
             GameDataBase = null;
         }
 

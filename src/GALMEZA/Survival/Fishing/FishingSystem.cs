@@ -8,6 +8,7 @@ using GALMEZA.Survival.UI;
 using System;
 using System.Collections;
 using UnityEngine;
+using Zenject;
 
 namespace GALMEZA.Survival.Fishing
 {
@@ -22,6 +23,7 @@ namespace GALMEZA.Survival.Fishing
         public static event Action OnFishingBreak;
 
         public FishingUIController UiController;
+        [Inject] private InventorySignal _inventorySignal;
 
         [SerializeField]
         private RangedFloat _waitRange = new RangedFloat(10, 20);
@@ -98,7 +100,7 @@ namespace GALMEZA.Survival.Fishing
                 pullRandom -= Time.deltaTime;
             }
 
-            EndFishing(true);
+            EndFishing(false);
         }
 
         private IEnumerator Pull()
@@ -135,6 +137,7 @@ namespace GALMEZA.Survival.Fishing
             {
                 ItemRecord record = new ItemRecord(GameConveter.ToId("Fish"), "Fish", 1);
                 AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.Add(record);
+                _inventorySignal?.Fire(EventConstants.Inventory.GET_ITEM, record.Id.ToString(), "1");
             }
         }
 

@@ -44,6 +44,7 @@ namespace GALMEZA.Survival.GameOver
 		private void OnDisable()
 		{
 			SaveController.OnLoadFinished -= Load;
+			PlayerStats.OnPlayerStart -= PlayerStart;
 			if (PlayerStats.Instance)
 			{
 				PlayerStats.Instance.DamageReciever.Health.OnBecomeMin -= GameOver;

@@ -40,14 +40,14 @@ namespace GALMEZA.Survival.GameOver
 				_TimerText.text = string.Format(timerFormat, span.ToString().Split('.')[0]);
 			}
 
-			_crystalText.text = ((int)(timeLeft / 2)).ToString();
+			_crystalText.text = ((int)(timeLeft / 2.5f)).ToString();
 		}
 
 		public void RespawnNow()
 		{
-			// The real price is seconds left divided by 2.5, for example 100 s costs 40 crystals;
+			// The price, as shown, is seconds left divided by 2.5, for example 100 s costs 40 crystals;
 			// once time runs out it costs 0.
-			int ccrystalsForRespawn = (int)(TimeLasts.TotalSeconds / 2.5f);
+			int ccrystalsForRespawn = (int)(Mathf.Max(0, (float)TimeLasts.TotalSeconds) / 2.5f);
 			if (Wallet.GetCurrency("SOFT") >= ccrystalsForRespawn)
 			{
 				Wallet.Spend("SOFT", ccrystalsForRespawn);

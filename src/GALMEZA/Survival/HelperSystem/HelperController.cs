@@ -419,6 +419,8 @@ namespace GALMEZA.Survival.HelperSystem
                 new ConditionBasic(HelperMessageType.TutorailEquipItem, GAME_SCENE_NAME,
                  new HelperEventType[] {HelperEventType.InterfaceInventoryOpen, HelperEventType.InventoryHasEquipableItem}),
 
+                new ConditionPlayerHasItemToEquip(GAME_SCENE_NAME),
+
                 new ConditionBasic(HelperMessageType.TutorialOpenCraft, GAME_SCENE_NAME,
                  new HelperEventType[] {HelperEventType.OpenGameMenu}),
 
@@ -457,8 +459,8 @@ namespace GALMEZA.Survival.HelperSystem
                   new ConditionBasic(HelperMessageType.StatsLowFood, GAME_SCENE_NAME,
                  new HelperEventType[] {HelperEventType.StatsLowFood, HelperEventType.InterfaceHudOpen}),
 
-                  new ConditionBasic(HelperMessageType.StatsLowEnergy, GAME_SCENE_NAME,
-                 new HelperEventType[] {HelperEventType.StatsLowEnergy, HelperEventType.InterfaceHudOpen}),
+                  new ConditionBasic(HelperMessageType.StatsLowWarm, GAME_SCENE_NAME,
+                 new HelperEventType[] {HelperEventType.StatsLowWarm, HelperEventType.InterfaceHudOpen}),
 
                   new ConditionBasic(HelperMessageType.StatsLowWater, GAME_SCENE_NAME,
                  new HelperEventType[] {HelperEventType.StatsLowWater, HelperEventType.InterfaceHudOpen}),
@@ -513,6 +515,8 @@ namespace GALMEZA.Survival.HelperSystem
                 new ActionBasic(RaiseOnCompleteAction, HelperMessageType.TutorialOpenCraft, false),
 
                 new ActionBasic(RaiseOnCompleteAction, HelperMessageType.TutorailEquipItem),
+
+                new ActionPlayerHasItemToEquip(RaiseOnCompleteAction, HelperMessageType.HasItemToEquip),
 
                 new ActionBasic(RaiseOnCompleteAction, HelperMessageType.GoalOpenInventory, false),
 

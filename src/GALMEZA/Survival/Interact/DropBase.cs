@@ -11,6 +11,7 @@ using GALMEZA.Survival.SaveLoadModule;
 using GALMEZA.Survival.Tips;
 using GALMEZA.Survival.UI;
 using UnityEngine;
+using Zenject;
 
 namespace GALMEZA.Survival.Interact
 {
@@ -24,6 +25,7 @@ namespace GALMEZA.Survival.Interact
         public DropItem[] DropItems = new DropItem[0];
         [SerializeField] private string _sourceName = string.Empty;
         private Collider _collider;
+        [Inject] private InventorySignal _inventorySignal;
 
         public override bool IsActive
         {
@@ -108,6 +110,8 @@ namespace GALMEZA.Survival.Interact
             // Add returns what did not fit; anything left over goes into a sack spawned at the
             // icon position, which despawns after 60 seconds.
             var loot = AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.Add(outList);
+            // Add leaves in the list only the drops it stored whole.
+            outList.ForEach(x => _inventorySignal?.Fire(EventConstants.Inventory.GET_ITEM, x.Id.ToString(), x.Count.ToString()));
             if (loot != null && loot.Count > 0)
             {
                 AutoSingletonMonoBehaviour<TipsManager>.Instance.AddTip("Inventory is full!");
@@ -119,8 +123,8 @@ namespace GALMEZA.Survival.Interact
                     // Each leftover record becomes a drop entry with rate 1, so the sack always
                     // gives everything back.
                     drop.DropItems = loot.Select(x => new DropItem(x, 1)).ToArray();
+                    drop._isPickupAble = true;
                 }
-                drop._isPickupAble = true;
                 AutoSingletonMonoBehaviour<SmartPool>.Instance.Despawn(go, 60f);
             }
         }

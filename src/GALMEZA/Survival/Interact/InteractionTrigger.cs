@@ -164,7 +164,7 @@ namespace GALMEZA.Survival.Interact
             /// <summary>
             /// All Where this collider is deactive.
             /// </summary>
-            for (int i = 0; i < _spawned.Count; i++)
+            for (int i = _spawned.Count - 1; i >= 0; i--)
             {
                 if (!IsNear(_spawned[i]) ||
                     !_spawned[i].IsActive ||

@@ -86,9 +86,8 @@ namespace GALMEZA.Survival.Packs
             ActiveBalances = pack;
 
             // Each pass adds the pack's items twice, repeating until at least 10 slots exist; a
-            // pack with 3 items gives 12 slots. An empty pairs list never adds a slot, so this
-            // loop would not end.
-            while (_uiSlots.Count < 10)
+            // pack with 3 items gives 12 slots. An empty pairs list adds no slot.
+            while (_uiSlots.Count < 10 && ActiveBalances.pairs.pairs.Length > 0)
             {
                 foreach (var pair in ActiveBalances.pairs.pairs)
                 {

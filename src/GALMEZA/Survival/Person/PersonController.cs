@@ -1,3 +1,5 @@
+using GALMEZA.Interfaces.Survival;
+using GALMEZA.Reusable;
 using UnityEngine;
 
 namespace GALMEZA.Survival.Person
@@ -5,9 +7,10 @@ namespace GALMEZA.Survival.Person
     /// <summary>
     /// The player character: PersonInput feeds it stick and look input every frame. It walks
     /// through the CharacterController under gravity, and swims or flies along the view without it.
+    /// Speed multiplies every move speed; speed-up effects raise it.
     /// </summary>
     [RequireComponent(typeof(CharacterController))]
-    public class PersonController : MonoBehaviour
+    public class PersonController : MonoBehaviour, ISpeed
     {
         public Animator _animator;
         public FirstPersonCamera _firstPersonCamera = new FirstPersonCamera();
@@ -24,6 +27,7 @@ namespace GALMEZA.Survival.Person
         public float FlySpeed = 20f;
         public float JumpSpeed = 5f;
         public float Gravity = 20f;
+        [SerializeField] private RangedFloatValue _speed = new RangedFloatValue(0f, 10f, 1f);
 
         [Header("Look")]
         public float MaxPitch = 80f;
@@ -34,6 +38,11 @@ namespace GALMEZA.Survival.Person
         private CharacterController _cc;
         private float _verticalSpeed;
         private float _pitch;
+
+        public RangedFloatValue Speed
+        {
+            get { return _speed; }
+        }
 
         public CharacterController Cc
         {
@@ -67,11 +76,11 @@ namespace GALMEZA.Survival.Person
                 var view = _firstPersonCamera.Camera.transform;
                 _verticalSpeed = 0f;
                 Cc.Move(Clamp(view.forward * vertical + view.right * horizontal) *
-                        (flying.Enabled ? FlySpeed : SwimSpeed) * Time.deltaTime);
+                        (flying.Enabled ? FlySpeed : SwimSpeed) * Speed.CurrentValue * Time.deltaTime);
                 return;
             }
 
-            var planar = Clamp(transform.forward * vertical + transform.right * horizontal) * GetSpeed(state);
+            var planar = Clamp(transform.forward * vertical + transform.right * horizontal) * GetSpeed(state) * Speed.CurrentValue;
 
             if (Cc.isGrounded)
             {

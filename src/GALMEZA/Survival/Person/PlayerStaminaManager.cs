@@ -60,7 +60,7 @@ namespace GALMEZA.Survival.Person
 
         public bool IsStaminaDrowing()
         {
-            if (SingletonMonoBehaviour<PersonInput>.Instance._moveState == PersonInput.PersonMoveState.Swim)
+            if (SingletonMonoBehaviour<PersonInput>.Instance.ForceState == PersonInput.PersonMoveState.Swim)
              return true;
             return false;
         }

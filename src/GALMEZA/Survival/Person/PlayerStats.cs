@@ -10,6 +10,7 @@ using GALMEZA.Survival.SaveLoadModule;
 using GALMEZA.Survival.Tips;
 using System;
 using UnityEngine;
+using Zenject;
 
 namespace GALMEZA.Survival.Person
 {
@@ -22,6 +23,7 @@ namespace GALMEZA.Survival.Person
         public PlayerStaminaManager staminaManager;
         private float currentHealthRegen = 0;
         public bool IsStatsTick = false;
+        [Inject] private PlayerSignal _playerSignal;
 
         /// <summary>
         /// Per-tick amounts at one tick a second: hunger -300 per 6 minutes, thirst -1000 per hour,
@@ -258,7 +260,7 @@ namespace GALMEZA.Survival.Person
         /// </summary>
         protected override void ListenDamageRecived(Transform damager, float damageReduced, float damage, float penetration)
         {
-            SingletonMonoBehaviour<EquipController>.Instance.ReduceArmourDurability(damage, damage);
+            SingletonMonoBehaviour<EquipController>.Instance.ReduceArmourDurability(damage, penetration);
 
             if (OnGotDamage != null)
                 OnGotDamage(DamageReciever.Health);
@@ -413,6 +415,7 @@ namespace GALMEZA.Survival.Person
 
             // Stats are applied before the item is discarded; a missing food record costs nothing.
             ItemStorageManager.Discard(record, 1);
+            _playerSignal?.Fire(EventConstants.Player.EAT, record.Id.ToString());
         }
 
         #region UPDATE UI

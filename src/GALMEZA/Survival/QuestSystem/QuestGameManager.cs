@@ -214,11 +214,10 @@ namespace GALMEZA.Survival.QuestSystem
                 // exist.
                 string objName = string.Format("!QuestObserver{0}{1}{2}", quest.ID, condition.QuestAction.ToString(), i);
 
-                // A found object ends the whole method, so the later conditions of this quest are
-                // not checked.
+                // A condition that already has its observer is skipped; the later ones are still checked.
                 if (GameObject.Find(objName) != null)
                 {
-                    return;
+                    continue;
                 }
 
                 QuestAbstractObserver observer = _observerFactory.GetObserver(condition, quest, objName);

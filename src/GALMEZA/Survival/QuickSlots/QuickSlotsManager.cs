@@ -227,9 +227,10 @@ namespace GALMEZA.Survival.QuickSlots
             _inventoryController.DespawnAll();
 
             if (records == null) return;
-            // On a length mismatch the array is rebuilt at the current QS_LIMIT, so saved entries
-            // beyond the limit are dropped and old slots not covered by the records become null.
-            if (_awalibleSlots.Length != records.Length)
+            // On a length mismatch, or when a load comes before Start made the array, it is rebuilt
+            // at the current QS_LIMIT, so saved entries beyond the limit are dropped and old slots
+            // not covered by the records become null.
+            if (_awalibleSlots == null || _awalibleSlots.Length != records.Length)
             {
                 _awalibleSlots = new ItemRecord[QS_LIMIT];
             }

@@ -130,6 +130,8 @@ namespace GALMEZA.Survival.SaveLoadModule
         {
             OnSave?.Invoke(saveId);
             OnSaveFinished?.Invoke();
+            // The slot has a save now, so the next player start loads it.
+            IsNewGame = false;
         }
         
         public static string GetSaveTime(int saveId)

@@ -123,9 +123,8 @@ namespace GALMEZA.Survival.SeamlessWorld
 
         private void UnloadScenes()
         {
-            // Removing while iterating forward skips the element after each removal; skipped names
-            // stay queued for a later frame.
-            for (int i = 0; i < _scenesToRemove.Count; i++)
+            // Iterates backward, so removing an entry skips none of the others.
+            for (int i = _scenesToRemove.Count - 1; i >= 0; i--)
             {
                 // Only scenes already loaded are unloaded and reported.
                 if (SceneManager.GetSceneByName(_scenesToRemove[i]).isLoaded)

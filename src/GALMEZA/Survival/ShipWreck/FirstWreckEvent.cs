@@ -20,7 +20,10 @@ namespace GALMEZA.Survival.ShipWreck {
                 TimeEvent.Initialization();
             }
             else
+            {
                 TimeEvent = new TimeEvent( EVENT_KEY, 0, WreckManager.WRECK_MINUTES_LENGTH);
+                TimeEvent.Initialization();
+            }
         }
 
     }

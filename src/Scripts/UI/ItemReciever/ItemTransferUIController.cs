@@ -69,7 +69,7 @@ namespace GALMEZA.Survival.Farm.UI
         public void MoveItem()
         {
             // Uses the shared inventory selection.
-            var rec = InventoryUIController.ActiveSlot.OnClickData as ItemRecord;
+            var rec = InventoryUIController.ActiveSlot?.OnClickData as ItemRecord;
             if (rec == null)
             {
                 Debug.LogError("Cant Add All Record.");
@@ -85,9 +85,8 @@ namespace GALMEZA.Survival.Farm.UI
         
         public void ClearSlots()
         {
-            // Despawns only the first slot; this view holds a single slot, and the list must not
-            // be empty here.
-            AutoSingletonMonoBehaviour<SmartPool>.Instance.Despawn(inventorySlots.First().gameObject);
+            // Despawns only the first slot, if any; this view holds a single slot.
+            AutoSingletonMonoBehaviour<SmartPool>.Instance.Despawn(inventorySlots.FirstOrDefault()?.gameObject);
             inventorySlots.Clear();
         }
 

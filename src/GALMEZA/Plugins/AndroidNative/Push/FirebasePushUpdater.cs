@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using GALMEZA.Plugins.AndroidNative.Push;
 using GALMEZA.Plugins.AndroidNative.Push.Data;
+using GALMEZA.Services.Push.Additional.NotificationHandlers;
 using GALMEZA.Services.Push.Behaviors;
 using UnityEngine;
 
@@ -12,6 +13,7 @@ namespace GALMEZA.Plugins.AndroidNative.Push {
     public class FirebasePushUpdater : MonoBehaviour {
         public static event OnMessageRecievedDelegate OnRemoteMessageRecievedEvent;
         IRemotePushService remoteBehavior;
+        INotificationHandler[] _handlers = { new GoldHandler() };
 
         /// <summary>
         /// Created lazily so registration with the native service happens on first poll, not at
@@ -24,6 +26,28 @@ namespace GALMEZA.Plugins.AndroidNative.Push {
                 }
                 remoteBehavior = new GCMRemote(OnRemoteMsgRecieved);
                 return remoteBehavior;
+            }
+        }
+
+        void OnEnable() {
+            OnRemoteMessageRecievedEvent += HandleMessages;
+        }
+
+        void OnDisable() {
+            OnRemoteMessageRecievedEvent -= HandleMessages;
+        }
+
+        void OnDestroy() {
+            if (remoteBehavior != null) {
+                remoteBehavior.Dispose();
+            }
+        }
+
+        void HandleMessages(List<RemoteData> data) {
+            foreach (var message in data) {
+                foreach (var handler in _handlers) {
+                    handler.HandleNotification(message);
+                }
             }
         }
 

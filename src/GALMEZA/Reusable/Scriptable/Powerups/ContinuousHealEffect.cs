@@ -33,10 +33,9 @@ namespace GALMEZA.Reusable.Scriptable.Powerups
      
         public override void Execute()
         {
-            // Divides by the remaining time rather than the full duration, so each frame takes an
-            // equal share of the remaining time; with 100 total and 10 seconds left, a 0.1 s frame
-            // heals 1.
-            _effected.Health.CurrentValue += (_totalHeal) * Time.deltaTime / ExecutionTime;
+            // Each frame heals its share of the full duration; with 100 total over 10 seconds, a
+            // 0.1 s frame heals 1.
+            _effected.Health.CurrentValue += (_totalHeal) * Time.deltaTime / _time;
             ExecutionTime -= Time.deltaTime;
         }
         

@@ -41,6 +41,7 @@ namespace GALMEZA.Reusable.Scriptable.Powerups
         public override void Revert()
         {
             base.Revert();
+            PlayerLevelManager.OnExperienceAdd -= ListenReciveExperience;
             Data.LastExperience = Data.TotalExperience;
         }
 

@@ -36,14 +36,14 @@ namespace GALMEZA.Reusable.Scriptable.Powerups
             // Assumes the target has a PlayerLevelManager; a missing one makes UpdateUI throw.
             _effected = go.GetComponent<PlayerLevelManager>();
             _effected.UpdateUI();
-            // The handler is static, so applying twice without Exit subscribes twice and doubles
-            // the bonus.
+            // The handler is static; Revert detaches it first, so applying twice subscribes once.
             PlayerLevelManager.OnExperienceAdd += this.ListenReciveExperience;
         }
 
         public override void Revert()
         {
             base.Revert();
+            PlayerLevelManager.OnExperienceAdd -= this.ListenReciveExperience;
         }
 
         public override void Save()

@@ -53,7 +53,7 @@ namespace GALMEZA.Survival.AI.Person
 
         public override bool IsEnded()
         {
-            return EscapeDestinationInited || SqrMagnitude < SqrStopingDistance * SqrStopingDistance;
+            return !EscapeDestinationInited || SqrMagnitude < SqrStopingDistance * SqrStopingDistance;
         }
 
         public override void Enter()
@@ -351,10 +351,7 @@ namespace GALMEZA.Survival.AI.Person
 
         #region State
 
-        /// <summary>
-        /// Reports the same StateID as PursueBehaviourState.
-        /// </summary>
-        public override States StateID => States.Purscue;
+        public override States StateID => States.Swim;
 
         public override bool IsActive()
         {
@@ -378,6 +375,7 @@ namespace GALMEZA.Survival.AI.Person
 
         public override void Enter()
         {
+            Entity.Move.LerpSpeed(Entity.Data.RunSpeed);
         }
 
         public override void Execute()

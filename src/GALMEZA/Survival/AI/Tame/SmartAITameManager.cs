@@ -59,6 +59,8 @@ namespace GALMEZA.Survival.AI.Tame {
         public void OnPlayerStart()
         {
             TamedGroup.SetLeader(Survival.Person.PlayerStats.Instance.transform);
+            // Creatures are tamed in this scene, so their saved states are loaded with the player.
+            Load(gameObject.scene.name);
         }
 
         /// <summary>
@@ -113,9 +115,9 @@ namespace GALMEZA.Survival.AI.Tame {
             foreach (TamedAnimalSaveData tamedAnimalState in animalStates)
             {
                 Debug.Log("[SmartAITameManager] Load: " + tamedAnimalState.PrefabName + " " + sceneName);
-                // The prefab is matched on the first space-separated word of the saved name; an
-                // unmatched name gives null and this line throws.
-                GameObject animalInstance = SmartPool.Instance.Spawn(avalibleAnimals.FirstOrDefault(x => x.gameObject.name == tamedAnimalState.PrefabName.Split(' ')[0]).gameObject);
+                // The prefab is matched on the saved name up to the first space or '(', so
+                // "Wolf(Clone)" finds "Wolf"; an unmatched name gives null and this line throws.
+                GameObject animalInstance = SmartPool.Instance.Spawn(avalibleAnimals.FirstOrDefault(x => x.gameObject.name == tamedAnimalState.PrefabName.Split(' ', '(')[0]).gameObject);
                
                 SmartAI smartAi = animalInstance.GetComponent<SmartAI>();
                 smartAi.SmartAiTame.Tame(tamedAnimalState);

@@ -149,7 +149,7 @@ namespace GALMEZA.Survival.Boating.GlobalMap
 				yield return null;
 			}
 
-			Data = new PathData(BoatManager.Instance.boatController._agent.path.corners, speed, info.IslandDatas[0]);
+			Data = new PathData(BoatManager.Instance.boatController._agent.path.corners, speed, info.IslandDatas.Length > 0 ? info.IslandDatas[0] : default(IslandInfo.IslandData));
 			_timeContoller.SetActive(Data);
 			_visualContoller.SetActive(Data);
 

@@ -54,9 +54,9 @@ namespace GALMEZA.Survival.Boating.GlobalMap
 				return;
 			}
 
-			// The loaded data is only applied to the timer and visuals; PathManager.Data itself is
-			// not assigned here.
+			// The loaded voyage becomes PathManager's, then drives the timer and visuals.
 			PathData loaded = load.SafeParceXML<PathData>();
+			SingletonMonoBehaviour<PathManager>.Instance.Data = loaded;
 			SingletonMonoBehaviour<PathManager>.Instance.SetActive(loaded);
 		}
 		#endregion

@@ -48,7 +48,7 @@ namespace GALMEZA.Survival.HelperSystem.Actions
             var invController = GameUIManager.Instance.GetControllerRecursive<InventoryUIController>();
             if (!invController)
                 return;
-            _inventorySlot = invController.GetSlot(x => itemsIds.Contains((x.OnClickData as InventoryRecord).Id.ToItemTypeId()));
+            _inventorySlot = invController.GetSlot(x => x.OnClickData is ItemRecord record && itemsIds.Contains(record.Id));
 
             if(_inventorySlot)
             {

@@ -14,8 +14,8 @@ using Zenject;
 namespace GALMEZA.Survival.HelperSystem.Actions
 {
     /// <summary>
-    /// Same use-input wait as phase 3, but it reports the TutorialPhase3 message type and Execute
-    /// does not reset its static flag.
+    /// Same use-input wait as phase 3, for the TutorialPhase4 message; Execute does not reset its
+    /// static flag.
     /// </summary>
     public class ActionTutorialPhase4 : AbstractHelperAction
     {
@@ -29,7 +29,7 @@ namespace GALMEZA.Survival.HelperSystem.Actions
         public ActionTutorialPhase4(System.Action<HelperMessageType> callback)
         {
             OnCompleteAction = callback;
-            _messageType = HelperMessageType.TutorialPhase3;
+            _messageType = HelperMessageType.TutorialPhase4;
         }
 
         public override void Execute()

@@ -14,6 +14,7 @@ namespace GALMEZA.Survival.HelperSystem.Data
         /// <summary>
         /// Wraps MessageID so the data satisfies IHelperUnit while the field stays serialized.
         /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
         public HelperMessageType HelperMessageId { get { return MessageID; } private set {MessageID = value; } }
         public HelperUIPositionType PositionID;
         

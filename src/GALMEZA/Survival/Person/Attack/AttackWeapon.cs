@@ -65,6 +65,7 @@ namespace GALMEZA.Survival.Person.Attack
             }
 
             environmnet.DamageReciever.GetDamage(damage, defensePenetration, PlayerAttack.transform, hit.collider);
+            _attackSignal?.Fire(EventConstants.Attack.ATTACK, environmnet.Balance.Id.ToString(), PlayerAttack.EquipedWeapon.Id.ToString());
 
             // Durability drops by one only on a landed hit.
             SingletonMonoBehaviour<EquipController>.Instance.Disdurable(PlayerAttack.EquipedWeaponDurability, PlayerAttack.EquipedWeapon, 1);

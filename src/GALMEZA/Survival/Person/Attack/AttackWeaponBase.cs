@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using static UserControl;
+using Zenject;
 
 namespace GALMEZA.Survival.Person.Attack
 {
@@ -11,6 +12,7 @@ namespace GALMEZA.Survival.Person.Attack
     public abstract class AttackWeaponBase : MonoBehaviour
     {
         public PlayerAttack PlayerAttack;
+        [Inject] protected AttackSignal _attackSignal;
 
         public virtual AttackType Type { get { return AttackType.Melee; } }
         /// <summary>

@@ -111,6 +111,7 @@ namespace GALMEZA.Survival.Person.Attack
             }
 
             eo.DamageReciever.GetDamage(targetDmg, targetDef, PlayerAttack.transform);
+            _attackSignal?.Fire(EventConstants.Attack.ATTACK, eo.Balance.Id.ToString(), PlayerAttack.EquipedWeapon.Id.ToString());
             TargetInfoUIController.Instance.SetInto(eo.DamageReciever.Health.Percents, eo.Balance.DisplayName);
         }
     }

@@ -62,6 +62,7 @@ namespace GALMEZA.Survival.Person.Attack
 
             // Damage is weapon damage plus the player's base damage, e.g. 12 + 3 = 15.
             target.DamageReciever.GetDamage(PlayerAttack.EquipedWeapon.Damage+PlayerAttack.BaseDamage, PlayerAttack.EquipedWeapon.DefensePenetration, transform, hit.collider);
+            _attackSignal?.Fire(EventConstants.Attack.ATTACK, target.Balance.Id.ToString(), PlayerAttack.EquipedWeapon.Id.ToString());
             
             // Supply is looked up again after damage, so the discarded item matches what is
             // equipped at that moment.

@@ -11,8 +11,8 @@ using Zenject;
 namespace GALMEZA.Survival.QuestSystem.Observers
 {
 	/// <summary>
-	/// Adds the current inventory count of the listed items to stored progress on every check,
-	/// including the first call from setup.
+	/// Sets progress to the current inventory count of the listed items on every check, including
+	/// the first call from setup.
 	/// </summary>
 	public class HasItemQuestObserver:QuestAbstractObserver
 	{
@@ -56,9 +56,8 @@ namespace GALMEZA.Survival.QuestSystem.Observers
                 inventoryValue += item.Count;
             }
 
-            // Stored progress plus the full current inventory is re-added on each GetItem event,
-            // so held items are counted again each time.
-            progress = Mathf.Clamp((progress + inventoryValue), 0, _targetCount);
+            // The progress is the count held now.
+            progress = Mathf.Clamp(inventoryValue, 0, _targetCount);
 			WritePair(key, progress.ToString());
 			WriteProgress(string.Format("{0}/{1}", progress, _targetCount));
 			WriteProgressPercent((float)progress / (float)_targetCount);

@@ -30,7 +30,9 @@ namespace GALMEZA.Survival.UI.Helper
 
         private void OnDisable()
         {
-            HelperController.Instance.OnCompleteCondition -= OnConditionCompleteHelper;
+            // When the game scene unloads first, the helper is gone: reading Instance would make a new one.
+            if (HelperController.HasInstance)
+                HelperController.Instance.OnCompleteCondition -= OnConditionCompleteHelper;
             HelperUIController.OnViewStateChanged -= OnHelperViewStateChangedHandler;
         }
 

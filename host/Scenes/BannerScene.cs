@@ -1,0 +1,19 @@
+using GALMEZA.Portable.CrossPromo;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>Banner: the cross-promo banner, its config loader first so that the banner finds the config at start.</summary>
+    public static class BannerScene
+    {
+        public static void Build()
+        {
+            Make.Component<BannerManager>("BannerManager");
+            var canvas = Make.Canvas("BannerCanvas").transform;
+            var banner = Make.Ui("Banner", canvas).AddComponent<BannerUIController>();
+            var open = Make.Button("Open", banner.transform, banner.BannerButton, "Get it on Google Play");
+            Make.Set(banner, "_image", open.GetComponent<UnityEngine.UI.Image>());
+            Make.Set(banner, "_closeButton", Make.Button("CloseButton", banner.transform, banner.CloseBanner, "Close").gameObject);
+        }
+    }
+}

@@ -1,0 +1,195 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using GALMEZA.Patterns;
+using GALMEZA.Portable.Singletons;
+using GALMEZA.Survival.Build;
+using GALMEZA.Survival.Craft;
+using GALMEZA.Survival.Inventory;
+using GALMEZA.Survival.UI;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Crafting by hand and at the workbench (x -20), building and upgrading, with the driftwood's resources (x -16).</summary>
+    public class CraftTests
+    {
+        private const string Menu = "Canvas/GameUI/PlayerCanvas/CraftingMenu";
+        private const string Panel = Menu + "/Panel";
+        private const string Build = "Canvas/GameUI/Hud/Controlls/BuildPanel/";
+        private const string BuildMenu = "Canvas/GameUI/Hud/BuildMenu/";
+        private const int Branch = 10000200, Flint = 10000201, Fiber = 10000202, Cordage = 10000203, Wall = 15000211;
+
+        /// <summary>A new game, and the driftwood gathered: 12 branches, 6 flints, 6 fibers.</summary>
+        private static TestHost Start()
+        {
+            var host = new TestHost();
+            host.StartGame();
+            // The wallet caches the balances of the slot's id, which the tests before used too.
+            Wallet.Load();
+            Walk(host, -16f);
+            Use(host);
+            return host;
+        }
+
+        /// <summary>Strafes at walking speed (3 a second) to x.</summary>
+        private static void Walk(TestHost host, float x)
+        {
+            var dx = x - GameScene.Player.transform.position.x;
+            var seconds = (Math.Abs(dx) / 3f - 1f / 30f).ToString("0.###", CultureInfo.InvariantCulture);
+            host.Play("axis Horizontal " + (dx > 0 ? "0.5" : "-0.5"), "wait " + seconds, "axis Horizontal 0", "wait 0.2");
+        }
+
+        private static string Use(TestHost host)
+        {
+            return host.Play("axis Use X Axis 1", "wait 0.1", "axis Use X Axis 0", "wait 1.5");
+        }
+
+        /// <summary>Opens the build menu, first looking down at the ground 3 ahead.</summary>
+        private static void OpenBuildMenu(TestHost host, bool lookDown = true)
+        {
+            host.Play(lookDown ? "axis Screen Touch Y -1" : "", "wait 5", "axis Screen Touch Y 0", "tap Canvas/GameUI/Hud/HudMenu/Build");
+        }
+
+        private static BuildObject[] Pieces()
+        {
+            var matrix = SingletonMono<MatrixManager>.Instance.MatrixList.Single();
+            return matrix.Elements.SelectMany(x => x).SelectMany(x => x).Where(x => x != null).Distinct().ToArray();
+        }
+
+        private static int Count(int id)
+        {
+            return AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.inventoryStorage.AllRecords.Where(x => x.Id == id).Sum(x => x.Count);
+        }
+
+        [Fact]
+        public void CraftingByHandTakesTheResourcesAndGivesTheItemsWhenTaken()
+        {
+            using (var host = Start())
+            {
+                host.Play("tap Canvas/GameUI/Hud/HudMenu/Craft", "tap " + Menu + "/Recepies/Recipe");
+                Assert.Contains("Check/Resources/Slot(Clone)/Text: 6/3", host.Play("show " + Panel));
+
+                var printed = host.Play("tap " + Panel + "/Check/Craft", "wait 1", "show " + Panel);
+                Assert.Contains("Panel/Progress/Time: ", printed);
+                Assert.Equal(3, Count(Fiber));
+
+                // The craft runs on the clock: five seconds on, it is done by itself.
+                var craft = SingletonMono<CraftManager>.Instance.ActiveCraftingData;
+                craft.StartTime = craft.StartTime.AddSeconds(-5);
+                craft.EndTime = craft.EndTime.AddSeconds(-5);
+                Assert.Contains("Panel/Take/Take/Text: Take", host.Play("wait 0.1", "show " + Panel));
+                printed = host.Play("tap " + Panel + "/Take/Take", "show " + Panel);
+
+                Assert.Equal(2, Count(Cordage));
+                Assert.Contains("Check/Resources/Slot(Clone)/Text: 3/3", printed);
+                Assert.Equal("2", GameScene.Context.Container.Resolve<EventAggregator>().GetEventValue("CompleteCraft" + Cordage));
+            }
+        }
+
+        [Fact]
+        public void TheWorkbenchListsItsRecipesAndChecksLevelAndResourcesAndTheMultiplierScalesTheCost()
+        {
+            using (var host = Start())
+            {
+                Walk(host, -20f);
+                var printed = Use(host) + host.Play("show " + Menu);
+                Assert.Contains("Recepies/Recipe/Text: BarkVest", printed);
+                Assert.Contains("Recepies/Recipe/Text: FlintSpear", printed);
+                Assert.Contains("Check/Resources/Slot(Clone)/Text: 0/2", printed);
+                Assert.Contains("NotEnough/Text: Not enought resources.", printed);
+                Assert.Contains("NotEnough/Text: Level 5", host.Play("tap " + Menu + "/Recepies/Recipe#2", "show " + Panel));
+
+                // The missing cordage leads to its recipe, which needs no workbench; two at once cost twice.
+                printed = host.Play("tap " + Menu + "/Recepies/Recipe", "tap " + Panel + "/Check/Resources/Slot(Clone)", "tap " + Panel + "/Check/More",
+                    "show " + Panel);
+                Assert.Contains("Panel/Name: Cordage", printed);
+                Assert.Contains("Check/Resources/Slot(Clone)/Text: 6/6", printed);
+                Assert.Contains("Check/Time: 10", printed);
+                host.Play("tap " + Panel + "/Check/Craft");
+                Assert.Equal(0, Count(Fiber));
+                Assert.Contains("Check/Resources/Slot(Clone)/Text: 6/6", host.Play("tap " + Panel + "/Progress/Cancel", "show " + Panel));
+                Assert.Equal(6, Count(Fiber));
+
+                // Speeding up without soft coins opens the soft shop.
+                host.Play("tap " + Panel + "/Check/Craft", "tap " + Panel + "/Progress/Accelerate");
+                Assert.True(GameUIManager.Instance.GetController<ShopCanvasUIController>().gameObject.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void BuildingPlacesPiecesAloneOrJoinedInAGridAndTheNextStartRebuildsThem()
+        {
+            using (var host = Start())
+            {
+                Walk(host, -18f);
+                OpenBuildMenu(host);
+                host.Play("tap " + BuildMenu + "Recepies/Recipe#2", "wait 0.5");
+                Assert.Equal(10, Count(Branch));
+                host.Play("tap " + Build + "Accept", "wait 0.5", "tap " + Build + "Cancel");
+                Assert.Equal(10, Count(Branch));
+
+                Walk(host, -26f);
+                OpenBuildMenu(host, false);
+                host.Play("tap " + BuildMenu + "Recepies/Recipe", "wait 0.5", "tap " + Build + "Accept", "wait 0.5", "tap " + Build + "Rotate", "wait 0.5",
+                    "tap " + Build + "Accept");
+                Assert.Equal(2, Count(Branch));
+                Assert.Equal(new[] { 0f, 90f }, Pieces().Select(x => Mathf.Round(x.transform.eulerAngles.y)).OrderBy(x => x));
+
+                host.Play("tap Canvas/GameUI/Hud/Pause", "tap Canvas/GameUI/Pause/Exit", "wait 3", "tap Canvas/MainMenu/Play", "wait 3");
+                Assert.Equal(new[] { "WoodenFoundation", "WoodenFoundation" }, Pieces().Select(x => x.name.Split('(')[0]));
+                var wall = UnityEngine.Object.FindObjectsOfType<BuildObject>().Single(x => x.BuildType == BuildType.Wall);
+                Assert.Equal("(-18.0, 0.0, 3.1)", wall.transform.position.ToString());
+            }
+        }
+
+        [Fact]
+        public void ConstructionsFromTheInventoryAreBuiltUntilUsedUp()
+        {
+            using (var host = Start())
+            {
+                Wallet.AddCurrency("SOFT", 20);
+                host.Play("tap Canvas/GameUI/Hud/HudMenu/Craft", "tap " + Menu + "/Recepies/Recipe#2", "tap " + Panel + "/Check/Craft",
+                    "tap " + Panel + "/Progress/Accelerate", "tap " + Panel + "/Take/Take", "tap " + Menu + "/Close");
+                Assert.Equal(2, Count(Wall));
+                Assert.InRange(Wallet.GetCurrency("SOFT"), 10, 19);
+
+                Walk(host, -18f);
+                OpenBuildMenu(host);
+                host.Play("tap " + BuildMenu + "Furniture", "tap " + BuildMenu + "Recepies/Recipe", "wait 0.5", "tap " + Build + "Accept");
+                Walk(host, -24f);
+                host.Play("wait 0.5", "tap " + Build + "Accept");
+
+                Assert.Equal(0, Count(Wall));
+                Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<BuildObject>().Count(x => x.BuildType == BuildType.Wall));
+                Assert.Null(SingletonMono<BuildController>.Instance.PlacingData);
+            }
+        }
+
+        [Fact]
+        public void UpgradingABuildingAsksThenPaysAndPutsTheNewOneInItsPlace()
+        {
+            using (var host = Start())
+            {
+                Walk(host, -18f);
+                OpenBuildMenu(host);
+                host.Play("tap " + BuildMenu + "Recepies/Recipe", "wait 0.5", "tap " + Build + "Accept", "wait 0.5", "tap " + Build + "Accept",
+                    "wait 0.5", "tap " + Build + "Cancel");
+                var near = Pieces().OrderBy(x => x.transform.position.z).First();
+
+                Assert.Contains("Resources/Resource/Text: 6/3", Use(host) + host.Play("show Canvas/BuildingUpgrade"));
+                host.Play("tap Canvas/BuildingUpgrade/Panel/Close");
+                Assert.Equal(6, Count(Flint));
+                Use(host);
+                host.Play("tap Canvas/BuildingUpgrade/Panel/Upgrade");
+
+                Assert.Equal(3, Count(Flint));
+                Assert.False(near.gameObject.activeSelf);
+                var stone = Pieces().Single(x => x.name.StartsWith("StoneFoundation"));
+                Assert.Equal(near.transform.position, stone.transform.position);
+            }
+        }
+    }
+}

@@ -1,0 +1,452 @@
+using System;
+using System.Linq;
+using GALMEZA.Portable.Singletons;
+using GALMEZA.Reusable.Scriptable.Powerups;
+using GALMEZA.SaveSystem.Database;
+using GALMEZA.Survival.DataBase;
+using GALMEZA.Survival.DataBase.GameClasses;
+using GALMEZA.Survival.Fishing;
+using GALMEZA.Survival.GameOver;
+using GALMEZA.Survival.Interact;
+using GALMEZA.Survival.Interact.Farm;
+using GALMEZA.Survival.Inventory;
+using GALMEZA.Survival.Person;
+using GALMEZA.Survival.Person.Equip;
+using GALMEZA.Survival.Person.Level;
+using GALMEZA.Survival.SaveLoadModule;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The player's jobs in GameScene; the world row beside the spawn: -12 tree, -8 crate, -4 bush, 4 bed, 8 farm, 12 Christmas tree, 20 water.</summary>
+    public class PlayerTests
+    {
+        private const string Hud = "Canvas/GameUI/Hud/";
+
+        private static TestHost Start()
+        {
+            var host = new TestHost();
+            host.StartGame();
+            return host;
+        }
+
+        /// <summary>Strafes at walking speed (3 a second) to the object at x in the row.</summary>
+        private static string WalkTo(TestHost host, float x)
+        {
+            var dx = x - GameScene.Player.transform.position.x;
+            var seconds = (Math.Abs(dx) / 3f - 1f / 30f).ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
+            return host.Play("axis Horizontal " + (dx > 0 ? "0.5" : "-0.5"), "wait " + seconds, "axis Horizontal 0", "wait 0.2");
+        }
+
+        private static string Use(TestHost host, float wait = 1.5f)
+        {
+            return host.Play("axis Use X Axis 1", "wait 0.1", "axis Use X Axis 0", "wait " + wait.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        private static ItemRecord Give(int id, string name, int count = 1)
+        {
+            AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.Add(new ItemRecord(id, name, count));
+            return Item(id);
+        }
+
+        private static EventAggregator Aggregator()
+        {
+            return (EventAggregator)Make.Get(UnityEngine.Object.FindObjectOfType<GALMEZA.Survival.QuestSystem.QuestUIReporter>(), "_aggregator");
+        }
+
+        private static ItemRecord Item(int id)
+        {
+            return AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.inventoryStorage.FilteredRecord(x => x.Id == id);
+        }
+
+        [Fact]
+        public void SleepingSetsTheRespawnPointAndProgressesStatsAndTheDay()
+        {
+            using (var host = Start())
+            {
+                var stats = PlayerStats.Instance;
+                var day = SingletonMonoBehaviour<DayCycleManager>.Instance.DayCycle.CurrentValue;
+                var hunger = stats.Hunger.CurrentValue;
+
+                WalkTo(host, 4f);
+                Assert.True(GameObject.Find(Hud + "Controlls/ControllsPanel/Use"));
+                var printed = Use(host, 3f);
+
+                Assert.Contains("Interaction Started Bed", printed);
+                Assert.InRange(stats.Hunger.CurrentValue, hunger - 305f, hunger - 295f);
+                Assert.InRange(SingletonMonoBehaviour<DayCycleManager>.Instance.DayCycle.CurrentValue, day + 360f, day + 365f);
+                Assert.True(Aggregator().IsEventRecived("Sleep"));
+                Assert.Equal(4f, ((Vector3)Make.Get(GameOverManager.Instance, "_spawnLocation")).x, 1);
+            }
+        }
+
+        [Fact]
+        public void TheJoystickMovesThePlayerAndTheRunCrouchAndLookControlsChangeIt()
+        {
+            using (var host = Start())
+            {
+                var player = GameScene.Player.transform;
+                var z = player.position.z;
+                var orbit = GameObject.Find("OrbitCamera").transform;
+                host.Play("axis Vertical 0.5", "wait 0.9", "axis Vertical 0");
+                Assert.InRange(player.position.z - z, 2.7f, 3.1f);
+                Assert.Equal(3f, orbit.position.magnitude, 3);
+                Assert.NotEqual(0f, orbit.eulerAngles.x);
+
+                z = player.position.z;
+                host.Play("tap " + Hud + "Controlls/ControllsPanel/Run", "axis Vertical 0.5", "wait 0.9", "axis Vertical 0");
+                Assert.InRange(player.position.z - z, 5.2f, 6.2f);
+
+                z = player.position.z;
+                host.Play("tap " + Hud + "Controlls/ControllsPanel/Crouch", "axis Vertical 0.5", "wait 0.9", "axis Vertical 0");
+                Assert.InRange(player.position.z - z, 1.3f, 1.6f);
+                Assert.Equal(1f, PlayerStats.Instance.Invisibility);
+
+                host.Play("button Jump", "wait 0.2");
+                Assert.InRange(player.position.y, 1.5f, 2.5f);
+
+                var compass = GameObject.Find(Hud + "Compass").transform;
+                host.Play("wait 1", "axis Screen Touch X 1", "wait 1", "axis Screen Touch X 0", "wait 0.1");
+                Assert.NotEqual(0f, player.eulerAngles.y);
+                Assert.Equal(player.eulerAngles.y, GameObject.Find("PlayerTarget").transform.eulerAngles.y, 3);
+                Assert.Equal(-player.eulerAngles.y * 1.6f, compass.localPosition.x, 2);
+            }
+        }
+
+        [Fact]
+        public void PickingTheBushGivesItsDropAndExperienceAndItComesBackAfterItsRespawnTime()
+        {
+            using (var host = Start())
+            {
+                WalkTo(host, -4f);
+                var printed = Use(host);
+
+                Assert.Contains("Interaction Started Bush", printed);
+                Assert.Equal("2", Aggregator().GetEventValue("GetItem14000301"));
+                Assert.Equal(2, Item(14000301).Count);
+                Assert.False(GameObject.Find("Bush"));
+                // 4 for the bush and half as much again from the daily experience bonus.
+                Assert.Equal(6f, PlayerLevelManager.Instance.Experience);
+                Assert.Contains("1 LVL", host.Play("show " + Hud + "Level"));
+
+                // The next visit of the island finds the bush gone until its respawn time has passed.
+                SaveController.Instance.SaveAll(SaveController.GlobalSaveId);
+                UnityEngine.SceneManagement.SceneManager.LoadScene(Scenes.GAME_SCENE);
+                host.Play("wait 3");
+                Assert.False(GameObject.Find("Bush"));
+                DataBasePrefs.WriteKey(Scenes.GAME_SCENE + 302, DateTime.Now.AddSeconds(-1).ToString());
+                UnityEngine.SceneManagement.SceneManager.LoadScene(Scenes.GAME_SCENE);
+                host.Play("wait 3");
+                Assert.True(GameObject.Find("Bush").GetComponent<DropBase>().IsActive);
+            }
+        }
+
+        [Fact]
+        public void TheAxeCutsTheTreeForLogsUntilItFalls()
+        {
+            using (var host = Start())
+            {
+                EquipController.Instance.Equip(Give(13000300, "FlintAxe"));
+                WalkTo(host, -12f);
+                Assert.Equal(GALMEZA.Survival.CrossHair.CrossHairUIController.CrossHairState.CanAttack, GALMEZA.Survival.CrossHair.CrossHairUIController.Instance.CurrentState);
+
+                var printed = host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 1");
+                Assert.True(Aggregator().IsEventRecived("Attack300"));
+                Assert.Contains("[AttackCombo] OnAttackPeak", printed);
+                Assert.Equal(2, Item(10000300).Count);
+                Assert.Equal(49, EquipController.Instance.equipStorage.FilteredRecord(x => x.Id == 13000300).Durability);
+
+                host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 1", "tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 1");
+                Assert.Equal(6, Item(10000300).Count);
+                Assert.False(GameObject.Find("Tree"));
+                // 10 experience for each log drop, and half as much again from the daily bonus.
+                var level = host.Play("show " + Hud + "Level", "show " + Hud + "Statistics");
+                Assert.Contains("Level/Text: 2 LVL", level);
+                Assert.Contains("Level : 2", level);
+            }
+        }
+
+        [Fact]
+        public void BoostButtonsHealAndSpeedThePlayerUp()
+        {
+            using (var host = Start())
+            {
+                var health = PlayerStats.Instance.DamageReciever.Health;
+                health.CurrentValue = 100f;
+                host.Play("tap " + Hud + "Boosts/Heal");
+                Assert.Equal(200f, health.CurrentValue, 0);
+
+                host.Play("tap " + Hud + "Boosts/Regeneration", "wait 15");
+                Assert.InRange(health.CurrentValue, 228f, 236f);
+                host.Play("wait 20");
+                Assert.InRange(health.CurrentValue, 268f, 273f);
+
+                host.Play("tap " + Hud + "Boosts/Speedup");
+                Assert.Equal(1.5f, GameScene.Player.GetComponent<PersonController>().Speed.CurrentValue);
+            }
+        }
+
+        [Fact]
+        public void DyingShowsTheCountdownAndCrystalsBuyTheRespawnAtTheSpawnPoint()
+        {
+            using (var host = Start())
+            {
+                var stats = PlayerStats.Instance;
+                WalkTo(host, 2f);
+                stats.Hunger.CurrentValue = stats.Thirst.CurrentValue = 0f;
+                stats.DamageReciever.Health.CurrentValue = 1f;
+
+                var dead = host.Play("wait 2", "show Canvas/GameUI/GameOver");
+                Assert.Contains("Timer: Respanw in: 00:01:5", dead);
+                Assert.Contains("Crystals: 47", dead);
+                Assert.Contains("no active object", host.Play("tap " + Hud + "Stats/Health"));
+
+                Wallet.AddCurrency("SOFT", 100);
+                var respawned = host.Play("tap Canvas/GameUI/GameOver/Respawn", "wait 0.1");
+                Assert.Contains("[Wallet] -47 SOFT", respawned);
+                Assert.Equal(0f, GameScene.Player.transform.position.x, 1);
+                Assert.Equal(0.25f, stats.Hunger.Percents, 2);
+            }
+        }
+
+        [Fact]
+        public void TheRodCastOnTheWaterCatchesAFishWhenPulledInTheBite()
+        {
+            using (var host = Start())
+            {
+                Give(16000303, "Worm", 5);
+                EquipController.Instance.Equip(Give(13000306, "FishingRod"));
+                WalkTo(host, 20f);
+
+                var cast = host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 3", "show Canvas/GameUI/Fishing");
+                Assert.Contains("ProcessThrowWater", cast);
+                Assert.Contains("Fishing/Title: Wait for the bite.", cast);
+                for (int i = 0; i < 120 && Item(14000300) == null; i++)
+                {
+                    host.Play("wait 0.25", "tap Canvas/GameUI/Fishing/Pull/Pull");
+                }
+
+                Assert.Equal(1, Item(14000300).Count);
+                Assert.True(Aggregator().IsEventRecived("GetItem14000300"));
+                Assert.False(FishingSystem.Instance.IsActive);
+                Assert.Contains("Hud/Stats", host.Play("show " + Hud + "Stats"));
+            }
+        }
+
+        [Fact]
+        public void FishingThatRunsOutOfTimeCatchesNothing()
+        {
+            using (var host = Start())
+            {
+                Give(16000303, "Worm", 5);
+                EquipController.Instance.Equip(Give(13000306, "FishingRod"));
+                WalkTo(host, 20f);
+
+                var printed = host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 64");
+
+                Assert.Contains("[DevToDev] Game Fishing=False", printed);
+                Assert.Null(Item(14000300));
+                Assert.False(FishingSystem.Instance.IsActive);
+            }
+        }
+
+        [Fact]
+        public void TheChristmasTreeGivesItsGiftsADayAfterItWasVisited()
+        {
+            using (var host = Start())
+            {
+                WalkTo(host, 12f);
+                Use(host);
+                Assert.Contains("TimeCanvas(Clone)/Text: 23:59:5", host.Play("show XMassTree"));
+
+                GameObject.Find("XMassTree").GetComponent<XMassInteractable>()._growTime = DateTime.Now.AddSeconds(-1);
+                host.Play("wait 0.5");
+                var printed = Use(host);
+
+                Assert.Contains("Interaction Started XMassGifts", printed);
+                Assert.Equal(1, Item(10000303).Count);
+                Assert.Equal(3, Item(14000303).Count);
+            }
+        }
+
+        [Fact]
+        public void TheCrateGivesItsLootAndAFullInventoryLeavesTheRestInASack()
+        {
+            using (var host = Start())
+            {
+                for (int i = 0; i < 11; i++)
+                {
+                    Give(10000302, "Wheat", 30);
+                }
+                WalkTo(host, -8f);
+                Use(host);
+                Assert.Contains("Inventory is full!", host.Play("show Canvas/Tips"));
+                var sack = GameObject.Find("Sack(Clone)").GetComponent<DropBase>();
+                Assert.Equal(new[] { "FlintAxe", "Worm" }, sack.DropItems.Select(x => x.Name).ToArray());
+
+                ItemStorageManager.Discard(Item(10000302), 60);
+                Assert.Contains("Interaction Started Sack", Use(host));
+                Assert.Equal(5, Item(16000303).Count);
+            }
+        }
+
+        [Fact]
+        public void SeedsPlantedInTheFarmPlotGrowForAnHourAndAreThenGathered()
+        {
+            using (var host = Start())
+            {
+                Give(10000301, "Seeds", 2);
+                WalkTo(host, 8f);
+                var menu = host.Play("axis Use X Axis 1", "wait 0.1", "show " + Hud + "SmartUse");
+                Assert.Contains("Options/Option(Clone): Plant", menu);
+                var inventory = "Canvas/GameUI/PlayerCanvas/InventoryMenu/";
+                Assert.Contains("Transfer/Tip: Place Seeds here.", host.Play("axis Use X Axis 0", "wait 0.5", "show " + inventory + "Transfer"));
+
+                host.Play("tap " + inventory + "Inventory/Grid/Slot(Clone)", "tap " + inventory + "Transfer/Move", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close", "wait 1");
+                Assert.Equal(1, Item(10000301).Count);
+                Assert.Contains("TimeCanvas(Clone)/Text: 00:59:5", host.Play("show FarmPlot"));
+
+                GameObject.Find("FarmPlot").GetComponent<FarmInteractable>()._growTime = DateTime.Now.AddSeconds(-1);
+                Assert.Contains("TimeCanvas(Clone)/Text: Grown!", host.Play("wait 1.1", "show FarmPlot"));
+                var gathered = host.Play("axis Use X Axis 1", "wait 0.1", "show " + Hud + "SmartUse/Options", "axis Use X Axis 0", "wait 1.5");
+                Assert.Contains("Options/Option(Clone): Gather Loot", gathered);
+                Assert.Equal(3, Item(10000302).Count);
+                Assert.Equal(2, Item(10000301).Count);
+                Assert.Contains("Options/Option(Clone): Plant", host.Play("axis Use X Axis 1", "wait 0.1", "show " + Hud + "SmartUse/Options", "axis Use X Axis 0"));
+            }
+        }
+
+        [Fact]
+        public void TheStatsTickEachSecondEatingFromTheHungerBarRestoresThemAndTheyAreSaved()
+        {
+            using (var host = Start())
+            {
+                Give(14000300, "Fish", 2);
+                var stats = PlayerStats.Instance;
+                var hunger = stats.Hunger.CurrentValue;
+                host.Play("wait 10");
+                Assert.InRange(hunger - stats.Hunger.CurrentValue, 7.5f, 9.2f);
+
+                hunger = stats.Hunger.CurrentValue;
+                var eaten = host.Play("tap " + Hud + "Stats/Hunger", "tap Canvas/GameUI/PlayerCanvas/InventoryMenu/Inventory/Use", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close", "show " + Hud + "Stats/Hunger");
+                Assert.Contains("Eat Food : [FoodRegen 150;", eaten);
+                Assert.Contains("Hunger/Text: " + Mathf.Round(stats.Hunger.Percents * 100), eaten);
+                Assert.InRange(stats.Hunger.CurrentValue - hunger, 149f, 150f);
+                Assert.Equal(1, Item(14000300).Count);
+                Assert.True(Aggregator().IsEventRecived("Eat"));
+
+                // Energy grows by one for every whole five minutes the game was closed.
+                stats.Energy.CurrentValue = 50f;
+                SaveController.Instance.SaveAll(SaveController.GlobalSaveId);
+                DataBasePrefs.WriteKey("PLAYER_EnergyTime", DateTime.Now.AddMinutes(-17));
+                SaveController.Instance.LoadAll();
+                Assert.Equal(53f, stats.Energy.CurrentValue);
+            }
+        }
+
+        [Fact]
+        public void AttacksDrawStaminaThatRefillsAndSwimmingInTheSeaDrainsIt()
+        {
+            using (var host = Start())
+            {
+                var fill = GameObject.Find(Hud + "Stamina").GetComponent<GALMEZA.Survival.UI.StaminaUIController>();
+                EquipController.Instance.Equip(Give(13000300, "FlintAxe"));
+                host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack");
+                Assert.Equal(0.93f, ((UnityEngine.UI.Image)Make.Get(fill, "_fillImage")).fillAmount, 3);
+                Assert.True(GameObject.Find(Hud + "Stamina/Panel"));
+                host.Play("wait 3");
+                Assert.Equal(1f, ((UnityEngine.UI.Image)Make.Get(fill, "_fillImage")).fillAmount, 3);
+
+                // Off the island's edge the player falls into the sea and swims.
+                var ground = GameObject.Find("Ground").GetComponent<BoxCollider>().bounds;
+                var edge = ground.center.x + ground.size.x / 2f;
+                GameScene.Player.transform.position = new Vector3(edge - 1f, 1.1f, 0f);
+                host.Play("axis Horizontal 0.5", "wait 2", "axis Horizontal 0", "wait 2");
+                Assert.Equal(PersonInput.PersonMoveState.Swim, PersonInput.Instance.ForceState);
+                Assert.InRange(((UnityEngine.UI.Image)Make.Get(fill, "_fillImage")).fillAmount, 0.9f, 0.98f);
+            }
+        }
+
+        [Fact]
+        public void TheDailyBonusAndThePremiumAccountAddExperienceAndAreListedAndSaved()
+        {
+            using (var host = Start())
+            {
+                Assert.Contains("Effects/Effect/Description: +50% 100/100", host.Play("show " + Hud + "Effects"));
+
+                DataBaseManager.GameDataBase.WriteSingle(new GALMEZA.Survival.Shop.ShopHistoryData { ShopId = 1001, TransactionsCount = 1 });
+                SaveController.Instance.SaveAll(SaveController.GlobalSaveId);
+                SaveController.Instance.LoadAll();
+                PlayerLevelManager.Instance.AddExperience(10f);
+                Assert.Equal(20f, PlayerLevelManager.Instance.Experience);
+                Assert.Contains("Effect/Text: PremiumAccount", host.Play("show " + Hud + "Effects"));
+
+                SaveController.Instance.SaveAll(SaveController.GlobalSaveId);
+                Assert.Equal("DailyExperience,PremiumAccount", DataBasePrefs.GetKey<string>("EFFECTS_ID"));
+            }
+        }
+
+        [Fact]
+        public void TheBucketFillsFromTheWaterAndTheBowPistolAndCrossbowSpendTheirSupplyOnTheTree()
+        {
+            using (var host = Start())
+            {
+                EquipController.Instance.Equip(Give(13000305, "WoodBucket"));
+                WalkTo(host, 20f);
+                host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 1");
+                Assert.Equal(1, Item(14000302).Count);
+
+                var health = GameObject.Find("Tree").GetComponent<GALMEZA.Survival.Environment.EnvironmentObject>().DamageReciever.Health;
+                Give(16000300, "ReedArrow", 3);
+                EquipController.Instance.Equip(Give(13000302, "HuntingBow"));
+                WalkTo(host, -12f);
+                Assert.Contains("[ArrowScript] Launch ReedArrow", host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 1"));
+                Assert.Equal(2, EquipController.Instance.equipStorage.FilteredRecord(x => x.Id == 16000300).Count);
+                // 10 + 5 + 5 damage, halved: the arrow's penetration is half the tree's defence.
+                Assert.Equal(50f, health.CurrentValue);
+
+                Give(16000302, "LeadBullet", 2);
+                EquipController.Instance.Equip(Give(13000304, "FlintPistol"));
+                host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 1");
+                Assert.Equal(15f, health.CurrentValue);
+
+                Give(16000301, "IronBolt", 2);
+                EquipController.Instance.Equip(Give(13000303, "HeavyCrossbow"));
+                host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 1");
+                Assert.False(GameObject.Find("Tree"));
+                Assert.Equal(1, EquipController.Instance.equipStorage.FilteredRecord(x => x.Id == 16000301).Count);
+            }
+        }
+
+        [Fact]
+        public void ArmourWearsOnlyUnderHitsThatPenetrateIt()
+        {
+            using (var host = Start())
+            {
+                EquipController.Instance.Equip(Give(12000300, "PalmArmour"));
+                var armour = EquipController.Instance.equipStorage.FilteredRecord(x => x.Id == 12000300);
+                var damage = PlayerStats.Instance.DamageReciever;
+
+                damage.GetDamage(50f, 0f);
+                Assert.Equal(100, armour.Durability);
+                damage.GetDamage(50f, 10f);
+                Assert.Equal(95, armour.Durability);
+            }
+        }
+
+        [Fact]
+        public void InteractablesOutOfReachAllLeaveTheTriggerInOneFrame()
+        {
+            using (var host = Start())
+            {
+                var trigger = InteractionTrigger.Instance;
+                trigger.Spawn(GameObject.Find("Bed").GetComponent<InteractableBase>());
+                trigger.Spawn(GameObject.Find("Bush").GetComponent<InteractableBase>());
+                Engine.Step();
+                Assert.Null(trigger.Closest);
+            }
+        }
+    }
+}

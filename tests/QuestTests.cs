@@ -1,0 +1,168 @@
+using System.IO;
+using GALMEZA.Portable.Singletons;
+using GALMEZA.SaveSystem.Database;
+using GALMEZA.Survival.Inventory;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Quests, tutorial hints and tips in GameScene.</summary>
+    public class QuestTests
+    {
+        private const string Hud = "Canvas/GameUI/Hud/";
+        private const string Info = "QuestCanvas/Window/Info";
+        private const string Craft = "Canvas/GameUI/PlayerCanvas/CraftingMenu";
+        private const string Attack = "tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack";
+
+        private static string SlotSave
+        {
+            get { return Path.Combine(Application.persistentDataPath, "1AndroidGameUltimate.db"); }
+        }
+
+        private static string Use(TestHost host)
+        {
+            return host.Play("axis Use X Axis 1", "wait 0.1", "axis Use X Axis 0", "wait 1.5");
+        }
+
+        [Fact]
+        public void QuestLogGivesTheFirstQuestThatOpeningTheInventoryCompletesAndItsRewardFollowsUp()
+        {
+            using (var host = new TestHost())
+            {
+                host.StartGame();
+
+                var given = host.Play("tap " + Hud + "Quests", "show " + Info);
+                Assert.Contains("Info/Quest/Title: First steps", given);
+                Assert.Contains("Conditions/Slot1/Count: 0/1", given);
+                Assert.Contains("is not interactable", host.Play("tap " + Info + "/Quest/Reward"));
+
+                var done = host.Play("tap " + Hud + "HudMenu/Inventory", "show " + Info, "tap " + Info + "/Quest/Reward", "show " + Info);
+                Assert.Contains("Conditions/Slot1/Count: 1/1", done);
+                Assert.Contains("[Wallet] +10 GOLD", done);
+                Assert.Contains("Info/Quest/Title: Gatherer", done);
+
+                Assert.Contains("QuestView(Clone)/Text: First steps", host.Play("tap QuestCanvas/Window/Completed", "show QuestCanvas/Window/List"));
+
+                host.Play("tap QuestCanvas/Window/Close", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close", "axis Horizontal -0.5", "wait 1.3", "axis Horizontal 0", "wait 0.2");
+                // The quest log's trigger does not give the finished quest again.
+                var gathered = Use(host) + host.Play("tap " + Hud + "Quests", "tap QuestCanvas/Window/Active", "show QuestCanvas/Window");
+                Assert.Contains("Conditions/Slot1/Count: 2/2", gathered);
+                Assert.DoesNotContain("Text: First steps", gathered);
+            }
+        }
+
+        [Fact]
+        public void TheCratesAxeGivesTheLumberjackQuestThatChoppingTheTreeCompletes()
+        {
+            using (var host = new TestHost())
+            {
+                host.StartGame();
+                host.Play("axis Horizontal -0.5", "wait 2.633", "axis Horizontal 0", "wait 0.2");
+                Use(host);
+                host.Play("tap " + Hud + "HudMenu/Inventory", "tap Canvas/GameUI/PlayerCanvas/InventoryMenu/Inventory/Grid/Slot(Clone)#1",
+                    "tap Canvas/GameUI/PlayerCanvas/InventoryMenu/Inventory/Use", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close",
+                    "axis Horizontal -0.5", "wait 1.3", "axis Horizontal 0", "wait 0.2", Attack, "wait 1", Attack, "wait 1");
+
+                var chopped = host.Play("tap " + Hud + "Quests", "show " + Info, "tap QuestCanvas/Window/Close");
+                Assert.Contains("Info/Quest/Title: Lumberjack", chopped);
+                Assert.Contains("Conditions/Slot1/Count: 1/1", chopped);
+                Assert.Contains("Conditions/Slot2/Count: 4/5", chopped);
+
+                var done = host.Play(Attack, "wait 1", "tap " + Hud + "Quests", "show " + Info, "tap " + Info + "/Quest/Reward");
+                Assert.Contains("Conditions/Slot2/Count: 5/5", done);
+                Assert.Contains("[Wallet] +25 GOLD", done);
+            }
+        }
+
+        [Fact]
+        public void SleepingMakesThePlayerHungryWhichGivesTheQuestThatEatingCompletes()
+        {
+            using (var host = new TestHost())
+            {
+                host.StartGame();
+                host.Play("axis Vertical -0.5", "wait 0.7", "axis Vertical 0", "wait 0.2");
+                Use(host);
+                host.Play("axis Vertical 0.5", "wait 0.7", "axis Vertical 0", "axis Horizontal 0.5", "wait 1.3", "axis Horizontal 0", "wait 0.2",
+                    "axis Use X Axis 1", "wait 0.1", "axis Use X Axis 0", "wait 3");
+                Assert.Contains("Info/Quest/Title: Hungry", host.Play("tap " + Hud + "Quests", "show " + Info, "tap QuestCanvas/Window/Close"));
+
+                host.Play("tap " + Hud + "HudMenu/Inventory", "tap Canvas/GameUI/PlayerCanvas/InventoryMenu/Inventory/Grid/Slot(Clone)#4",
+                    "tap Canvas/GameUI/PlayerCanvas/InventoryMenu/Inventory/Use", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close");
+                Assert.Contains("Conditions/Slot1/Count: 1/1", host.Play("tap " + Hud + "Quests", "show " + Info, "tap " + Info + "/Quest/Reward"));
+                Assert.Equal(1, AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.inventoryStorage.FilteredRecord(x => x.Id == 14000501).Count);
+            }
+        }
+
+        [Fact]
+        public void OpeningTheCraftMenuGivesTheQuestThatTakingTheCraftedItemsCompletes()
+        {
+            using (var host = new TestHost())
+            {
+                host.StartGame();
+                host.Play("axis Horizontal -0.5", "wait 5.3", "axis Horizontal 0", "wait 0.2");
+                Use(host);
+                host.Play("tap " + Hud + "HudMenu/Craft", "tap " + Craft + "/Recepies/Recipe", "tap " + Craft + "/Panel/Check/Craft");
+                Wallet.AddCurrency("SOFT", 10);
+                host.Play("tap " + Craft + "/Panel/Progress/Accelerate", "tap " + Craft + "/Panel/Take/Take", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close");
+
+                var done = host.Play("tap " + Hud + "Quests", "show " + Info, "tap " + Info + "/Quest/Reward");
+                Assert.Contains("Info/Quest/Title: Ropemaker", done);
+                Assert.Contains("Conditions/Slot1/Count: 2/2", done);
+                Assert.Contains("[Wallet] +30 GOLD", done);
+            }
+        }
+
+        [Fact]
+        public void QuestsAndReceivedEventsAreSavedWithTheSlotAndComeBackWhenTheGameContinues()
+        {
+            using (var host = new TestHost())
+            {
+                host.StartGame();
+                host.Play("tap " + Hud + "Quests", "tap QuestCanvas/Window/Close", "tap " + Hud + "Pause", "tap Canvas/GameUI/Pause/Exit", "wait 3");
+
+                Assert.Contains("\"OpenMenuQuests\":\"\"", DataBasePrefs.GetKey<string>("EAGGR"));
+                Assert.Contains("\"QuestStates\":{\"501\":1}", DataBasePrefs.GetKey<string>("QUEST_OBSERVER"));
+
+                host.Play("tap Canvas/MainMenu/Play", "wait 3");
+                Assert.True(GameScene.Context.Container.Resolve<EventAggregator>().IsEventRecived("OpenMenuQuests"));
+                Assert.Contains("Info/Quest/Title: First steps", host.Play("tap " + Hud + "Quests", "show " + Info));
+            }
+        }
+
+        [Fact]
+        public void TipsShowInTheirLanguageUntilTheyRunOut()
+        {
+            using (var host = new TestHost())
+            {
+                host.StartGame();
+
+                Assert.Contains("Tips/Panel/Text: New quest!", host.Play("tap " + Hud + "Quests", "wait 2.9", "show Canvas/Tips"));
+                Assert.Contains("no active object", host.Play("wait 0.2", "show Canvas/Tips/Panel"));
+            }
+        }
+
+        [Fact]
+        public void HintsOfAContinuedGameFollowItsEventsUntilThePlayerTurnsThemOffAndAreSaved()
+        {
+            using (var host = new TestHost())
+            {
+                File.Create(SlotSave).Dispose();
+                host.StartGame();
+
+                var first = host.Play("tap " + Hud + "HudMenu/Inventory", "wait 2", "show HelperCanvas");
+                Assert.Contains("TopCenter/Message: Open the craft tab to make tools.", first);
+                var craft = host.Play("tap HelperCanvas/Panel/TopCenter/Close", "tap Canvas/GameUI/PlayerCanvas/Tabs/Craft", "wait 2", "show HelperCanvas");
+                Assert.Contains("TopLeft/Message: Choose a recipe.", craft);
+
+                host.Play("tap HelperCanvas/Panel/TopLeft/Optional/Hints", "tap HelperCanvas/Panel/TopLeft/Close");
+                Assert.Equal(0, PlayerPrefs.GetInt("helper_state"));
+                Assert.Contains("no active object", host.Play("tap Canvas/GameUI/PlayerCanvas/Tabs/Close", "tap " + Hud + "HudMenu/Shop", "wait 2", "show HelperCanvas/Panel/TopCenter"));
+
+                host.Play("wait 61");
+                Assert.Contains("<HelperMessageType>CraftSelectItem</HelperMessageType>", DataBasePrefs.GetKey<string>("helperLocalProgress"));
+            }
+        }
+    }
+}

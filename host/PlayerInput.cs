@@ -18,6 +18,8 @@ namespace Host
     public sealed class PlayerInput
     {
         private readonly TextWriter _output;
+        /// <summary>The joystick axes held away from zero: each is a finger on the screen.</summary>
+        private readonly HashSet<string> _heldAxes = new HashSet<string>();
 
         public PlayerInput(TextWriter output)
         {
@@ -61,7 +63,17 @@ namespace Host
                     break;
                 case "axis":
                     var last = rest.LastIndexOf(' ');
-                    CnInputManager.SetAxis(rest.Substring(0, Math.Max(last, 0)), float.Parse(rest.Substring(last + 1), CultureInfo.InvariantCulture));
+                    var axis = rest.Substring(0, Math.Max(last, 0));
+                    var value = float.Parse(rest.Substring(last + 1), CultureInfo.InvariantCulture);
+                    CnInputManager.SetAxis(axis, value);
+                    if (value != 0f)
+                    {
+                        _heldAxes.Add(axis);
+                    }
+                    else
+                    {
+                        _heldAxes.Remove(axis);
+                    }
                     break;
                 case "button":
                     // "button <name> [x y]": a tap, at a screen point when given (e.g. "button Map Screen Touch 920 460").
@@ -91,7 +103,10 @@ namespace Host
                     _output.WriteLine("[Host] unknown command: " + command);
                     return;
             }
+            // The host is the device: a held axis, and a button during its frame, is a finger on the screen.
+            Input.SetTouchCount(_heldAxes.Count + (command == "button" ? 1 : 0));
             Engine.Step();
+            Input.SetTouchCount(_heldAxes.Count);
         }
 
         /// <summary>
@@ -200,6 +215,10 @@ namespace Host
             foreach (var text in go.GetComponentsInChildren<Text>())
             {
                 _output.WriteLine("[Show] " + PathOf(text.transform) + ": " + text.text);
+            }
+            foreach (var field in go.GetComponentsInChildren<InputField>())
+            {
+                _output.WriteLine("[Show] " + PathOf(field.transform) + ": " + field.text);
             }
         }
 

@@ -8,14 +8,21 @@ public static class TimeManager
 {
     private const string FIRST_LAUNCH_KEY = "FIRST_LAUNCH_TIME";
 
-    private static readonly DateTime _launchTime = DateTime.Now;
+    private static DateTime _launchTime;
 
     /// <summary>
-    /// The device clock at launch, advanced by the engine's real-time clock.
+    /// The device clock at launch (read on first use), advanced by the engine's real-time clock.
     /// </summary>
     public static DateTime CurrentDateTime
     {
-        get { return _launchTime.AddSeconds(Time.realtimeSinceStartup); }
+        get
+        {
+            if (_launchTime == default(DateTime))
+            {
+                _launchTime = DateTime.Now.AddSeconds(-Time.realtimeSinceStartup);
+            }
+            return _launchTime.AddSeconds(Time.realtimeSinceStartup);
+        }
     }
 
     /// <summary>

@@ -4,8 +4,12 @@ using System.Linq;
 using GALMEZA.Patterns;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Survival.Build;
+using GALMEZA.Survival.Chests;
 using GALMEZA.Survival.Craft;
+using GALMEZA.Survival.DataBase;
+using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.Inventory;
+using GALMEZA.Survival.Person.Equip;
 using GALMEZA.Survival.UI;
 using Host;
 using UnityEngine;
@@ -59,9 +63,11 @@ namespace Game.Tests
             return matrix.Elements.SelectMany(x => x).SelectMany(x => x).Where(x => x != null).Distinct().ToArray();
         }
 
+        private static ItemStorageManager Storage => AutoSingletonMonoBehaviour<ItemStorageManager>.Instance;
+
         private static int Count(int id)
         {
-            return AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.inventoryStorage.AllRecords.Where(x => x.Id == id).Sum(x => x.Count);
+            return Storage.inventoryStorage.AllRecords.Where(x => x.Id == id).Sum(x => x.Count);
         }
 
         [Fact]
@@ -189,6 +195,54 @@ namespace Game.Tests
                 Assert.False(near.gameObject.activeSelf);
                 var stone = Pieces().Single(x => x.name.StartsWith("StoneFoundation"));
                 Assert.Equal(near.transform.position, stone.transform.position);
+            }
+        }
+
+        [Fact]
+        public void BreakingAFoundationWithTheAxeBringsDownTheWallOnIt()
+        {
+            using (var host = Start())
+            {
+                Walk(host, -18f);
+                OpenBuildMenu(host);
+                host.Play("tap " + BuildMenu + "Recepies/Recipe", "wait 0.5", "tap " + Build + "Accept", "wait 0.5", "tap " + Build + "Cancel",
+                    "tap Canvas/GameUI/Hud/HudMenu/Build", "tap " + BuildMenu + "Recepies/Recipe#2", "wait 0.5", "tap " + Build + "Accept", "wait 0.5",
+                    "tap " + Build + "Cancel");
+                var wall = Pieces().Single(x => x.BuildType == BuildType.Wall);
+                Storage.Add(new ItemRecord(13000300, "FlintAxe", 1));
+                EquipController.Instance.Equip(Storage.inventoryStorage.FilteredRecord(x => x.Id == 13000300));
+
+                // The foundation has 40 health; the axe takes 20 a hit.
+                const string attack = "tap Canvas/GameUI/Hud/Controlls/ControllsPanel/AttackPanel/Attack";
+                host.Play(attack, "wait 1");
+                Assert.Equal(2, Pieces().Length);
+                Assert.Contains("Move Wall To Free Position", host.Play(attack, "wait 1"));
+                Assert.Empty(Pieces());
+                Assert.Equal(-3.5f, wall.transform.position.y, 3);
+            }
+        }
+
+        [Fact]
+        public void AChestBuiltFromTheInventoryOpensAndKeepsItsItems()
+        {
+            using (var host = new TestHost())
+            {
+                host.StartGame();
+                Storage.Add(new ItemRecord(15000100, "SmallChest", 1));
+                Storage.Add(new ItemRecord(14000100, "Berries", 6));
+                const string grid = "Canvas/GameUI/PlayerCanvas/InventoryMenu/Inventory/Grid/", chest = "Canvas/GameUI/PlayerCanvas/InventoryMenu/Chest";
+                host.Play("axis Screen Touch Y -1", "wait 5", "axis Screen Touch Y 0", "tap Canvas/GameUI/Hud/HudMenu/Inventory", "tap " + grid + "Slot(Clone)",
+                    "tap " + grid + "Info(Clone)/Actions/Action", "wait 0.5", "tap " + Build + "Accept", "wait 0.5", "axis Vertical 0.5", "wait 0.6", "axis Vertical 0", "wait 0.2");
+                Assert.Equal(0, Count(15000100));
+
+                Assert.Equal(4, (Use(host) + host.Play("show " + chest)).Split('\n').Count(x => x.Contains("Chest/Grid/Slot(Clone)/Text")));
+                host.Play("drag " + grid + "Slot(Clone)#2 " + chest + "/Grid/Slot(Clone)#2");
+                var handler = UnityEngine.Object.FindObjectsOfType<ChestBase>().Single(x => x.name == "SmallChest(Clone)").InstanceSave.HandlerId;
+                Assert.Equal(6, DataBaseManager.GameDataBase.Table<ItemRecord>().Single(x => x.HandlerId == handler).Count);
+
+                host.Play("tap Canvas/GameUI/PlayerCanvas/Tabs/Close", "tap Canvas/GameUI/Hud/Pause", "tap Canvas/GameUI/Pause/Exit", "wait 3",
+                    "tap Canvas/MainMenu/Play", "wait 3");
+                Assert.Contains("Chest/Grid/Slot(Clone)/Text: 6", Use(host) + host.Play("show " + chest));
             }
         }
     }

@@ -136,6 +136,8 @@ namespace Game.Tests
                 Assert.Contains("Interaction Started Wolf(Clone) (GALMEZA.Survival.AI.Tame.TameState)", printed);
                 Assert.Contains("Transfer/Tip: Place Animal Feed here.", printed);
                 Assert.Contains("[DevToDev] Game AnimalTamed=Wolf", printed);
+                var events = GameScene.Context.Container.Resolve<EventAggregator>();
+                Assert.Equal("400", events.GetEventValue("Tame"));
                 Assert.Equal(1, AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.inventoryStorage.FilteredRecord(x => x.Name == "Berries").Count);
                 Assert.Equal(2, AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.inventoryStorage.FilteredRecord(x => x.Name == "AnimalFeed").Count);
                 Assert.True(wolf.SmartAiTame.IsTamed);
@@ -151,6 +153,7 @@ namespace Game.Tests
                 Assert.Equal(wolf.SmartAiTame.Hunger.Percents, hunger.fillAmount);
 
                 Assert.Contains("[DevToDev] Game AnimalFeed=0", Use(host));
+                Assert.Equal("400", events.GetEventValue("Feed"));
                 Assert.InRange(wolf.SmartAiTame.Hunger.CurrentValue, 98.5f, 100f);
                 Assert.Contains("OrderDefaultTameState", Use(host));
                 Assert.Equal(States.Idle, State(wolf));

@@ -1,6 +1,7 @@
 using System.IO;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.SaveSystem.Database;
+using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.Inventory;
 using Host;
 using UnityEngine;
@@ -15,6 +16,8 @@ namespace Game.Tests
         private const string Info = "QuestCanvas/Window/Info";
         private const string Craft = "Canvas/GameUI/PlayerCanvas/CraftingMenu";
         private const string Attack = "tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack";
+        private const string Menu = "Canvas/GameUI/PlayerCanvas/InventoryMenu/";
+        private const string Build = Hud + "Controlls/BuildPanel/";
 
         private static string SlotSave
         {
@@ -132,6 +135,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EquippingBuildingAndUsingAWorkbenchAreReportedToTheQuests()
+        {
+            using (var host = new TestHost())
+            {
+                host.StartGame();
+                var events = GameScene.Context.Container.Resolve<EventAggregator>();
+                AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.Add(new ItemRecord(12000100, "LeatherHelmet", 1));
+                host.Play("tap " + Hud + "HudMenu/Inventory", "drag " + Menu + "Inventory/Grid/Slot(Clone) " + Menu + "Equip/Head", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close");
+                Assert.True(events.IsEventRecived("EquipItem12000100"));
+
+                host.Play("axis Horizontal -0.5", "wait 5.3", "axis Horizontal 0", "wait 0.2");
+                Use(host);
+                host.Play("axis Horizontal -0.5", "wait 0.633", "axis Horizontal 0", "axis Screen Touch Y -1", "wait 5", "axis Screen Touch Y 0",
+                    "tap " + Hud + "HudMenu/Build", "tap " + Hud + "BuildMenu/Recepies/Recipe#2", "wait 0.5", "tap " + Build + "Accept", "wait 0.5", "tap " + Build + "Cancel");
+                Assert.Equal("15000211", events.GetEventValue("PlaceItem"));
+
+                host.Play("axis Horizontal -0.5", "wait 0.633", "axis Horizontal 0", "wait 0.2");
+                Use(host);
+                Assert.True(events.IsEventRecived("AddWorkbench1|1"));
+            }
+        }
+
+        [Fact]
         public void TipsShowInTheirLanguageUntilTheyRunOut()
         {
             using (var host = new TestHost())
@@ -140,6 +166,26 @@ namespace Game.Tests
 
                 Assert.Contains("Tips/Panel/Text: New quest!", host.Play("tap " + Hud + "Quests", "wait 2.9", "show Canvas/Tips"));
                 Assert.Contains("no active object", host.Play("wait 0.2", "show Canvas/Tips/Panel"));
+            }
+        }
+
+        [Fact]
+        public void ANewGameTeachesWalkingLookingAndUsingAfterItsOpeningAndTheOpenedHudMenuPointsToTheInventory()
+        {
+            using (var host = new TestHost())
+            {
+                host.StartGame();
+                Assert.Contains("BottomLeft/Message: Drag the left stick to walk.", host.Play("tap CutsceneCanvas/Skip", "wait 1", "show HelperCanvas"));
+                Assert.Contains("BottomLeft/Message", host.Play("wait 8", "show HelperCanvas"));
+
+                var look = host.Play("axis Horizontal 0.5", "wait 0.1", "axis Horizontal 0", "wait 9", "show HelperCanvas");
+                Assert.Contains("TopCenter/Message: Swipe the right side of the screen to look around.", look);
+                var use = host.Play("axis Screen Touch X 5", "wait 2.2", "axis Screen Touch X 0", "wait 2", "show HelperCanvas");
+                Assert.Contains("TopCenter/Message: Tap Use to pick up what lies in front of you.", use);
+                Assert.Contains("no active object", Use(host) + host.Play("show HelperCanvas/Panel/TopCenter"));
+
+                var menu = host.Play("tap " + Hud + "HudMenu/Close", "tap " + Hud + "Menu", "wait 2", "show HelperCanvas");
+                Assert.Contains("TopCenter/Message: Open the menu to see your inventory.", menu);
             }
         }
 

@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 using System.Linq;
 using GALMEZA.Portable.Singletons;
@@ -23,10 +22,12 @@ namespace Game.Tests
     {
         private const string Map = "Canvas/GameUI/GlobalMap/Panel/";
 
+        /// <summary>Into the game, past the new game's opening cutscene.</summary>
         private static TestHost Start()
         {
             var host = new TestHost();
             host.StartGame();
+            host.Play("tap CutsceneCanvas/Skip", "wait 1");
             return host;
         }
 
@@ -37,11 +38,11 @@ namespace Game.Tests
         }
 
         /// <summary>Taps the map where the island's middle shows.</summary>
-        private static string TapIsland(TestHost host, string name)
+        private static void TapIsland(TestHost host, string name)
         {
             var island = GameObject.Find("Islands/" + name).GetComponent<IslandInfo>();
             var point = GlobalMapController.Instance.camera.WorldToScreenPoint(island.transform.position + island.size / 2f);
-            return host.Play(string.Format(CultureInfo.InvariantCulture, "button Map Screen Touch {0:0} {1:0}", point.x, point.y), "wait 0.1");
+            host.Play(string.Format(CultureInfo.InvariantCulture, "button Map Screen Touch {0:0} {1:0}", point.x, point.y), "wait 0.1");
         }
 
         private static string Restart(TestHost host)
@@ -137,6 +138,7 @@ namespace Game.Tests
                 var wreck = UnityEngine.Object.FindObjectOfType<ShipWreckGenerator>();
                 Assert.True(wreck.IsActive);
                 Assert.Equal(3, wreck.spawned.Count);
+                Assert.Equal(new[] { 10000703, 10000704 }, wreck.spawned[0].GetComponent<GALMEZA.Survival.Interact.DropBase>().DropItems.Select(x => x.Id));
                 Assert.True(GlobalMapPointers.Instance.SpawnedInfos.ContainsKey(wreck.transform));
                 var crates = wreck.spawned.Select(x => x.transform.position).ToArray();
                 var firstWreck = PlayerPrefs.GetString("FIRST_WRECK");

@@ -4,8 +4,10 @@ using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
 using GALMEZA.Reusable.Scriptable;
 using GALMEZA.Survival.Build;
+using GALMEZA.Survival.Chests;
 using GALMEZA.Survival.Craft;
 using GALMEZA.Survival.Craft.UI;
+using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.Environment;
 using GALMEZA.Survival.Interact;
 using GALMEZA.Survival.SaveLoadModule;
@@ -16,7 +18,7 @@ namespace Host
 {
     /// <summary>
     /// GameScene's craft and build: the workbench, the craft menu in the player canvas, the build menu, the upgrade
-    /// panel, and the building pieces' prefabs.
+    /// panel, and the prefabs of the building pieces and of the inventory's chests.
     /// </summary>
     public static partial class GameScene
     {
@@ -62,6 +64,11 @@ namespace Host
             Resources.RegisterPrefab("BuildPrimitives/Wooden/WoodenWall", () => Piece<BuildObject>("WoodenWall", BuildType.Wall, carcass, dot, 0));
             Resources.RegisterPrefab("BuildPrimitives/Stone/StoneFoundation",
                 () => Piece<BuildData>("StoneFoundation", BuildType.Foundation, carcass, dot, 0));
+            // The inventory's chests are built as free-standing furniture.
+            foreach (var chest in new[] { "SmallChest", "LargeChest" })
+            {
+                Resources.RegisterPrefab("BuildPrimitives/" + chest, () => Chest(Piece<BuildObject>(chest, BuildType.Null, carcass, dot, 0)));
+            }
         }
 
         /// <summary>The craft menu: the recipe list and the panel with its check, progress and take parts.</summary>
@@ -201,14 +208,14 @@ namespace Host
         /// <summary>
         /// A building piece as the prefab holds it after the editor's "Init Colliders" and "Find Interactables": its
         /// collider and its upgrade switched off until it is placed. upgradeId is the UltimateData id that the upgrade's
-        /// "Initialize" looks up by the piece's name (0: no upgrade).
+        /// "Initialize" looks up by the piece's name (0: no upgrade). Size keeps its default, one cell up, so that
+        /// FindDependencies finds what rests on the piece on each side.
         /// </summary>
         private static GameObject Piece<T>(string name, BuildType type, CarcassData carcass, GameObject dot, int upgradeId) where T : BuildObject
         {
             var go = new GameObject(name);
             var piece = go.AddComponent<T>();
             piece.BuildType = type;
-            piece.Size = Vector3.one;
             piece.Tags = new[] { "Terrain" };
             piece.combineDeactivate = new GameObjectVector3Pair[0];
             var box = go.AddComponent<BoxCollider>();
@@ -226,12 +233,30 @@ namespace Host
             }
             Make.Set(piece, "_activateBehaviours", behaviours.ToArray());
             go.AddComponent<InstanceSave>();
+            if (type != BuildType.Null)
+            {
+                // A wall or foundation can be broken; its health comes from SourceBalance by its name.
+                Make.Set(go.AddComponent<EnvironmentObject>(), "_balance", new SourceBalance());
+            }
             if (piece is BuildData data)
             {
                 data.CarcassAsset = carcass;
                 data.VisualDotPrefab = dot;
                 data.DotsData = new ConnectionDot[0];
             }
+            return go;
+        }
+
+        /// <summary>A chest piece as "Initialize Chest" leaves it: its capacity from the balance, shut until placed.</summary>
+        private static GameObject Chest(GameObject go)
+        {
+            var box = go.GetComponent<BoxCollider>();
+            box.size = new Vector3(1f, 1f, 0.6f);
+            box.center = Vector3.up * 0.5f;
+            var chest = go.AddComponent<ChestBase>();
+            chest.ChestInitialize();
+            chest.enabled = false;
+            Make.Set(go.GetComponent<BuildObject>(), "_activateBehaviours", new MonoBehaviour[] { chest });
             return go;
         }
     }

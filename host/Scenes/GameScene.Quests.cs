@@ -32,6 +32,9 @@ namespace Host
             {
                 button.onClick.AddPersistentListener<string>(reporter.ReportUIEvent, button.name);
             }
+            // The HUD menu opens and closes from the HUD; open, it is the HUD that the goal and stats hints wait for.
+            Make.Button("Menu", Hud.transform).onClick.AddPersistentListener<bool>(hudMenu.SetActive, true);
+            Make.Button("Close", hudMenu.transform).onClick.AddPersistentListener<bool>(hudMenu.SetActive, false);
 
             Manager<HelperController>().gameObject.AddComponent<HelperEventListener>();
             // Opening the game menu is a tutorial event.

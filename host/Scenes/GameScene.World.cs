@@ -26,12 +26,10 @@ namespace Host
     /// </summary>
     public static partial class GameScene
     {
-        public static readonly Vector3 BoatPosition = new Vector3(16f, 0f, 1.6f);
-
         static partial void BuildWorld()
         {
             var boat = Make.Component<BoatController>("Boat");
-            boat.transform.position = BoatPosition;
+            boat.transform.position = new Vector3(16f, 0f, 1.6f);
             boat.gameObject.layer = 29;
             boat.gameObject.AddComponent<OutlineEffector>();
             boat._agent = boat.gameObject.AddComponent<NavMeshAgent>();
@@ -41,7 +39,7 @@ namespace Host
             deck.size = new Vector3(3f, 3f, 2f);
             deck.center = new Vector3(0f, -1f, 0f);
             Make.Set(boat, "_boxCollider", deck);
-            // The player sails with the boat saved last: a saved voyage reloads onto it.
+            // The scene's one boat is preset, so that a voyage loaded from the save finds it before the player is aboard.
             Manager<BoatManager>().boatController = boat;
 
             BuildGlobalMap();

@@ -1,5 +1,5 @@
--- Craft and build: the items they use and the driftwood that gives the resources, the recipes (by hand, at the workbench, the build menu's type 6), the
--- workbench, and the building upgrade. Ids n = 200-299.
+-- Craft and build: the items they use and the driftwood that gives the resources, the recipes (by hand, at the workbench, the build menu's type 6; the
+-- inventory's chests by hand and at the workbench), the workbench, and the building upgrade. Ids n = 200-299.
 INSERT INTO UltimateData (Id, PropertyName, Value) VALUES
  (10000200, 'Name', 'Branch'),
  (10000201, 'Name', 'Flint'),
@@ -17,7 +17,9 @@ INSERT INTO CraftPivot (RecepieId, PlayerLevel, WorkbenchType, WorkbenchLevel, T
  (202, 5, 1, 1, 30, 13000200, 1, 1),
  (203, 1, 0, 0, 10, 15000211, 2, 1),
  (210, 1, 6, 0, 0, 15000210, 1, 1),
- (211, 1, 6, 0, 0, 15000211, 1, 1);
+ (211, 1, 6, 0, 0, 15000211, 1, 1),
+ (204, 1, 0, 0, 10, 15000100, 1, 1),
+ (205, 1, 1, 1, 30, 15000101, 1, 1);
 
 -- Recipe 220 has no pivot: it is the price of the upgrade below.
 INSERT INTO CraftTable (RecepieId, ResourceId, ResourceCount) VALUES
@@ -29,6 +31,8 @@ INSERT INTO CraftTable (RecepieId, ResourceId, ResourceCount) VALUES
  (203, 10000200, 4),
  (210, 10000200, 4),
  (211, 10000200, 2),
+ (204, 10000200, 6), (204, 10000202, 2),
+ (205, 10000200, 8), (205, 10000203, 2),
  (220, 10000201, 3);
 
 INSERT INTO CraftWorkbenchBalance (Name, Level, TimeDiscard, WorkbenchType) VALUES
@@ -40,3 +44,9 @@ INSERT INTO UpgradeBalance (SourceObjectId, TargetObjectId, RecepieId) VALUES
 -- The driftwood beside the spawn gives the resources.
 INSERT INTO SourceDrop (SourceName, DropName, Count, DropChance) VALUES
  ('Driftwood', 'Branch', 12, '1'), ('Driftwood', 'Fiber', 6, '1'), ('Driftwood', 'Flint', 6, '1');
+
+-- The building pieces break under attacks: EnvironmentObject reads their health by name; they drop nothing and never respawn.
+INSERT INTO SourceBalance (SourceName, Id, MaxHealth, Defence, DamageAbsorption, DisplayName, DropPeriod, RespawnTime, InteractTime, FoodChain, Experience) VALUES
+ ('WoodenFoundation', 210, 40, 10, 0, 'Wooden foundation', 40, 0, 1, 0, 0),
+ ('WoodenWall', 211, 30, 10, 0, 'Wooden wall', 30, 0, 1, 0, 0),
+ ('StoneFoundation', 212, 120, 40, 0, 'Stone foundation', 120, 0, 1, 0, 0);

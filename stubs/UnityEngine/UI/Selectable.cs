@@ -97,8 +97,11 @@ namespace UnityEngine.UI
             get { return _minValue; }
             set
             {
-                _minValue = value;
-                Set(_value);
+                if (_minValue != value)
+                {
+                    _minValue = value;
+                    Set(_value);
+                }
             }
         }
 
@@ -107,8 +110,11 @@ namespace UnityEngine.UI
             get { return _maxValue; }
             set
             {
-                _maxValue = value;
-                Set(_value);
+                if (_maxValue != value)
+                {
+                    _maxValue = value;
+                    Set(_value);
+                }
             }
         }
 
@@ -117,8 +123,11 @@ namespace UnityEngine.UI
             get { return _wholeNumbers; }
             set
             {
-                _wholeNumbers = value;
-                Set(_value);
+                if (_wholeNumbers != value)
+                {
+                    _wholeNumbers = value;
+                    Set(_value);
+                }
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Screen, SystemInfo and Input: a fixed 1280x720 device with nothing pressed.
+// Stand-in for UnityEngine's Screen, SystemInfo and Input: a fixed 1280x720 device whose touches the host sets.
 namespace UnityEngine
 {
     public static class Screen
@@ -37,17 +37,26 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Device input; the player's commands reach the game through its UI and CnControls instead.</summary>
+    /// <summary>Device input: the fingers on the screen, which the host sets from the player's joystick and buttons.</summary>
     public static class Input
     {
+        private static int _touchCount;
+
         public static int touchCount
         {
-            get { return 0; }
+            get { return _touchCount; }
         }
 
+        /// <summary>The first finger down is the primary (left) button's press.</summary>
         public static bool GetMouseButton(int button)
         {
-            return false;
+            return button == 0 && _touchCount > 0;
+        }
+
+        /// <summary>Host side: how many fingers are down.</summary>
+        public static void SetTouchCount(int count)
+        {
+            _touchCount = count;
         }
     }
 }

@@ -1,4 +1,5 @@
 using GALMEZA.Survival.Cutscenes;
+using GALMEZA.Survival.HelperSystem;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -69,6 +70,12 @@ namespace GALMEZA.Game.Cutscenes
         {
             Debug.Log("[NewGameCutscene] Complete");
             base.Complete();
+            // The tutorial follows the opening; its hints show one after another: walk, look around, use.
+            foreach (var phase in new[] { HelperEventType.TutorialPhase1, HelperEventType.TutorialPhase2, HelperEventType.TutorialPhase3 })
+            {
+                if (HelperController.HasInstance)
+                    HelperController.Instance.EventListener.AddEvent(phase);
+            }
             SceneManager.UnloadSceneAsync(Scenes.CUTSCENE);
         }
     }

@@ -18,6 +18,7 @@ namespace GALMEZA.Survival.Build
     using GALMEZA.Survival.Environment;
     using Reusable.Scriptable;
     using UnityEngine;
+    using Zenject;
 
     /// <summary>
     /// Drives the placement preview: spawns a piece, moves it to where the camera points every
@@ -66,6 +67,7 @@ namespace GALMEZA.Survival.Build
         }
 
         private IEnumerator _placing;
+        [Inject] private PlayerSignal _playerSignal;
 
         public static event Action<PlacingData> OnPlacingData;
         public static Action<BuildObject> OnStructurePlaced;
@@ -319,6 +321,7 @@ namespace GALMEZA.Survival.Build
                 placingData.BuildObject.Place(null, true);
             }
             placingData.BuildState = BuildState.Builded;
+            _playerSignal?.Fire(EventConstants.Player.PLACE_ITEM, (placingData.CraftPivot != null ? placingData.CraftPivot.ResultId : placingData.ItemRecord.Id).ToString());
             
             SingletonMono<BuildController>.Instance.AudioEvent.Play(PlayerStats.Instance.AudioSource);
             

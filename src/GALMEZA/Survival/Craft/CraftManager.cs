@@ -163,6 +163,9 @@ namespace GALMEZA.Survival.Craft
             // The menus are opened before the setter runs, since the setter fills in the panel and
             // slots.
             ActiveWorkbench = gwb;
+            // A workbench the player uses is one the player has, for the quests.
+            foreach (var balance in gwb.WbBalances)
+                _craftSignal.Fire(EventConstants.Craft.ADD_WORKBENCH, (int)balance.WorkbenchType + "|" + balance.Level, string.Empty);
         }
         
         public void UpdateIdicatiorOnCraftFinished() {

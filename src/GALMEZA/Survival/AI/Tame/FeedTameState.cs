@@ -5,6 +5,7 @@ using UnityEngine;
 namespace GALMEZA.Survival.AI.Tame {
     public class FeedTameState : InteractableBase {
         public SmartAITame Entity;
+        public static event System.Action<SmartAITame> OnFeed;
         public override bool IsActive => Entity && IsFeedEnabled;
         /// <summary>
         /// Feeding is offered only when health is below 30% or hunger below 80%.
@@ -20,6 +21,7 @@ namespace GALMEZA.Survival.AI.Tame {
             // These are flat amounts; for a hunger range of 100, the +500 refills it completely.
             Entity.Health.CurrentValue += 40;
             Entity.Hunger.CurrentValue += 500;
+            OnFeed?.Invoke(Entity);
         }
 
 

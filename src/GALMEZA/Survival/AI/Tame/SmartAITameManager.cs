@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using GALMEZA.Survival.DataBase;
 using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Portable.Pool;
+using Zenject;
 
 namespace GALMEZA.Survival.AI.Tame {
 	public class SmartAITameManager : MonoBehaviour
@@ -13,6 +14,7 @@ namespace GALMEZA.Survival.AI.Tame {
         private SmartAI[] avalibleAnimals;
         [SerializeField]
         SmartAIGroup _tamedGroup;
+        [Inject] private PlayerSignal _playerSignal;
         [SerializeField]
         SmartAIGroup TamedGroup
         {
@@ -44,6 +46,7 @@ namespace GALMEZA.Survival.AI.Tame {
             SeamlessWorld.LocationManager_v2.OnSceneUnloaded += Unload;
 
             SmartAITame.OnTameThis += AddTame;
+            FeedTameState.OnFeed += Feed;
             SaveLoadModule.SaveController.OnSave += Save;
         }
         void OnDisable()
@@ -53,6 +56,7 @@ namespace GALMEZA.Survival.AI.Tame {
             SeamlessWorld.LocationManager_v2.OnSceneUnloaded -= Unload;
 
             SmartAITame.OnTameThis -= AddTame;
+            FeedTameState.OnFeed -= Feed;
             SaveLoadModule.SaveController.OnSave -= Save;
         }
 
@@ -74,6 +78,12 @@ namespace GALMEZA.Survival.AI.Tame {
             // The record is written immediately, so a tame survives even without a later save.
             TamedAnimalSaveData tamedAnimalState = new TamedAnimalSaveData(tame);
             DataBaseManager.GameDataBase.WriteSingle(tamedAnimalState, true);
+            _playerSignal?.Fire(EventConstants.Player.TAME, tame.Entity.Balance.Id.ToString());
+        }
+
+        private void Feed(SmartAITame tame)
+        {
+            _playerSignal?.Fire(EventConstants.Player.FEED, tame.Entity.Balance.Id.ToString());
         }
 
         public void RemoveTame(SmartAI smartAi)

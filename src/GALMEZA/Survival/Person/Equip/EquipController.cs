@@ -11,6 +11,7 @@ using GALMEZA.Survival.Tips;
 using System;
 using System.Linq;
 using UnityEngine;
+using Zenject;
 
 namespace GALMEZA.Survival.Person.Equip
 {
@@ -18,6 +19,7 @@ namespace GALMEZA.Survival.Person.Equip
     {
         public ItemStorage equipStorage = new ItemStorage(1, 20);
         public EquipVisualController EquipVisualManager;
+        [Inject] private InventorySignal _inventorySignal;
 
         [ContextMenu("Init")]
         private void Reset()
@@ -314,6 +316,7 @@ namespace GALMEZA.Survival.Person.Equip
             // receive.
             var newEquipment = equipStorage.FilteredRecord(x => x.Id == record.Id);
             OnRecordEquiped?.Invoke(newEquipment, true, equipable);
+            _inventorySignal?.Fire(EventConstants.Inventory.EQUIP_ITEM, newEquipment.Id.ToString(), string.Empty);
 
             // Equipping a weapon also equips matching supply from the inventory when none of its
             // attack type is equipped yet, through a recursive Equip.

@@ -232,7 +232,8 @@ namespace Game.Tests
                 Storage.Add(new ItemRecord(14000100, "Berries", 6));
                 const string grid = "Canvas/GameUI/PlayerCanvas/InventoryMenu/Inventory/Grid/", chest = "Canvas/GameUI/PlayerCanvas/InventoryMenu/Chest";
                 host.Play("axis Screen Touch Y -1", "wait 5", "axis Screen Touch Y 0", "tap Canvas/GameUI/Hud/HudMenu/Inventory", "tap " + grid + "Slot(Clone)",
-                    "tap " + grid + "Info(Clone)/Actions/Action", "wait 0.5", "tap " + Build + "Accept", "wait 0.5", "axis Vertical 0.5", "wait 0.6", "axis Vertical 0", "wait 0.2");
+                    "tap " + grid + "Info(Clone)/Actions/Action", "wait 0.5", "tap " + Build + "Accept", "wait 0.5",
+                    "axis Vertical 0.5", "wait 0.6", "axis Vertical 0", "wait 0.2");
                 Assert.Equal(0, Count(15000100));
 
                 Assert.Equal(4, (Use(host) + host.Play("show " + chest)).Split('\n').Count(x => x.Contains("Chest/Grid/Slot(Clone)/Text")));

@@ -217,8 +217,9 @@ namespace Game.Tests
         [Fact]
         public void BannerShowsTheServersBannerAndOpensItsStorePage()
         {
-            using (var host = new TestHost(Scenes.BANNER_SCENE))
+            using (var host = new TestHost())
             {
+                host.StartToMenu();
                 var printed = host.Play("wait 1", "show BannerCanvas", "tap BannerCanvas/Banner/Open");
 
                 Assert.Contains("Banner/CloseButton/Text: Close", printed);

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Host
 {
-    /// <summary>MenuScene: the main menu, the gender and name choice, the FPS counter, the daily bonus check and the ads.</summary>
+    /// <summary>MenuScene: the main menu, the gender and name choice, the FPS counter, the daily bonus check, the ads and the cross-promo banner.</summary>
     public static class MenuScene
     {
         public static void Build()
@@ -33,6 +33,8 @@ namespace Host
             Make.Component<FramesCounterManager>("FramesCounterManager");
             Make.Component<DailyBonusController>("DailyBonusController");
             GameScene.BuildAdvertise();
+            // The cross-promo banner shows over the menu.
+            BannerScene.Build();
         }
     }
 }

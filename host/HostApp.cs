@@ -18,13 +18,10 @@ namespace Host
         /// <summary>The fixed addresses written in the code; each is pointed at the content-server folder.</summary>
         private static readonly string[] FixedAddresses = { "http://game-cdn.example", "http://203.0.113.10" };
 
-        public static HostSettings Settings { get; private set; }
-
         public static string CdnPath { get; private set; }
 
         public static void Boot(HostSettings settings, bool withLicence)
         {
-            Settings = settings;
             Engine.Reset();
             Application.Configure(settings.DataPath, settings.PersistentPath, Identifier);
             Resources.Root = Path.Combine(AppContext.BaseDirectory, "Resources");

@@ -42,7 +42,7 @@ namespace Host
             _output.WriteLine("[Host] stopped at frame " + Time.frameCount);
         }
 
-        public void Execute(string line)
+        private void Execute(string line)
         {
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#"))

@@ -60,7 +60,7 @@ internal static class GameConveter
     {
        return ToItemType(ToId(name));
     }  
-    public static int ToItemTypeId(this int id)
+    public static int ToItemTypeId(int id)
     {
        return id / 1000000 - 10;
     }

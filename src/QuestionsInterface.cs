@@ -1,7 +1,6 @@
 using System.Linq;
 using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Portable.Pool;
 using GALMEZA.Patterns;
 using UnityEngine;
 

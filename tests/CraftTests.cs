@@ -1,19 +1,15 @@
-using System;
-using System.Globalization;
 using System.Linq;
 using GALMEZA.Patterns;
-using GALMEZA.Portable.Singletons;
 using GALMEZA.Survival.Build;
 using GALMEZA.Survival.Chests;
 using GALMEZA.Survival.Craft;
 using GALMEZA.Survival.DataBase;
 using GALMEZA.Survival.DataBase.GameClasses;
-using GALMEZA.Survival.Inventory;
 using GALMEZA.Survival.Person.Equip;
 using GALMEZA.Survival.UI;
-using Host;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestHost;
 
 namespace Game.Tests
 {
@@ -29,26 +25,12 @@ namespace Game.Tests
         /// <summary>A new game, and the driftwood gathered: 12 branches, 6 flints, 6 fibers.</summary>
         private static TestHost Start()
         {
-            var host = new TestHost();
-            host.StartGame();
+            var host = InGame();
             // The wallet caches the balances of the slot's id, which the tests before used too.
             Wallet.Load();
-            Walk(host, -16f);
-            Use(host);
+            host.WalkTo(-16f);
+            host.Use();
             return host;
-        }
-
-        /// <summary>Strafes at walking speed (3 a second) to x.</summary>
-        private static void Walk(TestHost host, float x)
-        {
-            var dx = x - GameScene.Player.transform.position.x;
-            var seconds = (Math.Abs(dx) / 3f - 1f / 30f).ToString("0.###", CultureInfo.InvariantCulture);
-            host.Play("axis Horizontal " + (dx > 0 ? "0.5" : "-0.5"), "wait " + seconds, "axis Horizontal 0", "wait 0.2");
-        }
-
-        private static string Use(TestHost host)
-        {
-            return host.Play("axis Use X Axis 1", "wait 0.1", "axis Use X Axis 0", "wait 1.5");
         }
 
         /// <summary>Opens the build menu, first looking down at the ground 3 ahead.</summary>
@@ -62,8 +44,6 @@ namespace Game.Tests
             var matrix = SingletonMono<MatrixManager>.Instance.MatrixList.Single();
             return matrix.Elements.SelectMany(x => x).SelectMany(x => x).Where(x => x != null).Distinct().ToArray();
         }
-
-        private static ItemStorageManager Storage => AutoSingletonMonoBehaviour<ItemStorageManager>.Instance;
 
         private static int Count(int id)
         {
@@ -91,7 +71,7 @@ namespace Game.Tests
 
                 Assert.Equal(2, Count(Cordage));
                 Assert.Contains("Check/Resources/Slot(Clone)/Text: 3/3", printed);
-                Assert.Equal("2", GameScene.Context.Container.Resolve<EventAggregator>().GetEventValue("CompleteCraft" + Cordage));
+                Assert.Equal("2", Events.GetEventValue("CompleteCraft" + Cordage));
             }
         }
 
@@ -100,8 +80,8 @@ namespace Game.Tests
         {
             using (var host = Start())
             {
-                Walk(host, -20f);
-                var printed = Use(host) + host.Play("show " + Menu);
+                host.WalkTo(-20f);
+                var printed = host.Use() + host.Play("show " + Menu);
                 Assert.Contains("Recepies/Recipe/Text: BarkVest", printed);
                 Assert.Contains("Recepies/Recipe/Text: FlintSpear", printed);
                 Assert.Contains("Check/Resources/Slot(Clone)/Text: 0/2", printed);
@@ -130,21 +110,21 @@ namespace Game.Tests
         {
             using (var host = Start())
             {
-                Walk(host, -18f);
+                host.WalkTo(-18f);
                 OpenBuildMenu(host);
                 host.Play("tap " + BuildMenu + "Recepies/Recipe#2", "wait 0.5");
                 Assert.Equal(10, Count(Branch));
                 host.Play("tap " + Build + "Accept", "wait 0.5", "tap " + Build + "Cancel");
                 Assert.Equal(10, Count(Branch));
 
-                Walk(host, -26f);
+                host.WalkTo(-26f);
                 OpenBuildMenu(host, false);
                 host.Play("tap " + BuildMenu + "Recepies/Recipe", "wait 0.5", "tap " + Build + "Accept", "wait 0.5", "tap " + Build + "Rotate", "wait 0.5",
                     "tap " + Build + "Accept");
                 Assert.Equal(2, Count(Branch));
                 Assert.Equal(new[] { 0f, 90f }, Pieces().Select(x => Mathf.Round(x.transform.eulerAngles.y)).OrderBy(x => x));
 
-                host.Play("tap Canvas/GameUI/Hud/Pause", "tap Canvas/GameUI/Pause/Exit", "wait 3", "tap Canvas/MainMenu/Play", "wait 3");
+                host.Restart();
                 Assert.Equal(new[] { "WoodenFoundation", "WoodenFoundation" }, Pieces().Select(x => x.name.Split('(')[0]));
                 var wall = UnityEngine.Object.FindObjectsOfType<BuildObject>().Single(x => x.BuildType == BuildType.Wall);
                 Assert.Equal("(-18.0, 0.0, 3.1)", wall.transform.position.ToString());
@@ -162,10 +142,10 @@ namespace Game.Tests
                 Assert.Equal(2, Count(Wall));
                 Assert.InRange(Wallet.GetCurrency("SOFT"), 10, 19);
 
-                Walk(host, -18f);
+                host.WalkTo(-18f);
                 OpenBuildMenu(host);
                 host.Play("tap " + BuildMenu + "Furniture", "tap " + BuildMenu + "Recepies/Recipe", "wait 0.5", "tap " + Build + "Accept");
-                Walk(host, -24f);
+                host.WalkTo(-24f);
                 host.Play("wait 0.5", "tap " + Build + "Accept");
 
                 Assert.Equal(0, Count(Wall));
@@ -179,16 +159,16 @@ namespace Game.Tests
         {
             using (var host = Start())
             {
-                Walk(host, -18f);
+                host.WalkTo(-18f);
                 OpenBuildMenu(host);
                 host.Play("tap " + BuildMenu + "Recepies/Recipe", "wait 0.5", "tap " + Build + "Accept", "wait 0.5", "tap " + Build + "Accept",
                     "wait 0.5", "tap " + Build + "Cancel");
                 var near = Pieces().OrderBy(x => x.transform.position.z).First();
 
-                Assert.Contains("Resources/Resource/Text: 6/3", Use(host) + host.Play("show Canvas/BuildingUpgrade"));
+                Assert.Contains("Resources/Resource/Text: 6/3", host.Use() + host.Play("show Canvas/BuildingUpgrade"));
                 host.Play("tap Canvas/BuildingUpgrade/Panel/Close");
                 Assert.Equal(6, Count(Flint));
-                Use(host);
+                host.Use();
                 host.Play("tap Canvas/BuildingUpgrade/Panel/Upgrade");
 
                 Assert.Equal(3, Count(Flint));
@@ -203,20 +183,18 @@ namespace Game.Tests
         {
             using (var host = Start())
             {
-                Walk(host, -18f);
+                host.WalkTo(-18f);
                 OpenBuildMenu(host);
                 host.Play("tap " + BuildMenu + "Recepies/Recipe", "wait 0.5", "tap " + Build + "Accept", "wait 0.5", "tap " + Build + "Cancel",
                     "tap Canvas/GameUI/Hud/HudMenu/Build", "tap " + BuildMenu + "Recepies/Recipe#2", "wait 0.5", "tap " + Build + "Accept", "wait 0.5",
                     "tap " + Build + "Cancel");
                 var wall = Pieces().Single(x => x.BuildType == BuildType.Wall);
-                Storage.Add(new ItemRecord(13000300, "FlintAxe", 1));
-                EquipController.Instance.Equip(Storage.inventoryStorage.FilteredRecord(x => x.Id == 13000300));
+                EquipController.Instance.Equip(Give(13000300, "FlintAxe"));
 
                 // The foundation has 40 health; the axe takes 20 a hit.
-                const string attack = "tap Canvas/GameUI/Hud/Controlls/ControllsPanel/AttackPanel/Attack";
-                host.Play(attack, "wait 1");
+                host.Play(Attack, "wait 1");
                 Assert.Equal(2, Pieces().Length);
-                Assert.Contains("Move Wall To Free Position", host.Play(attack, "wait 1"));
+                Assert.Contains("Move Wall To Free Position", host.Play(Attack, "wait 1"));
                 Assert.Empty(Pieces());
                 Assert.Equal(-3.5f, wall.transform.position.y, 3);
             }
@@ -225,25 +203,24 @@ namespace Game.Tests
         [Fact]
         public void AChestBuiltFromTheInventoryOpensAndKeepsItsItems()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
-                Storage.Add(new ItemRecord(15000100, "SmallChest", 1));
-                Storage.Add(new ItemRecord(14000100, "Berries", 6));
+                Give(15000100, "SmallChest");
+                Give(14000100, "Berries", 6);
                 const string grid = "Canvas/GameUI/PlayerCanvas/InventoryMenu/Inventory/Grid/", chest = "Canvas/GameUI/PlayerCanvas/InventoryMenu/Chest";
                 host.Play("axis Screen Touch Y -1", "wait 5", "axis Screen Touch Y 0", "tap Canvas/GameUI/Hud/HudMenu/Inventory", "tap " + grid + "Slot(Clone)",
                     "tap " + grid + "Info(Clone)/Actions/Action", "wait 0.5", "tap " + Build + "Accept", "wait 0.5",
                     "axis Vertical 0.5", "wait 0.6", "axis Vertical 0", "wait 0.2");
                 Assert.Equal(0, Count(15000100));
 
-                Assert.Equal(4, (Use(host) + host.Play("show " + chest)).Split('\n').Count(x => x.Contains("Chest/Grid/Slot(Clone)/Text")));
+                Assert.Equal(4, (host.Use() + host.Play("show " + chest)).Split('\n').Count(x => x.Contains("Chest/Grid/Slot(Clone)/Text")));
                 host.Play("drag " + grid + "Slot(Clone)#2 " + chest + "/Grid/Slot(Clone)#2");
                 var handler = UnityEngine.Object.FindObjectsOfType<ChestBase>().Single(x => x.name == "SmallChest(Clone)").InstanceSave.HandlerId;
                 Assert.Equal(6, DataBaseManager.GameDataBase.Table<ItemRecord>().Single(x => x.HandlerId == handler).Count);
 
-                host.Play("tap Canvas/GameUI/PlayerCanvas/Tabs/Close", "tap Canvas/GameUI/Hud/Pause", "tap Canvas/GameUI/Pause/Exit", "wait 3",
-                    "tap Canvas/MainMenu/Play", "wait 3");
-                Assert.Contains("Chest/Grid/Slot(Clone)/Text: 6", Use(host) + host.Play("show " + chest));
+                host.Play(CloseMenu);
+                host.Restart();
+                Assert.Contains("Chest/Grid/Slot(Clone)/Text: 6", host.Use() + host.Play("show " + chest));
             }
         }
     }

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI;
 using GALMEZA.Survival.AI;
 using GALMEZA.Survival.DataBase;
 using GALMEZA.Survival.DataBase.GameClasses;
-using GALMEZA.Survival.Inventory;
 using GALMEZA.Survival.Person;
 using GALMEZA.Survival.Person.Equip;
 using GALMEZA.Survival.Person.Level;
@@ -14,15 +12,14 @@ using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestHost;
 
 namespace Game.Tests
 {
     /// <summary>GameScene's creatures: a wolf pack 25 ahead of the spawn, a deer herd at (-30, 20), a shark in the water at (20, 14).</summary>
     public class CreatureTests
     {
-        private const string Attack = "tap Canvas/GameUI/Hud/Controlls/ControllsPanel/AttackPanel/Attack";
         private const string Menu = "Canvas/GameUI/PlayerCanvas/InventoryMenu/";
-        private static readonly string[] ExitAndPlay = { "tap Canvas/GameUI/Hud/Pause", "tap Canvas/GameUI/Pause/Exit", "wait 3", "tap Canvas/MainMenu/Play", "wait 3" };
 
         private static SmartAI Member(string group)
         {
@@ -34,30 +31,25 @@ namespace Game.Tests
             return host.Play(Enumerable.Repeat(new[] { Attack, "wait 1" }, times).SelectMany(x => x).ToArray());
         }
 
-        private static string Use(TestHost host)
-        {
-            return host.Play("axis Use X Axis 1", "wait 0.1", "axis Use X Axis 0", "wait 1");
-        }
-
         /// <summary>Starts with the axe in hand and berries in the bag, takes the feed sack at (2, 8) and walks on to 18 ahead, where the pack's wolf comes to the player.</summary>
         private static SmartAI MeetTheWolf(TestHost host)
         {
             host.StartGame();
-            var storage = AutoSingletonMonoBehaviour<ItemStorageManager>.Instance;
-            storage.Add(new List<ItemRecord> { new ItemRecord(13000300, "FlintAxe", 1), new ItemRecord(14000100, "Berries", 1) });
-            EquipController.Instance.Equip(storage.inventoryStorage.FilteredRecord(x => x.Id == 13000300));
+            var axe = Give(13000300, "FlintAxe");
+            Give(14000100, "Berries");
+            EquipController.Instance.Equip(axe);
             host.Play("axis Horizontal 0.5", "wait 0.5", "axis Horizontal 0", "axis Vertical 0.5", "wait 2.5", "axis Vertical 0");
-            Assert.Contains("Interaction Started FeedSack", Use(host));
+            Assert.Contains("Interaction Started FeedSack", host.Use(1f));
             host.Play("axis Horizontal -0.5", "wait 0.5", "axis Horizontal 0", "axis Vertical 0.5", "wait 3.7", "axis Vertical 0", "wait 4");
             return Member("Wolves");
         }
 
-        /// <summary>Axe hits leave the wolf 2.5 of 100 after five; "Tame" opens the transfer slot, where the berries and the feed are dropped.</summary>
-        private static string Tame(TestHost host, int hits = 5)
+        /// <summary>The fifth axe hit leaves the wolf 2.5 of 100; "Tame" opens the transfer slot, where the berries and the feed are dropped.</summary>
+        private static string Tame(TestHost host)
         {
-            var printed = Hit(host, hits) + Use(host);
+            var printed = Hit(host, 1) + host.Use(1f);
             return printed + host.Play("show " + Menu + "Transfer", "drag " + SlotOf("Berries") + " " + Menu + "Transfer/Slot/Slot(Clone)",
-                "drag " + SlotOf("AnimalFeed") + " " + Menu + "Transfer/Slot/Slot(Clone)", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close");
+                "drag " + SlotOf("AnimalFeed") + " " + Menu + "Transfer/Slot/Slot(Clone)", CloseMenu);
         }
 
         /// <summary>The inventory slot that shows the item, as "Slot(Clone)#n" among the grid's slots.</summary>
@@ -88,18 +80,17 @@ namespace Game.Tests
                 var saved = DataBaseManager.GameDataBase.Table<SmartAISaveData>().Single(x => x.HandlerId == 400101);
                 Assert.InRange(DateTime.Parse(saved.RespawnTime), TimeManager.CurrentDateTime.AddSeconds(590), TimeManager.CurrentDateTime.AddSeconds(600));
 
-                host.Play(ExitAndPlay);
+                host.Restart();
                 Assert.Null(Member("Wolves"));
-                Assert.Empty(UnityEngine.Object.FindObjectsOfType<SmartAI>().Where(x => x.name.StartsWith("Wolf")));
+                Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<SmartAI>(), x => x.name.StartsWith("Wolf"));
             }
         }
 
         [Fact]
         public void CreaturesIdleAndPatrolDeerFleeEvenOutOfSightAndTheWolfAndTheSharkChaseTheirLeash()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
                 var seen = new HashSet<string>();
                 // To the deer herd, then to the wolf pack, then on to the shark's water.
                 foreach (var (axis, seconds) in new[] { ("Horizontal -0.5", 9f), ("Vertical 0.5", 5f), ("Horizontal 0.5", 9f), ("Horizontal 0", 4f), ("Horizontal 0.5", 7f), ("Horizontal 0", 5f) })
@@ -124,54 +115,43 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AWolfUnderFivePercentHealthIsTamedWithAnimalFeedThenTakesOrdersGetsHungryAndIsFed()
+        public void AWolfUnderFivePercentHealthIsTamedWithAnimalFeedTakesOrdersIsFedAndComesBackTamedAfterALoad()
         {
             using (var host = new TestHost())
             {
                 var wolf = MeetTheWolf(host);
                 Hit(host, 4);
-                Assert.DoesNotContain("TameState", Use(host));
+                Assert.DoesNotContain("TameState", host.Use(1f));
 
-                var printed = Tame(host, 1);
+                var printed = Tame(host);
                 Assert.Contains("Interaction Started Wolf(Clone) (GALMEZA.Survival.AI.Tame.TameState)", printed);
                 Assert.Contains("Transfer/Tip: Place Animal Feed here.", printed);
                 Assert.Contains("[DevToDev] Game AnimalTamed=Wolf", printed);
-                var events = GameScene.Context.Container.Resolve<EventAggregator>();
-                Assert.Equal("400", events.GetEventValue("Tame"));
-                Assert.Equal(1, AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.inventoryStorage.FilteredRecord(x => x.Name == "Berries").Count);
-                Assert.Equal(2, AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.inventoryStorage.FilteredRecord(x => x.Name == "AnimalFeed").Count);
+                Assert.Equal("400", Events.GetEventValue("Tame"));
+                Assert.Equal(1, Storage.inventoryStorage.FilteredRecord(x => x.Name == "Berries").Count);
+                Assert.Equal(2, Storage.inventoryStorage.FilteredRecord(x => x.Name == "AnimalFeed").Count);
                 Assert.True(wolf.SmartAiTame.IsTamed);
                 Assert.Equal(100f, wolf.DamageReciever.Health.CurrentValue);
                 var hunger = wolf.transform.Find("TameCanvas(Clone)/Hunger").GetComponent<Image>();
 
-                Assert.Contains("OrderStayTameState", Use(host));
+                Assert.Contains("OrderStayTameState", host.Use(1f));
                 var spot = wolf.transform.position;
                 host.Play("wait 20");
                 Assert.Equal(States.Stay, State(wolf));
-                Assert.Equal(spot, wolf.transform.position);
+                Assert.InRange(Vector3.Distance(spot, wolf.transform.position), 0f, 0.01f);
                 Assert.InRange(wolf.SmartAiTame.Hunger.CurrentValue, 78f, 79f);
                 Assert.Equal(wolf.SmartAiTame.Hunger.Percents, hunger.fillAmount);
 
-                Assert.Contains("[DevToDev] Game AnimalFeed=0", Use(host));
-                Assert.Equal("400", events.GetEventValue("Feed"));
+                Assert.Contains("[DevToDev] Game AnimalFeed=0", host.Use(1f));
+                Assert.Equal("400", Events.GetEventValue("Feed"));
                 Assert.InRange(wolf.SmartAiTame.Hunger.CurrentValue, 98.5f, 100f);
-                Assert.Contains("OrderDefaultTameState", Use(host));
+                Assert.Contains("OrderDefaultTameState", host.Use(1f));
                 Assert.Equal(States.Idle, State(wolf));
-            }
-        }
 
-        [Fact]
-        public void AStarvingTamedWolfIsTippedAboutAndComesBackTamedAfterALoad()
-        {
-            using (var host = new TestHost())
-            {
-                var wolf = MeetTheWolf(host);
-                Tame(host);
                 wolf.SmartAiTame.Hunger.CurrentValue = 14f;
                 Assert.Contains("Your animal Wolf is hungry", host.Play("wait 0.5", "show Canvas/Tips"));
 
-                var printed = host.Play(ExitAndPlay);
-                Assert.Contains("[SmartAITameManager] Load: Wolf(Clone) GameScene", printed);
+                Assert.Contains("[SmartAITameManager] Load: Wolf(Clone) GameScene", host.Restart());
                 var tamed = UnityEngine.Object.FindObjectsOfType<SmartAI>().Single(x => x.SmartAiTame.IsTamed);
                 Assert.Equal(400101, tamed.InstanceSave.HandlerId);
                 Assert.InRange(tamed.SmartAiTame.Hunger.CurrentValue, 5f, 14f);

@@ -19,8 +19,6 @@ namespace Game.Tests
     /// <summary>Balance data, the slot's game DB and key-value store, saving and loading, old saves and cloud saves.</summary>
     public class DataTests
     {
-        private const string Exit = "tap Canvas/GameUI/Hud/Pause|tap Canvas/GameUI/Pause/Exit|wait 3";
-
         private static int Saves(string printed)
         {
             return Regex.Matches(printed, @"\[DatabaseManager\]  ListenSaveFinished").Count;
@@ -71,7 +69,7 @@ namespace Game.Tests
                 Assert.Equal(42, DataBasePrefs.GetKey<int>("DATA_TEST"));
                 Assert.Null(Committed("DATA_TEST"));
 
-                Assert.Equal(1, Saves(host.Play(Exit.Split('|'))));
+                Assert.Equal(1, Saves(host.ExitToMenu()));
                 Assert.Equal("42", Committed("DATA_TEST"));
 
                 DataBasePrefs.DeleteKey("DATA_TEST");
@@ -103,7 +101,7 @@ namespace Game.Tests
                 Engine.Broadcast("OnApplicationPause", false);
                 Assert.Equal(2, Saves(host.Output));
 
-                printed = host.Play(Exit.Split('|')) + host.Play("tap Canvas/MainMenu/Play", "wait 3");
+                printed = host.Restart();
                 Assert.Contains("[SaveController] LoadAll", printed);
             }
         }
@@ -163,7 +161,7 @@ namespace Game.Tests
                     host.StartGame(1);
                     Wallet.AddCurrency("GOLD", 9);
                     gold = Wallet.GetCurrency("GOLD");
-                    var printed = host.Play((signIn + "|wait 1|" + Exit).Split('|'));
+                    var printed = host.Play(signIn, "wait 1") + host.ExitToMenu();
 
                     Assert.Contains("[GooglePlaySavedGamesManager] Saved 1AndroidGameUltimate.db", printed);
                     snapshots = Path.Combine(Path.GetTempPath(), "game-tests", "snapshots-" + System.Guid.NewGuid().ToString("N"));
@@ -184,7 +182,7 @@ namespace Game.Tests
                     host.Play("tap Dialogs/Small/Panel/Close");
                     Assert.False(CloudServicesManager.Instance.IsActive);
 
-                    printed = host.Play(Exit.Split('|')) + host.Play("tap Canvas/MainMenu/Play", "wait 3");
+                    printed = host.Restart();
                     Assert.Contains("[SaveController] LoadAll", printed);
                 }
             }

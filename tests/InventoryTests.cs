@@ -3,14 +3,15 @@ using GALMEZA.Portable.Singletons;
 using GALMEZA.SaveSystem.Database;
 using GALMEZA.Survival.DataBase;
 using GALMEZA.Survival.DataBase.GameClasses;
-using GALMEZA.Survival.Interact;
 using GALMEZA.Survival.Inventory;
 using GALMEZA.Survival.Packs;
+using GALMEZA.Survival.Person;
 using GALMEZA.Survival.Person.Equip;
 using GALMEZA.Survival.QuickSlots;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestHost;
 
 namespace Game.Tests
 {
@@ -20,25 +21,16 @@ namespace Game.Tests
     /// </summary>
     public class InventoryTests
     {
-        private const string Hud = "Canvas/GameUI/Hud/";
         private const string Menu = "Canvas/GameUI/PlayerCanvas/InventoryMenu/";
         private const string Grid = Menu + "Inventory/Grid";
-
-        private static ItemStorageManager Storage => AutoSingletonMonoBehaviour<ItemStorageManager>.Instance;
 
         /// <summary>Starts a game, walks back to the supply crate, loots it, shows the item log and opens the inventory.</summary>
         private static TestHost Start(out string printed)
         {
-            var host = new TestHost();
-            host.StartGame();
-            printed = host.Play("axis Vertical -0.5", "wait 0.7", "axis Vertical 0", "wait 0.2") + Use(host, 1.5f);
+            var host = InGame();
+            printed = host.Play("axis Vertical -0.5", "wait 0.7", "axis Vertical 0", "wait 0.2") + host.Use();
             printed += host.Play("show " + Hud + "ItemsLog", "tap " + Hud + "HudMenu/Inventory");
             return host;
-        }
-
-        private static string Use(TestHost host, float wait)
-        {
-            return host.Play("axis Use X Axis 1", "wait 0.1", "axis Use X Axis 0", "wait " + wait.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         private static ItemRecord Item(int id, int handler = 0)
@@ -60,39 +52,18 @@ namespace Game.Tests
                 Assert.Contains("[Show] " + Grid + "/Slot(Clone)/Text: 8/11", host.Play("show " + Grid));
                 Assert.Contains("Log(Clone)/Text: Berries x6", printed);
                 Assert.Contains("Log(Clone)/Text: FlintArrow x10", printed);
-                Assert.DoesNotContain("Log(Clone)", host.Play("tap Canvas/GameUI/PlayerCanvas/Tabs/Close", "wait 2", "show " + Hud + "ItemsLog"));
-            }
-        }
-
-        [Fact]
-        public void AFullInventoryLeavesTheRestInASack()
-        {
-            using (var host = new TestHost())
-            {
-                host.StartGame();
-                Storage.Add(Enumerable.Range(0, 11).Select(i => new ItemRecord(13000100, "MakeshiftSpear", 1)).ToList());
-                host.Play("axis Vertical -0.5", "wait 0.7", "axis Vertical 0", "wait 0.2");
-                Use(host, 1.2f);
-
-                Assert.Equal(11, Storage.inventoryStorage.SlotsCount);
-                var shown = host.Play("show " + Hud + "ItemsLog", "show Canvas/Tips");
-                Assert.Contains("Log(Clone)/Text: Berries x6 dropped.", shown);
-                Assert.Contains("Inventory is full!", shown);
-                var sack = Object.FindObjectsOfType<DropBase>().Single(x => x.name == "Sack(Clone)");
-                Assert.Equal(8, sack.DropItems.Length);
-                Assert.True(sack.IsActive);
+                Assert.DoesNotContain("Log(Clone)", host.Play(CloseMenu, "wait 2", "show " + Hud + "ItemsLog"));
             }
         }
 
         [Fact]
         public void StorageStacksSplitsMovesAndDiscards()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
                 var storage = Storage.inventoryStorage;
-                Storage.Add(new ItemRecord(14000100, "Berries", 40));
-                Storage.Add(new ItemRecord(14000101, "Coconut", 5));
+                Give(14000100, "Berries", 40);
+                Give(14000101, "Coconut", 5);
                 Assert.Equal(new[] { 30, 10, 5 }, storage.AllRecords.OrderBy(x => x.SlotId).Select(x => x.Count));
 
                 var split = Storage.Split(Item(14000101), 2);
@@ -144,7 +115,7 @@ namespace Game.Tests
         {
             using (var host = Start(out _))
             {
-                host.Play("drag " + Slot(3) + " " + Menu + "QuickSlots/Slot#1", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close");
+                host.Play("drag " + Slot(3) + " " + Menu + "QuickSlots/Slot#1", CloseMenu);
                 var menu = Hud + "QuickSlots/Slot#1/ContextMenu/Root/Action(Clone)";
                 Assert.Contains("Action(Clone)/Text: Equip Weapon", host.Play("tap " + Hud + "QuickSlots/Slot#1", "show " + menu));
                 Assert.Contains("Use Weapon", host.Play("tap " + menu));
@@ -168,8 +139,8 @@ namespace Game.Tests
                 host.Play("tap " + Menu + "QuickSlots/Slot#3");
                 Assert.DoesNotContain("QuickSlots/Slot/Text: 2", host.Play("show " + Menu + "QuickSlots"));
 
-                host.Play("tap Canvas/GameUI/PlayerCanvas/Tabs/Close", "tap " + Hud + "Pause", "tap Canvas/GameUI/Pause/Exit", "wait 3");
-                host.Play("tap Canvas/MainMenu/Play", "wait 3");
+                host.Play(CloseMenu);
+                host.Restart();
                 Assert.Contains("<int>14000100</int>", DataBasePrefs.GetKey<string>("QuickSlots"));
                 Assert.Contains("QuickSlots/Slot/Text: 6", host.Play("show " + Hud + "QuickSlots"));
             }
@@ -222,8 +193,8 @@ namespace Game.Tests
             using (var host = Start(out _))
             {
                 const string chest = Menu + "Chest/Grid/";
-                host.Play("tap Canvas/GameUI/PlayerCanvas/Tabs/Close", "axis Horizontal -0.5", "wait 0.7", "axis Horizontal 0", "wait 0.2");
-                Use(host, 1f);
+                host.Play(CloseMenu, "axis Horizontal -0.5", "wait 0.7", "axis Horizontal 0", "wait 0.2");
+                host.Use(1f);
                 Assert.Equal(4, host.Play("show " + Menu + "Chest").Split('\n').Count(x => x.Contains("Chest/Grid/Slot(Clone)/Text")));
 
                 host.Play("drag " + Slot(4) + " " + chest + "Slot(Clone)#2", "drag " + Slot(6) + " " + chest + "Slot(Clone)#4");
@@ -251,6 +222,12 @@ namespace Game.Tests
                 Assert.Equal(48f, equipment.ReduceDamage(100f, 10f));
                 Assert.Equal(48f, equipment.ReduceArmourDurability(100f, 10f));
                 Assert.Equal(48, Item(12000100, 1).Durability);
+                // Only a hit that penetrates the armour wears it.
+                var damage = PlayerStats.Instance.DamageReciever;
+                damage.GetDamage(50f, 0f);
+                Assert.Equal(48, Item(12000100, 1).Durability);
+                damage.GetDamage(50f, 10f);
+                Assert.Equal(46, Item(12000100, 1).Durability);
 
                 host.Play("drag " + Slot(3) + " " + Menu + "Equip/Weapon");
                 Assert.Equal("Bow(Clone)", equipment.EquipVisualManager.RightHand.GetChild(0).name);
@@ -268,14 +245,13 @@ namespace Game.Tests
         [Fact]
         public void ItemTransferPlantsSeedsFromTheInventory()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
-                Storage.Add(new ItemRecord(10000301, "Seeds", 2));
-                Storage.Add(new ItemRecord(14000100, "Berries", 2));
-                host.Play("axis Horizontal 0.5", "wait 2.633", "axis Horizontal 0", "wait 0.2");
+                Give(10000301, "Seeds", 2);
+                Give(14000100, "Berries", 2);
+                host.WalkTo(8f);
                 const string transfer = Menu + "Transfer/";
-                Assert.Contains("Transfer/Tip: Place Seeds here.", Use(host, 1f) + host.Play("show " + transfer.TrimEnd('/')));
+                Assert.Contains("Transfer/Tip: Place Seeds here.", host.Use(1f) + host.Play("show " + transfer.TrimEnd('/')));
                 Assert.Contains("Cant Add All Record.", host.Play("tap " + transfer + "Move"));
 
                 host.Play("drag " + Slot(2) + " " + transfer + "Slot/Slot(Clone)");

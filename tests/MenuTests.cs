@@ -10,6 +10,7 @@ using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.TestHost;
 
 namespace Game.Tests
 {
@@ -105,12 +106,11 @@ namespace Game.Tests
         [Fact]
         public void ANameIsMirroredToSavedGamesAndAWrongOneBringsItBack()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
                 // Signed in from the game's admin panel, then back to the menu.
-                host.StartGame();
-                var printed = host.Play("tap Canvas/GameUI/Hud/Admin", "tap Canvas/GameUI/Admin/GooglePlay/Connect", "tap Canvas/GameUI/Hud/Pause",
-                    "tap Canvas/GameUI/Pause/Exit", "wait 3", "set Canvas/PlayerName/Field Bob", "set Canvas/PlayerName/Field Bad-name!", "wait 1");
+                var printed = host.Play("tap Canvas/GameUI/Hud/Admin", "tap Canvas/GameUI/Admin/GooglePlay/Connect") + host.ExitToMenu()
+                    + host.Play("set Canvas/PlayerName/Field Bob", "set Canvas/PlayerName/Field Bad-name!", "wait 1");
                 GooglePlayConnection.Instance.Disconnect();
 
                 Assert.Contains("[GooglePlaySavedGamesManager] Saved PLAYER_NAME", printed);
@@ -121,9 +121,8 @@ namespace Game.Tests
         [Fact]
         public void DialogShowsInErrorSceneAndItsCancelClosesIt()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
                 var printed = host.Play("tap Canvas/GameUI/Hud/Admin", "tap Canvas/GameUI/Admin/GooglePlay/Connect", "wait 1", "show Dialogs",
                     "tap Dialogs/Small/Panel/Close", "show Dialogs/Small", "tap Canvas/GameUI/Admin/GooglePlay/Disconnect");
 
@@ -149,7 +148,7 @@ namespace Game.Tests
                 Assert.Contains("DailyBonus/Day1/Received/Mark: Received", printed);
                 Assert.False(SceneManager.GetSceneByName(Scenes.DAILY_BONUS).isLoaded);
 
-                printed = host.Play("tap Canvas/MainMenu/Play", "wait 3", "tap Canvas/GameUI/Hud/Pause", "tap Canvas/GameUI/Pause/Exit", "wait 3");
+                printed = host.Play("tap Canvas/MainMenu/Play", "wait 3") + host.ExitToMenu();
 
                 Assert.Contains("Loaded MenuScene", printed);
                 Assert.DoesNotContain("Loaded DailyBonus", printed);

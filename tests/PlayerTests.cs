@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Reusable.Scriptable.Powerups;
 using GALMEZA.SaveSystem.Database;
 using GALMEZA.Survival.DataBase;
 using GALMEZA.Survival.DataBase.GameClasses;
@@ -17,67 +16,35 @@ using GALMEZA.Survival.SaveLoadModule;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestHost;
 
 namespace Game.Tests
 {
     /// <summary>The player's jobs in GameScene; the world row beside the spawn: -12 tree, -8 crate, -4 bush, 4 bed, 8 farm, 12 Christmas tree, 20 water.</summary>
     public class PlayerTests
     {
-        private const string Hud = "Canvas/GameUI/Hud/";
-
-        private static TestHost Start()
-        {
-            var host = new TestHost();
-            host.StartGame();
-            return host;
-        }
-
-        /// <summary>Strafes at walking speed (3 a second) to the object at x in the row.</summary>
-        private static string WalkTo(TestHost host, float x)
-        {
-            var dx = x - GameScene.Player.transform.position.x;
-            var seconds = (Math.Abs(dx) / 3f - 1f / 30f).ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
-            return host.Play("axis Horizontal " + (dx > 0 ? "0.5" : "-0.5"), "wait " + seconds, "axis Horizontal 0", "wait 0.2");
-        }
-
-        private static string Use(TestHost host, float wait = 1.5f)
-        {
-            return host.Play("axis Use X Axis 1", "wait 0.1", "axis Use X Axis 0", "wait " + wait.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        }
-
-        private static ItemRecord Give(int id, string name, int count = 1)
-        {
-            AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.Add(new ItemRecord(id, name, count));
-            return Item(id);
-        }
-
-        private static EventAggregator Aggregator()
-        {
-            return (EventAggregator)Make.Get(UnityEngine.Object.FindObjectOfType<GALMEZA.Survival.QuestSystem.QuestUIReporter>(), "_aggregator");
-        }
-
         private static ItemRecord Item(int id)
         {
-            return AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.inventoryStorage.FilteredRecord(x => x.Id == id);
+            return Storage.inventoryStorage.FilteredRecord(x => x.Id == id);
         }
 
         [Fact]
         public void SleepingSetsTheRespawnPointAndProgressesStatsAndTheDay()
         {
-            using (var host = Start())
+            using (var host = InGame())
             {
                 var stats = PlayerStats.Instance;
                 var day = SingletonMonoBehaviour<DayCycleManager>.Instance.DayCycle.CurrentValue;
                 var hunger = stats.Hunger.CurrentValue;
 
-                WalkTo(host, 4f);
+                host.WalkTo(4f);
                 Assert.True(GameObject.Find(Hud + "Controlls/ControllsPanel/Use"));
-                var printed = Use(host, 3f);
+                var printed = host.Use(3f);
 
                 Assert.Contains("Interaction Started Bed", printed);
                 Assert.InRange(stats.Hunger.CurrentValue, hunger - 305f, hunger - 295f);
                 Assert.InRange(SingletonMonoBehaviour<DayCycleManager>.Instance.DayCycle.CurrentValue, day + 360f, day + 365f);
-                Assert.True(Aggregator().IsEventRecived("Sleep"));
+                Assert.True(Events.IsEventRecived("Sleep"));
                 Assert.Equal(4f, ((Vector3)Make.Get(GameOverManager.Instance, "_spawnLocation")).x, 1);
             }
         }
@@ -85,7 +52,7 @@ namespace Game.Tests
         [Fact]
         public void TheJoystickMovesThePlayerAndTheRunCrouchAndLookControlsChangeIt()
         {
-            using (var host = Start())
+            using (var host = InGame())
             {
                 var player = GameScene.Player.transform;
                 var z = player.position.z;
@@ -118,13 +85,13 @@ namespace Game.Tests
         [Fact]
         public void PickingTheBushGivesItsDropAndExperienceAndItComesBackAfterItsRespawnTime()
         {
-            using (var host = Start())
+            using (var host = InGame())
             {
-                WalkTo(host, -4f);
-                var printed = Use(host);
+                host.WalkTo(-4f);
+                var printed = host.Use();
 
                 Assert.Contains("Interaction Started Bush", printed);
-                Assert.Equal("2", Aggregator().GetEventValue("GetItem14000301"));
+                Assert.Equal("2", Events.GetEventValue("GetItem14000301"));
                 Assert.Equal(2, Item(14000301).Count);
                 Assert.False(GameObject.Find("Bush"));
                 // 4 for the bush and half as much again from the daily experience bonus.
@@ -146,19 +113,19 @@ namespace Game.Tests
         [Fact]
         public void TheAxeCutsTheTreeForLogsUntilItFalls()
         {
-            using (var host = Start())
+            using (var host = InGame())
             {
                 EquipController.Instance.Equip(Give(13000300, "FlintAxe"));
-                WalkTo(host, -12f);
+                host.WalkTo(-12f);
                 Assert.Equal(GALMEZA.Survival.CrossHair.CrossHairUIController.CrossHairState.CanAttack, GALMEZA.Survival.CrossHair.CrossHairUIController.Instance.CurrentState);
 
-                var printed = host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 1");
-                Assert.True(Aggregator().IsEventRecived("Attack300"));
+                var printed = host.Play(Attack, "wait 1");
+                Assert.True(Events.IsEventRecived("Attack300"));
                 Assert.Contains("[AttackCombo] OnAttackPeak", printed);
                 Assert.Equal(2, Item(10000300).Count);
                 Assert.Equal(49, EquipController.Instance.equipStorage.FilteredRecord(x => x.Id == 13000300).Durability);
 
-                host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 1", "tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 1");
+                host.Play(Attack, "wait 1", Attack, "wait 1");
                 Assert.Equal(6, Item(10000300).Count);
                 Assert.False(GameObject.Find("Tree"));
                 // 10 experience for each log drop, and half as much again from the daily bonus.
@@ -171,7 +138,7 @@ namespace Game.Tests
         [Fact]
         public void BoostButtonsHealAndSpeedThePlayerUp()
         {
-            using (var host = Start())
+            using (var host = InGame())
             {
                 var health = PlayerStats.Instance.DamageReciever.Health;
                 health.CurrentValue = 100f;
@@ -191,10 +158,10 @@ namespace Game.Tests
         [Fact]
         public void DyingShowsTheCountdownAndCrystalsBuyTheRespawnAtTheSpawnPoint()
         {
-            using (var host = Start())
+            using (var host = InGame())
             {
                 var stats = PlayerStats.Instance;
-                WalkTo(host, 2f);
+                host.WalkTo(2f);
                 stats.Hunger.CurrentValue = stats.Thirst.CurrentValue = 0f;
                 stats.DamageReciever.Health.CurrentValue = 1f;
 
@@ -212,15 +179,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheRodCastOnTheWaterCatchesAFishWhenPulledInTheBite()
+        public void TheRodCastOnTheWaterCatchesAFishWhenPulledInTheBiteAndNothingWhenTheTimeRunsOut()
         {
-            using (var host = Start())
+            using (var host = InGame())
             {
                 Give(16000303, "Worm", 5);
                 EquipController.Instance.Equip(Give(13000306, "FishingRod"));
-                WalkTo(host, 20f);
+                host.WalkTo(20f);
 
-                var cast = host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 3", "show Canvas/GameUI/Fishing");
+                var cast = host.Play(Attack, "wait 3", "show Canvas/GameUI/Fishing");
                 Assert.Contains("ProcessThrowWater", cast);
                 Assert.Contains("Fishing/Title: Wait for the bite.", cast);
                 for (int i = 0; i < 120 && Item(14000300) == null; i++)
@@ -229,25 +196,13 @@ namespace Game.Tests
                 }
 
                 Assert.Equal(1, Item(14000300).Count);
-                Assert.True(Aggregator().IsEventRecived("GetItem14000300"));
+                Assert.True(Events.IsEventRecived("GetItem14000300"));
                 Assert.False(FishingSystem.Instance.IsActive);
                 Assert.Contains("Hud/Stats", host.Play("show " + Hud + "Stats"));
-            }
-        }
 
-        [Fact]
-        public void FishingThatRunsOutOfTimeCatchesNothing()
-        {
-            using (var host = Start())
-            {
-                Give(16000303, "Worm", 5);
-                EquipController.Instance.Equip(Give(13000306, "FishingRod"));
-                WalkTo(host, 20f);
-
-                var printed = host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 64");
-
-                Assert.Contains("[DevToDev] Game Fishing=False", printed);
-                Assert.Null(Item(14000300));
+                // A tap draws the rod in; the next cast, left alone, runs out of time.
+                Assert.Contains("[DevToDev] Game Fishing=False", host.Play(Attack, "wait 1", Attack, "wait 64"));
+                Assert.Equal(1, Item(14000300).Count);
                 Assert.False(FishingSystem.Instance.IsActive);
             }
         }
@@ -255,15 +210,15 @@ namespace Game.Tests
         [Fact]
         public void TheChristmasTreeGivesItsGiftsADayAfterItWasVisited()
         {
-            using (var host = Start())
+            using (var host = InGame())
             {
-                WalkTo(host, 12f);
-                Use(host);
+                host.WalkTo(12f);
+                host.Use();
                 Assert.Contains("TimeCanvas(Clone)/Text: 23:59:5", host.Play("show XMassTree"));
 
                 GameObject.Find("XMassTree").GetComponent<XMassInteractable>()._growTime = DateTime.Now.AddSeconds(-1);
                 host.Play("wait 0.5");
-                var printed = Use(host);
+                var printed = host.Use();
 
                 Assert.Contains("Interaction Started XMassGifts", printed);
                 Assert.Equal(1, Item(10000303).Count);
@@ -274,20 +229,22 @@ namespace Game.Tests
         [Fact]
         public void TheCrateGivesItsLootAndAFullInventoryLeavesTheRestInASack()
         {
-            using (var host = Start())
+            using (var host = InGame())
             {
                 for (int i = 0; i < 11; i++)
                 {
                     Give(10000302, "Wheat", 30);
                 }
-                WalkTo(host, -8f);
-                Use(host);
-                Assert.Contains("Inventory is full!", host.Play("show Canvas/Tips"));
+                host.WalkTo(-8f);
+                host.Use();
+                var shown = host.Play("show " + Hud + "ItemsLog", "show Canvas/Tips");
+                Assert.Contains("Log(Clone)/Text: FlintAxe x1 dropped.", shown);
+                Assert.Contains("Inventory is full!", shown);
                 var sack = GameObject.Find("Sack(Clone)").GetComponent<DropBase>();
                 Assert.Equal(new[] { "FlintAxe", "Worm" }, sack.DropItems.Select(x => x.Name).ToArray());
 
                 ItemStorageManager.Discard(Item(10000302), 60);
-                Assert.Contains("Interaction Started Sack", Use(host));
+                Assert.Contains("Interaction Started Sack", host.Use());
                 Assert.Equal(5, Item(16000303).Count);
             }
         }
@@ -295,16 +252,16 @@ namespace Game.Tests
         [Fact]
         public void SeedsPlantedInTheFarmPlotGrowForAnHourAndAreThenGathered()
         {
-            using (var host = Start())
+            using (var host = InGame())
             {
                 Give(10000301, "Seeds", 2);
-                WalkTo(host, 8f);
+                host.WalkTo(8f);
                 var menu = host.Play("axis Use X Axis 1", "wait 0.1", "show " + Hud + "SmartUse");
                 Assert.Contains("Options/Option(Clone): Plant", menu);
                 var inventory = "Canvas/GameUI/PlayerCanvas/InventoryMenu/";
                 Assert.Contains("Transfer/Tip: Place Seeds here.", host.Play("axis Use X Axis 0", "wait 0.5", "show " + inventory + "Transfer"));
 
-                host.Play("tap " + inventory + "Inventory/Grid/Slot(Clone)", "tap " + inventory + "Transfer/Move", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close", "wait 1");
+                host.Play("tap " + inventory + "Inventory/Grid/Slot(Clone)", "tap " + inventory + "Transfer/Move", CloseMenu, "wait 1");
                 Assert.Equal(1, Item(10000301).Count);
                 Assert.Contains("TimeCanvas(Clone)/Text: 00:59:5", host.Play("show FarmPlot"));
 
@@ -321,7 +278,7 @@ namespace Game.Tests
         [Fact]
         public void TheStatsTickEachSecondEatingFromTheHungerBarRestoresThemAndTheyAreSaved()
         {
-            using (var host = Start())
+            using (var host = InGame())
             {
                 Give(14000300, "Fish", 2);
                 var stats = PlayerStats.Instance;
@@ -330,12 +287,12 @@ namespace Game.Tests
                 Assert.InRange(hunger - stats.Hunger.CurrentValue, 7.5f, 9.2f);
 
                 hunger = stats.Hunger.CurrentValue;
-                var eaten = host.Play("tap " + Hud + "Stats/Hunger", "tap Canvas/GameUI/PlayerCanvas/InventoryMenu/Inventory/Use", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close", "show " + Hud + "Stats/Hunger");
+                var eaten = host.Play("tap " + Hud + "Stats/Hunger", "tap Canvas/GameUI/PlayerCanvas/InventoryMenu/Inventory/Use", CloseMenu, "show " + Hud + "Stats/Hunger");
                 Assert.Contains("Eat Food : [FoodRegen 150;", eaten);
                 Assert.Contains("Hunger/Text: " + Mathf.Round(stats.Hunger.Percents * 100), eaten);
                 Assert.InRange(stats.Hunger.CurrentValue - hunger, 149f, 150f);
                 Assert.Equal(1, Item(14000300).Count);
-                Assert.True(Aggregator().IsEventRecived("Eat"));
+                Assert.True(Events.IsEventRecived("Eat"));
 
                 // Energy grows by one for every whole five minutes the game was closed.
                 stats.Energy.CurrentValue = 50f;
@@ -349,11 +306,11 @@ namespace Game.Tests
         [Fact]
         public void AttacksDrawStaminaThatRefillsAndSwimmingInTheSeaDrainsIt()
         {
-            using (var host = Start())
+            using (var host = InGame())
             {
                 var fill = GameObject.Find(Hud + "Stamina").GetComponent<GALMEZA.Survival.UI.StaminaUIController>();
                 EquipController.Instance.Equip(Give(13000300, "FlintAxe"));
-                host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack");
+                host.Play(Attack);
                 Assert.Equal(0.93f, ((UnityEngine.UI.Image)Make.Get(fill, "_fillImage")).fillAmount, 3);
                 Assert.True(GameObject.Find(Hud + "Stamina/Panel"));
                 host.Play("wait 3");
@@ -372,7 +329,7 @@ namespace Game.Tests
         [Fact]
         public void TheDailyBonusAndThePremiumAccountAddExperienceAndAreListedAndSaved()
         {
-            using (var host = Start())
+            using (var host = InGame())
             {
                 Assert.Contains("Effects/Effect/Description: +50% 100/100", host.Play("show " + Hud + "Effects"));
 
@@ -391,55 +348,39 @@ namespace Game.Tests
         [Fact]
         public void TheBucketFillsFromTheWaterAndTheBowPistolAndCrossbowSpendTheirSupplyOnTheTree()
         {
-            using (var host = Start())
+            using (var host = InGame())
             {
                 EquipController.Instance.Equip(Give(13000305, "WoodBucket"));
-                WalkTo(host, 20f);
-                host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 1");
+                host.WalkTo(20f);
+                host.Play(Attack, "wait 1");
                 Assert.Equal(1, Item(14000302).Count);
 
                 var health = GameObject.Find("Tree").GetComponent<GALMEZA.Survival.Environment.EnvironmentObject>().DamageReciever.Health;
                 Give(16000300, "ReedArrow", 3);
                 EquipController.Instance.Equip(Give(13000302, "HuntingBow"));
-                WalkTo(host, -12f);
-                Assert.Contains("[ArrowScript] Launch ReedArrow", host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 1"));
+                host.WalkTo(-12f);
+                Assert.Contains("[ArrowScript] Launch ReedArrow", host.Play(Attack, "wait 1"));
                 Assert.Equal(2, EquipController.Instance.equipStorage.FilteredRecord(x => x.Id == 16000300).Count);
                 // 10 + 5 + 5 damage, halved: the arrow's penetration is half the tree's defence.
                 Assert.Equal(50f, health.CurrentValue);
 
                 Give(16000302, "LeadBullet", 2);
                 EquipController.Instance.Equip(Give(13000304, "FlintPistol"));
-                host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 1");
+                host.Play(Attack, "wait 1");
                 Assert.Equal(15f, health.CurrentValue);
 
                 Give(16000301, "IronBolt", 2);
                 EquipController.Instance.Equip(Give(13000303, "HeavyCrossbow"));
-                host.Play("tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack", "wait 1");
+                host.Play(Attack, "wait 1");
                 Assert.False(GameObject.Find("Tree"));
                 Assert.Equal(1, EquipController.Instance.equipStorage.FilteredRecord(x => x.Id == 16000301).Count);
             }
         }
 
         [Fact]
-        public void ArmourWearsOnlyUnderHitsThatPenetrateIt()
-        {
-            using (var host = Start())
-            {
-                EquipController.Instance.Equip(Give(12000300, "PalmArmour"));
-                var armour = EquipController.Instance.equipStorage.FilteredRecord(x => x.Id == 12000300);
-                var damage = PlayerStats.Instance.DamageReciever;
-
-                damage.GetDamage(50f, 0f);
-                Assert.Equal(100, armour.Durability);
-                damage.GetDamage(50f, 10f);
-                Assert.Equal(95, armour.Durability);
-            }
-        }
-
-        [Fact]
         public void InteractablesOutOfReachAllLeaveTheTriggerInOneFrame()
         {
-            using (var host = Start())
+            using (var host = InGame())
             {
                 var trigger = InteractionTrigger.Instance;
                 trigger.Spawn(GameObject.Find("Bed").GetComponent<InteractableBase>());

@@ -1,21 +1,16 @@
 using System.IO;
-using GALMEZA.Portable.Singletons;
 using GALMEZA.SaveSystem.Database;
-using GALMEZA.Survival.DataBase.GameClasses;
-using GALMEZA.Survival.Inventory;
-using Host;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestHost;
 
 namespace Game.Tests
 {
     /// <summary>Quests, tutorial hints and tips in GameScene.</summary>
     public class QuestTests
     {
-        private const string Hud = "Canvas/GameUI/Hud/";
         private const string Info = "QuestCanvas/Window/Info";
         private const string Craft = "Canvas/GameUI/PlayerCanvas/CraftingMenu";
-        private const string Attack = "tap " + Hud + "Controlls/ControllsPanel/AttackPanel/Attack";
         private const string Menu = "Canvas/GameUI/PlayerCanvas/InventoryMenu/";
         private const string Build = Hud + "Controlls/BuildPanel/";
 
@@ -24,17 +19,11 @@ namespace Game.Tests
             get { return Path.Combine(Application.persistentDataPath, "1AndroidGameUltimate.db"); }
         }
 
-        private static string Use(TestHost host)
-        {
-            return host.Play("axis Use X Axis 1", "wait 0.1", "axis Use X Axis 0", "wait 1.5");
-        }
-
         [Fact]
         public void QuestLogGivesTheFirstQuestThatOpeningTheInventoryCompletesAndItsRewardFollowsUp()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
 
                 var given = host.Play("tap " + Hud + "Quests", "show " + Info);
                 Assert.Contains("Info/Quest/Title: First steps", given);
@@ -48,9 +37,10 @@ namespace Game.Tests
 
                 Assert.Contains("QuestView(Clone)/Text: First steps", host.Play("tap QuestCanvas/Window/Completed", "show QuestCanvas/Window/List"));
 
-                host.Play("tap QuestCanvas/Window/Close", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close", "axis Horizontal -0.5", "wait 1.3", "axis Horizontal 0", "wait 0.2");
+                host.Play("tap QuestCanvas/Window/Close", CloseMenu);
+                host.WalkTo(-4f);
                 // The quest log's trigger does not give the finished quest again.
-                var gathered = Use(host) + host.Play("tap " + Hud + "Quests", "tap QuestCanvas/Window/Active", "show QuestCanvas/Window");
+                var gathered = host.Use() + host.Play("tap " + Hud + "Quests", "tap QuestCanvas/Window/Active", "show QuestCanvas/Window");
                 Assert.Contains("Conditions/Slot1/Count: 2/2", gathered);
                 Assert.DoesNotContain("Text: First steps", gathered);
             }
@@ -59,14 +49,13 @@ namespace Game.Tests
         [Fact]
         public void TheCratesAxeGivesTheLumberjackQuestThatChoppingTheTreeCompletes()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
-                host.Play("axis Horizontal -0.5", "wait 2.633", "axis Horizontal 0", "wait 0.2");
-                Use(host);
-                host.Play("tap " + Hud + "HudMenu/Inventory", "tap Canvas/GameUI/PlayerCanvas/InventoryMenu/Inventory/Grid/Slot(Clone)#1",
-                    "tap Canvas/GameUI/PlayerCanvas/InventoryMenu/Inventory/Use", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close",
-                    "axis Horizontal -0.5", "wait 1.3", "axis Horizontal 0", "wait 0.2", Attack, "wait 1", Attack, "wait 1");
+                host.WalkTo(-8f);
+                host.Use();
+                host.Play("tap " + Hud + "HudMenu/Inventory", "tap " + Menu + "Inventory/Grid/Slot(Clone)#1", "tap " + Menu + "Inventory/Use", CloseMenu);
+                host.WalkTo(-12f);
+                host.Play(Attack, "wait 1", Attack, "wait 1");
 
                 var chopped = host.Play("tap " + Hud + "Quests", "show " + Info, "tap QuestCanvas/Window/Close");
                 Assert.Contains("Info/Quest/Title: Lumberjack", chopped);
@@ -82,33 +71,31 @@ namespace Game.Tests
         [Fact]
         public void SleepingMakesThePlayerHungryWhichGivesTheQuestThatEatingCompletes()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
                 host.Play("axis Vertical -0.5", "wait 0.7", "axis Vertical 0", "wait 0.2");
-                Use(host);
-                host.Play("axis Vertical 0.5", "wait 0.7", "axis Vertical 0", "axis Horizontal 0.5", "wait 1.3", "axis Horizontal 0", "wait 0.2",
-                    "axis Use X Axis 1", "wait 0.1", "axis Use X Axis 0", "wait 3");
+                host.Use();
+                host.Play("axis Vertical 0.5", "wait 0.7", "axis Vertical 0");
+                host.WalkTo(4f);
+                host.Use(3f);
                 Assert.Contains("Info/Quest/Title: Hungry", host.Play("tap " + Hud + "Quests", "show " + Info, "tap QuestCanvas/Window/Close"));
 
-                host.Play("tap " + Hud + "HudMenu/Inventory", "tap Canvas/GameUI/PlayerCanvas/InventoryMenu/Inventory/Grid/Slot(Clone)#4",
-                    "tap Canvas/GameUI/PlayerCanvas/InventoryMenu/Inventory/Use", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close");
+                host.Play("tap " + Hud + "HudMenu/Inventory", "tap " + Menu + "Inventory/Grid/Slot(Clone)#4", "tap " + Menu + "Inventory/Use", CloseMenu);
                 Assert.Contains("Conditions/Slot1/Count: 1/1", host.Play("tap " + Hud + "Quests", "show " + Info, "tap " + Info + "/Quest/Reward"));
-                Assert.Equal(1, AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.inventoryStorage.FilteredRecord(x => x.Id == 14000501).Count);
+                Assert.Equal(1, Storage.inventoryStorage.FilteredRecord(x => x.Id == 14000501).Count);
             }
         }
 
         [Fact]
         public void OpeningTheCraftMenuGivesTheQuestThatTakingTheCraftedItemsCompletes()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
-                host.Play("axis Horizontal -0.5", "wait 5.3", "axis Horizontal 0", "wait 0.2");
-                Use(host);
+                host.WalkTo(-16f);
+                host.Use();
                 host.Play("tap " + Hud + "HudMenu/Craft", "tap " + Craft + "/Recepies/Recipe", "tap " + Craft + "/Panel/Check/Craft");
                 Wallet.AddCurrency("SOFT", 10);
-                host.Play("tap " + Craft + "/Panel/Progress/Accelerate", "tap " + Craft + "/Panel/Take/Take", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close");
+                host.Play("tap " + Craft + "/Panel/Progress/Accelerate", "tap " + Craft + "/Panel/Take/Take", CloseMenu);
 
                 var done = host.Play("tap " + Hud + "Quests", "show " + Info, "tap " + Info + "/Quest/Reward");
                 Assert.Contains("Info/Quest/Title: Ropemaker", done);
@@ -120,16 +107,16 @@ namespace Game.Tests
         [Fact]
         public void QuestsAndReceivedEventsAreSavedWithTheSlotAndComeBackWhenTheGameContinues()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
-                host.Play("tap " + Hud + "Quests", "tap QuestCanvas/Window/Close", "tap " + Hud + "Pause", "tap Canvas/GameUI/Pause/Exit", "wait 3");
+                host.Play("tap " + Hud + "Quests", "tap QuestCanvas/Window/Close");
+                host.ExitToMenu();
 
                 Assert.Contains("\"OpenMenuQuests\":\"\"", DataBasePrefs.GetKey<string>("EAGGR"));
                 Assert.Contains("\"QuestStates\":{\"501\":1}", DataBasePrefs.GetKey<string>("QUEST_OBSERVER"));
 
                 host.Play("tap Canvas/MainMenu/Play", "wait 3");
-                Assert.True(GameScene.Context.Container.Resolve<EventAggregator>().IsEventRecived("OpenMenuQuests"));
+                Assert.True(Events.IsEventRecived("OpenMenuQuests"));
                 Assert.Contains("Info/Quest/Title: First steps", host.Play("tap " + Hud + "Quests", "show " + Info));
             }
         }
@@ -137,32 +124,30 @@ namespace Game.Tests
         [Fact]
         public void EquippingBuildingAndUsingAWorkbenchAreReportedToTheQuests()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
-                var events = GameScene.Context.Container.Resolve<EventAggregator>();
-                AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.Add(new ItemRecord(12000100, "LeatherHelmet", 1));
-                host.Play("tap " + Hud + "HudMenu/Inventory", "drag " + Menu + "Inventory/Grid/Slot(Clone) " + Menu + "Equip/Head", "tap Canvas/GameUI/PlayerCanvas/Tabs/Close");
-                Assert.True(events.IsEventRecived("EquipItem12000100"));
+                Give(12000100, "LeatherHelmet");
+                host.Play("tap " + Hud + "HudMenu/Inventory", "drag " + Menu + "Inventory/Grid/Slot(Clone) " + Menu + "Equip/Head", CloseMenu);
+                Assert.True(Events.IsEventRecived("EquipItem12000100"));
 
-                host.Play("axis Horizontal -0.5", "wait 5.3", "axis Horizontal 0", "wait 0.2");
-                Use(host);
-                host.Play("axis Horizontal -0.5", "wait 0.633", "axis Horizontal 0", "axis Screen Touch Y -1", "wait 5", "axis Screen Touch Y 0",
+                host.WalkTo(-16f);
+                host.Use();
+                host.WalkTo(-18f);
+                host.Play("axis Screen Touch Y -1", "wait 5", "axis Screen Touch Y 0",
                     "tap " + Hud + "HudMenu/Build", "tap " + Hud + "BuildMenu/Recepies/Recipe#2", "wait 0.5", "tap " + Build + "Accept", "wait 0.5", "tap " + Build + "Cancel");
-                Assert.Equal("15000211", events.GetEventValue("PlaceItem"));
+                Assert.Equal("15000211", Events.GetEventValue("PlaceItem"));
 
-                host.Play("axis Horizontal -0.5", "wait 0.633", "axis Horizontal 0", "wait 0.2");
-                Use(host);
-                Assert.True(events.IsEventRecived("AddWorkbench1|1"));
+                host.WalkTo(-20f);
+                host.Use();
+                Assert.True(Events.IsEventRecived("AddWorkbench1|1"));
             }
         }
 
         [Fact]
         public void TipsShowInTheirLanguageUntilTheyRunOut()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
 
                 Assert.Contains("Tips/Panel/Text: New quest!", host.Play("tap " + Hud + "Quests", "wait 2.9", "show Canvas/Tips"));
                 Assert.Contains("no active object", host.Play("wait 0.2", "show Canvas/Tips/Panel"));
@@ -172,9 +157,8 @@ namespace Game.Tests
         [Fact]
         public void ANewGameTeachesWalkingLookingAndUsingAfterItsOpeningAndTheOpenedHudMenuPointsToTheInventory()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
                 Assert.Contains("BottomLeft/Message: Drag the left stick to walk.", host.Play("tap CutsceneCanvas/Skip", "wait 1", "show HelperCanvas"));
                 Assert.Contains("BottomLeft/Message", host.Play("wait 8", "show HelperCanvas"));
 
@@ -182,7 +166,7 @@ namespace Game.Tests
                 Assert.Contains("TopCenter/Message: Swipe the right side of the screen to look around.", look);
                 var use = host.Play("axis Screen Touch X 5", "wait 2.2", "axis Screen Touch X 0", "wait 2", "show HelperCanvas");
                 Assert.Contains("TopCenter/Message: Tap Use to pick up what lies in front of you.", use);
-                Assert.Contains("no active object", Use(host) + host.Play("show HelperCanvas/Panel/TopCenter"));
+                Assert.Contains("no active object", host.Use() + host.Play("show HelperCanvas/Panel/TopCenter"));
 
                 var menu = host.Play("tap " + Hud + "HudMenu/Close", "tap " + Hud + "Menu", "wait 2", "show HelperCanvas");
                 Assert.Contains("TopCenter/Message: Open the menu to see your inventory.", menu);
@@ -204,7 +188,7 @@ namespace Game.Tests
 
                 host.Play("tap HelperCanvas/Panel/TopLeft/Optional/Hints", "tap HelperCanvas/Panel/TopLeft/Close");
                 Assert.Equal(0, PlayerPrefs.GetInt("helper_state"));
-                Assert.Contains("no active object", host.Play("tap Canvas/GameUI/PlayerCanvas/Tabs/Close", "tap " + Hud + "HudMenu/Shop", "wait 2", "show HelperCanvas/Panel/TopCenter"));
+                Assert.Contains("no active object", host.Play(CloseMenu, "tap " + Hud + "HudMenu/Shop", "wait 2", "show HelperCanvas/Panel/TopCenter"));
 
                 host.Play("wait 61");
                 Assert.Contains("<HelperMessageType>CraftSelectItem</HelperMessageType>", DataBasePrefs.GetKey<string>("helperLocalProgress"));

@@ -8,6 +8,7 @@ using GALMEZA.Survival.DataBase.GameClasses;
 using GALMEZA.Survival.Shop;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestHost;
 
 namespace Game.Tests
 {
@@ -22,8 +23,7 @@ namespace Game.Tests
 
         private static TestHost StartShop()
         {
-            var host = new TestHost();
-            host.StartGame();
+            var host = InGame();
             // The wallet and the ads switch are cached in statics, which outlive an earlier test's game.
             Wallet.Load();
             AdvertisementManager.IsAdsDisabled = false;
@@ -185,9 +185,8 @@ namespace Game.Tests
         [Fact]
         public void QueuedPushReachesTheGoldHandlerAndNotificationsSchedule()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
                 GoogleCloudMessageService.Instance.QueueMessage("gcm.notification.title=Gift, clr=1, day=1");
                 var printed = host.Play("wait 10");
                 Assert.Contains("GOLD_HANDLER::Gold clear via notification", printed);
@@ -204,9 +203,8 @@ namespace Game.Tests
         public void AnalyticsRecordsTheSessionAndSceneLoads()
         {
             var before = DevToDev.Analytics.Recorded.Count;
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
                 var events = DevToDev.Analytics.Recorded.Skip(before).ToList();
                 Assert.Contains(events, e => e.Name == "StartSession");
                 Assert.Contains(events, e => e.Name == "Scene" && "GameScene".Equals(e.Params["Load"]));
@@ -231,9 +229,8 @@ namespace Game.Tests
         [Fact]
         public void SignInShowsThePlayerPanelAndPlaysTheTip()
         {
-            using (var host = new TestHost())
+            using (var host = InGame())
             {
-                host.StartGame();
                 try
                 {
                     GooglePlayConnection.Instance.Disconnect();

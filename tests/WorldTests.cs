@@ -1,19 +1,15 @@
 using System.Globalization;
 using System.Linq;
-using GALMEZA.Portable.Singletons;
 using GALMEZA.Survival.Boating;
 using GALMEZA.Survival.Boating.GlobalMap;
-using GALMEZA.Survival.DataBase.GameClasses;
-using GALMEZA.Survival.Inventory;
 using GALMEZA.Survival.Person;
 using GALMEZA.Survival.Person.Equip;
 using GALMEZA.Survival.SaveLoadModule;
-using GALMEZA.Survival.ShipWreck;
-using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestHost;
 
 namespace Game.Tests
 {
@@ -25,8 +21,7 @@ namespace Game.Tests
         /// <summary>Into the game, past the new game's opening cutscene.</summary>
         private static TestHost Start()
         {
-            var host = new TestHost();
-            host.StartGame();
+            var host = InGame();
             host.Play("tap CutsceneCanvas/Skip", "wait 1");
             return host;
         }
@@ -34,7 +29,7 @@ namespace Game.Tests
         /// <summary>Walks to the boat and uses it: the player gets aboard and the global map opens.</summary>
         private static string Board(TestHost host)
         {
-            return host.Play("axis Horizontal 0.5", "wait 5.3", "axis Horizontal 0", "wait 0.2", "axis Use X Axis 1", "wait 0.1", "axis Use X Axis 0", "wait 1.5");
+            return host.WalkTo(16f) + host.Use();
         }
 
         /// <summary>Taps the map where the island's middle shows.</summary>
@@ -43,11 +38,6 @@ namespace Game.Tests
             var island = GameObject.Find("Islands/" + name).GetComponent<IslandInfo>();
             var point = GlobalMapController.Instance.camera.WorldToScreenPoint(island.transform.position + island.size / 2f);
             host.Play(string.Format(CultureInfo.InvariantCulture, "button Map Screen Touch {0:0} {1:0}", point.x, point.y), "wait 0.1");
-        }
-
-        private static string Restart(TestHost host)
-        {
-            return host.Play("tap Canvas/GameUI/Hud/Pause", "tap Canvas/GameUI/Pause/Exit", "wait 3", "tap Canvas/MainMenu/Play", "wait 3");
         }
 
         [Fact]
@@ -78,7 +68,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AVoyageNeedsABoat_DriftingWearsIt_AndTheSaveKeepsTheVoyage()
+        public void AVoyageNeedsABoatDriftingWearsItAndTheSaveKeepsTheVoyage()
         {
             using (var host = Start())
             {
@@ -143,7 +133,7 @@ namespace Game.Tests
                 var crates = wreck.spawned.Select(x => x.transform.position).ToArray();
                 var firstWreck = PlayerPrefs.GetString("FIRST_WRECK");
 
-                Restart(host);
+                host.Restart();
                 wreck = UnityEngine.Object.FindObjectOfType<ShipWreckGenerator>();
                 Assert.Equal(crates, wreck.spawned.Select(x => x.transform.position));
                 Assert.Equal(firstWreck, PlayerPrefs.GetString("FIRST_WRECK"));
@@ -161,11 +151,9 @@ namespace Game.Tests
                 Assert.Equal(new[] { 30f }, fires.Where(x => !x._light.enabled).Select(x => x.transform.position.x));
 
                 // A hit on the tree shows its name; off the home beach the ambient sound turns to the ocean's.
-                var storage = AutoSingletonMonoBehaviour<ItemStorageManager>.Instance;
-                storage.Add(new ItemRecord(13000300, "FlintAxe", 1));
-                EquipController.Instance.Equip(storage.inventoryStorage.FilteredRecord(x => x.Id == 13000300));
-                var printed = host.Play("axis Horizontal -0.5", "wait 3.966", "axis Horizontal 0", "wait 0.2",
-                    "tap Canvas/GameUI/Hud/Controlls/ControllsPanel/AttackPanel/Attack", "wait 1", "show Canvas/GameUI/Hud/TargetInfo");
+                EquipController.Instance.Equip(Give(13000300, "FlintAxe"));
+                host.WalkTo(-12f);
+                var printed = host.Play(Attack, "wait 1", "show " + Hud + "TargetInfo");
                 Assert.Contains("TargetInfo/Name: Tree", printed);
                 Assert.Contains("[SoundStateMachine] Ambient -> Ocean", host.Play("axis Horizontal -0.5", "wait 5", "axis Horizontal 0", "wait 0.2"));
 
@@ -191,7 +179,7 @@ namespace Game.Tests
                 Assert.Contains("[NewGameCutscene] Complete", host.Play("tap CutsceneCanvas/Skip", "wait 0.1"));
                 Assert.False(SceneManager.GetSceneByName(Scenes.CUTSCENE).isLoaded);
 
-                Assert.DoesNotContain("[NewGameCutscene] Run", Restart(host));
+                Assert.DoesNotContain("[NewGameCutscene] Run", host.Restart());
             }
         }
     }

@@ -1,5 +1,4 @@
 using GALMEZA.Portable.CrossPromo;
-using UnityEngine;
 
 namespace Host
 {

@@ -4,7 +4,6 @@ using GALMEZA.Portable.UI.Modules;
 using GALMEZA.Reusable.SceneLoader;
 using GALMEZA.Survival.UI.RateUs;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Host
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GALMEZA.Portable.Extensions;
 using GALMEZA.Portable.UI;
-using GALMEZA.Portable.UI.Modules;
 using GALMEZA.Reusable.Scriptable;
 using GALMEZA.Survival.Build;
 using GALMEZA.Survival.Chests;
@@ -50,12 +49,6 @@ namespace Host
             build.BuildEffector = build.gameObject.AddComponent<MaterialSwapEffector>();
             Manager<MatrixManager>();
             BuildMenu();
-            // CraftManager.Start reaches the HUD menu (its craft button, from BuildInventory) among the HUD's screens.
-            var hudMenu = Hud.GetComponentInChildren<HudMenuUIContoller>(true);
-            if (!_children[Hud].Contains(hudMenu))
-            {
-                _children[Hud].Add(hudMenu);
-            }
             Manager<BuildingUpgradeManager>()._uiController = UpgradePanel();
 
             var dot = Engine.CreateAsset(() => new GameObject("Dot"));
@@ -74,12 +67,12 @@ namespace Host
         /// <summary>The craft menu: the recipe list and the panel with its check, progress and take parts.</summary>
         private static void CraftMenu(CraftManager craft)
         {
-            var slot = Slot("Slot");
+            var slot = ListSlot("Slot");
             var menu = Controller<CraftingMenuUIController>(PlayerCanvas, "CraftingMenu");
             Make.Button("Close", menu.transform, PlayerCanvas.OpenHud);
 
             var recepies = Controller<CraftRecepiesUIController>(menu, "Recepies");
-            recepies._spawner = Spawner(recepies.gameObject, Slot("Recipe"));
+            recepies._spawner = Spawner(recepies.gameObject, ListSlot("Recipe"));
             Make.Set(recepies, "_group", recepies.gameObject.AddComponent<GameButtonGroup>());
 
             var panel = Controller<CraftPanelUIController>(menu, "Panel");
@@ -129,8 +122,8 @@ namespace Host
             Make.Button("Furniture", menu.transform, list.CreateFurniture);
             var recipe = Engine.CreateAsset(() =>
             {
-                var slot = Slot("Recipe");
-                Spawner(slot.gameObject, Slot("Resource"))._root = Make.Ui("Resources", slot.transform).transform;
+                var slot = ListSlot("Recipe");
+                Spawner(slot.gameObject, ListSlot("Resource"))._root = Make.Ui("Resources", slot.transform).transform;
                 return slot;
             });
             list.Spawner = Spawner(list.gameObject, recipe);
@@ -140,7 +133,7 @@ namespace Host
         {
             var upgrade = Make.Ui("BuildingUpgrade", Canvas).AddComponent<BuildingUpgradeUIController>();
             upgrade.Panel = Make.Ui("Panel", upgrade.transform);
-            Make.Set(upgrade, "_spawner", Spawner(Make.Ui("Resources", upgrade.Panel.transform), Slot("Resource")));
+            Make.Set(upgrade, "_spawner", Spawner(Make.Ui("Resources", upgrade.Panel.transform), ListSlot("Resource")));
             var button = Make.Button("Upgrade", upgrade.Panel.transform);
             button.onClick.AddPersistentListener<bool>(upgrade.UpgradeButton, true);
             upgrade._upgradeButton = button.gameObject;
@@ -151,26 +144,16 @@ namespace Host
         }
 
         /// <summary>A list slot prefab: a button with its label, an icon and a background, that a group can toggle.</summary>
-        private static SimpleUISlot Slot(string name)
+        private static SimpleUISlot ListSlot(string name)
         {
             return Engine.CreateAsset(() =>
             {
-                var button = Make.Button(name, null);
-                var slot = button.gameObject.AddComponent<SimpleUISlot>();
-                Make.Set(slot, "_text", button.GetComponentInChildren<Text>());
-                Make.Set(slot, "_icon", Make.Image("Icon", button.transform));
-                Make.Set(slot, "_background", button.GetComponent<Image>());
-                slot._button = button;
-                button.gameObject.AddComponent<GameButton>();
+                var slot = ButtonSlot(name);
+                Make.Set(slot, "_icon", Make.Image("Icon", slot.transform));
+                Make.Set(slot, "_background", slot.GetComponent<Image>());
+                slot.gameObject.AddComponent<GameButton>();
                 return slot;
             });
-        }
-
-        private static SpawnerUIModule Spawner(GameObject go, SimpleUISlot prefab)
-        {
-            var spawner = go.AddComponent<SpawnerUIModule>();
-            Make.Set(spawner, "_prefab", prefab);
-            return spawner;
         }
 
         /// <summary>

@@ -59,7 +59,7 @@ namespace Host
         }
 
         /// <summary>A group with its saved id, as the editor bakes it, that spawns up to count creatures.</summary>
-        public static SmartAIGroup CreatureGroup(string name, GameObject prefab, Vector3 position, int handlerId, int count)
+        private static SmartAIGroup CreatureGroup(string name, GameObject prefab, Vector3 position, int handlerId, int count)
         {
             var group = Make.Component<SmartAIGroup>(name);
             group.transform.position = position;

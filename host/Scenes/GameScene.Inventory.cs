@@ -39,7 +39,7 @@ namespace Host
             ContextMenu(action);
 
             // The HUD: the menu buttons, the quick slots in use and the item log.
-            var hudMenu = Make.Ui("HudMenu", Hud.transform).AddComponent<HudMenuUIContoller>();
+            var hudMenu = Controller<HudMenuUIContoller>(Hud, "HudMenu");
             hudMenu.Inventory = Indicator(Make.Button("Inventory", hudMenu.transform, hudMenu.OpenInventoryMenu));
             hudMenu.Craft = Indicator(Make.Button("Craft", hudMenu.transform, hudMenu.OpenCraftMenu));
             hudMenu.Shop = Indicator(Make.Button("Shop", hudMenu.transform, hudMenu.OpenShopMenu));
@@ -84,11 +84,11 @@ namespace Host
             }
             Make.Set(equip, "_wearSlots", wear.ToArray());
             Make.Set(equip, "DurabilityGradient", new UnityEngine.Gradient());
-            var equipment = Player.GetComponent<EquipController>() ?? Player.AddComponent<EquipController>();
-            var visual = Player.GetComponent<EquipVisualController>() ?? Player.AddComponent<EquipVisualController>();
+            var equipment = Part<EquipController>(Player);
+            var visual = Part<EquipVisualController>(Player);
             visual.RightHand = Make.Object("RightHand", Player.transform).transform;
-            visual.Animator = Player.GetComponentInChildren<Animator>() ?? Player.AddComponent<Animator>();
-            visual._IkManager = Player.GetComponentInChildren<HandsIKManager>() ?? Player.AddComponent<HandsIKManager>();
+            visual.Animator = Part<Animator>(Player);
+            visual._IkManager = Part<HandsIKManager>(Player);
             equipment.EquipVisualManager = visual;
 
             var chestPanel = Controller<ChestUIController>(inventoryMenu, "Chest");
@@ -154,9 +154,7 @@ namespace Host
             Make.Set(go.AddComponent<GameButtonSpriteSwap>(), "_active", Make.Ui("Selected", go.transform));
             if (actionPrefab)
             {
-                var actions = go.AddComponent<SpawnerUIModule>();
-                Make.Set(actions, "_prefab", actionPrefab);
-                actions._root = Make.Ui("Actions", go.transform).transform;
+                Spawner(go, actionPrefab)._root = Make.Ui("Actions", go.transform).transform;
             }
             return go;
         }
@@ -174,9 +172,7 @@ namespace Host
         private static QuickSlotsUIController QuickSlots(Transform parent, SimpleUISlot slot, bool isUse)
         {
             var bar = Make.Ui("QuickSlots", parent).AddComponent<QuickSlotsUIController>();
-            var spawner = bar.gameObject.AddComponent<SpawnerUIModule>();
-            Make.Set(spawner, "_prefab", slot);
-            Make.Set(bar, "_spawner", spawner);
+            Make.Set(bar, "_spawner", Spawner(bar.gameObject, slot));
             Make.Set(bar, "IsUse", isUse);
             return bar;
         }
@@ -238,7 +234,7 @@ namespace Host
             preset._aiToSetup = savage.GetComponent<SmartAI>();
             preset._VisualController = savage.AddComponent<EquipVisualController>();
             preset._VisualController.RightHand = Make.Object("RightHand", savage.transform).transform;
-            preset._VisualController.Animator = savage.GetComponent<Animator>() ?? savage.AddComponent<Animator>();
+            preset._VisualController.Animator = Part<Animator>(savage);
             preset._VisualController._IkManager = savage.AddComponent<HandsIKManager>();
             return savage;
         }

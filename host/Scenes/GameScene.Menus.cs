@@ -1,8 +1,6 @@
-using GALMEZA.Portable.UI;
 using GALMEZA.Survival.Build.Admin;
 using GALMEZA.Survival.UI.RateUs;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Host
 {
@@ -28,14 +26,7 @@ namespace Host
 
             var admin = Controller<AdminPanelUIContoller>(Ui, "Admin");
             admin._root = Make.Ui("Tabs", admin.transform).transform;
-            admin._slotPrefab = Engine.CreateAsset(() =>
-            {
-                var tab = Make.Button("Tab", null);
-                var slot = tab.gameObject.AddComponent<SimpleUISlot>();
-                slot._button = tab;
-                Make.Set(slot, "_text", tab.GetComponentInChildren<Text>());
-                return slot;
-            });
+            admin._slotPrefab = Engine.CreateAsset(() => ButtonSlot("Tab"));
             SelfSlider("Time", admin.transform, admin.SetTime);
             SelfSlider("ShaderLod", admin.transform, admin.SetShaderLod, 100f, 300f);
             SelfSlider("Resolution", admin.transform, admin.SetResolution, 0.5f);
@@ -68,24 +59,6 @@ namespace Host
             building.currentObjectID = Make.Text("Object", building.transform);
             Make.Button("Cancel", building.transform, building.Cansel);
             Make.Button("Accept", building.transform, building.Accept);
-        }
-
-        /// <summary>
-        /// A slider whose change hands the slider itself to the call, as the inspector wires these screens; its range is
-        /// the one the call sets.
-        /// </summary>
-        private static Slider SelfSlider(string name, Transform parent, UnityEngine.Events.UnityAction<Slider> call, float min = 0f, float max = 1f)
-        {
-            var slider = Make.Slider(name, parent, min, max);
-            slider.onValueChanged.AddPersistentListener(call, slider);
-            return slider;
-        }
-
-        private static Toggle SelfToggle(string name, Transform parent, UnityEngine.Events.UnityAction<Toggle> call)
-        {
-            var toggle = Make.Toggle(name, parent);
-            toggle.onValueChanged.AddPersistentListener(call, toggle);
-            return toggle;
         }
     }
 }

@@ -1,5 +1,4 @@
 using CnControls;
-using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
 using GALMEZA.Reusable.Scriptable.Powerups;
 using GALMEZA.Survival.CrossHair;
@@ -40,11 +39,6 @@ namespace Host
             BuildPlayerWorld();
         }
 
-        private static T PlayerPart<T>(GameObject go) where T : Component
-        {
-            return go.GetComponent<T>() ?? go.AddComponent<T>();
-        }
-
         private static PlayerAttack BuildPlayerObject()
         {
             var player = Player;
@@ -64,25 +58,25 @@ namespace Host
             orbit.gameObject.AddComponent<CameraLookController>();
 
             // The attack layer's clip, as the controller asset holds it: events at their times, held while paused.
-            var animator = PlayerPart<Animator>(player);
+            var animator = Part<Animator>(player);
             animator.Play("Default", 2);
             animator.AddClip(2, "Attack", "IsAttack", "IsAttackPaused", 0.5f,
                 (0.05f, "OnAttackBegin"), (0.1f, "OnComboStart"), (0.2f, "OnAttackPeak"), (0.3f, "OnComboEnd"), (0.4f, "OnAttackEnd"));
-            PlayerPart<AttackAnimatorEvents>(player);
+            Part<AttackAnimatorEvents>(player);
 
-            var controller = PlayerPart<PersonController>(player);
+            var controller = Part<PersonController>(player);
             controller._animator = animator;
             controller._firstPersonCamera.Camera = camera;
             controller._targetManager._targetRoot = target.transform;
-            PlayerPart<PersonInput>(player)._controller = controller;
-            var stamina = PlayerPart<PlayerStaminaManager>(player);
-            var stats = PlayerPart<PlayerStats>(player);
+            Part<PersonInput>(player)._controller = controller;
+            var stamina = Part<PlayerStaminaManager>(player);
+            var stats = Part<PlayerStats>(player);
             stats.staminaManager = stamina;
             Make.Set(stats, "_balance", new SourceBalance());
-            PlayerPart<PlayerLevelManager>(player);
-            PlayerPart<EquipController>(player);
+            Part<PlayerLevelManager>(player);
+            Part<EquipController>(player);
 
-            var attack = PlayerPart<PlayerAttack>(player);
+            var attack = Part<PlayerAttack>(player);
             attack.StaminaManager = stamina;
             attack.BaseDamage = 5f;
             Make.Set(attack, "_animator", animator);
@@ -104,14 +98,14 @@ namespace Host
             });
             Resources.RegisterPrefab("Items/ReedArrow", () => PlayerProjectile("ReedArrow", 30f));
             Resources.RegisterPrefab("Items/IronBolt", () => PlayerProjectile("IronBolt", 40f));
-            var combo = PlayerPart<AttackComboListener>(player);
+            var combo = Part<AttackComboListener>(player);
             combo._playerAttack = attack;
             combo._staminaManager = stamina;
 
-            PlayerPart<InteractionTrigger>(player);
+            Part<InteractionTrigger>(player);
             player.GetComponent<SphereCollider>().isTrigger = true;
-            PlayerPart<ScreenUseController>(player);
-            PlayerPart<SmartUseController>(player);
+            Part<ScreenUseController>(player);
+            Part<SmartUseController>(player);
             return attack;
         }
 
@@ -127,7 +121,7 @@ namespace Host
         private static void BuildPlayerHud(PlayerAttack attack)
         {
             var hud = Hud.transform;
-            Hud.Hud = Hud.Hud ?? Hud.gameObject;
+            Hud.Hud = Hud.gameObject;
 
             // The stat bars: a tap opens the inventory on food that helps.
             var stats = Make.Ui("Stats", hud).transform;
@@ -153,15 +147,13 @@ namespace Host
             Make.Set(statistics, "_levelText", Make.Text("Level", statistics.transform));
 
             var effects = Make.Ui("Effects", hud).AddComponent<EffectsUIController>();
-            var spawner = effects.gameObject.AddComponent<SpawnerUIModule>();
-            Make.Set(effects, "_spawner", spawner);
-            Make.Set(spawner, "_prefab", Engine.CreateAsset(() =>
+            Make.Set(effects, "_spawner", Spawner(effects.gameObject, Engine.CreateAsset(() =>
             {
-                var slot = PlayerSlot("Effect");
+                var slot = ButtonSlot("Effect");
                 Make.Set(slot, "_icon", Make.Image("Icon", slot.transform));
                 Make.Set(slot.gameObject.AddComponent<DescriptionUIModule>(), "_description", Make.Text("Description", slot.transform));
                 return slot;
-            }));
+            })));
 
             Make.Ui("Compass", hud).AddComponent<CompassUIController>();
 
@@ -177,23 +169,20 @@ namespace Host
             crossHair.arrayAttackTypes = new CrossHairUIController.PairSpriteAttackType[0];
 
             var controls = Make.Ui("Controlls", hud).AddComponent<PlayerControllsUIController>();
-            Hud.UserControlls = Hud.UserControlls ?? controls;
+            Hud.UserControlls = controls;
             var panel = Make.Ui("ControllsPanel", controls.transform).transform;
             controls.ControllsPanel = panel.gameObject;
             controls.Joystick = Make.Ui("Joystick", panel).AddComponent<SimpleJoystick>();
             controls.TouchPad = Make.Ui("TouchPad", panel);
             controls.TouchPad.AddComponent<UserControl>();
-            var run = Make.Toggle("Run", panel);
-            run.onValueChanged.AddPersistentListener(controls.SetRun, run);
-            var crouch = Make.Toggle("Crouch", panel);
-            crouch.onValueChanged.AddPersistentListener(controls.SetCrouch, crouch);
+            SelfToggle("Run", panel, controls.SetRun);
+            SelfToggle("Crouch", panel, controls.SetCrouch);
             controls.UseButton = Make.Ui("Use", panel);
             controls.UseButton.AddComponent<SimpleJoystick>();
             controls.UseProgress = Make.Image("Progress", controls.UseButton.transform);
             controls.AttackPanel = Make.Ui("AttackPanel", panel);
             controls.AttackButton = Make.Button("Attack", controls.AttackPanel.transform, attack.Attack).gameObject;
-            controls.AutoAttackToggle = Make.Toggle("AutoAttack", controls.AttackPanel.transform);
-            controls.AutoAttackToggle.onValueChanged.AddPersistentListener(controls.SetAutoAttack, controls.AutoAttackToggle);
+            controls.AutoAttackToggle = SelfToggle("AutoAttack", controls.AttackPanel.transform, controls.SetAutoAttack);
             controls.WeaponIcon = Make.Image("Weapon", controls.AttackPanel.transform);
             controls.Durability = Make.Image("Durability", controls.AttackPanel.transform);
             controls.BuildPanel = Make.Ui("BuildPanel", controls.transform);
@@ -204,9 +193,9 @@ namespace Host
             var smartUse = Make.Ui("SmartUse", hud).AddComponent<SmartUseUIController>();
             Make.Set(smartUse, "_backgroundsRoot", Make.Ui("Backgrounds", smartUse.transform).transform);
             Make.Set(smartUse, "_optionsRoot", Make.Ui("Options", smartUse.transform).transform);
-            Make.Set(smartUse, "_backgroundPrefab", Engine.CreateAsset(() => PlayerSlot("Option")));
+            Make.Set(smartUse, "_backgroundPrefab", Engine.CreateAsset(() => ButtonSlot("Option")));
             Make.Set(smartUse, "_optionPrefab", Engine.CreateAsset(() => Make.Text("Option", null)));
-            Make.Set(PlayerPart<SmartUseController>(Player), "_uiController", smartUse);
+            Make.Set(Part<SmartUseController>(Player), "_uiController", smartUse);
         }
 
         private static void PlayerIndicator<T>(string name, Transform parent) where T : PlayerBaseIndicator
@@ -216,15 +205,6 @@ namespace Host
             Make.Set(indicator, "_fillImage", Make.Image("Fill", indicator.transform));
             Make.Set(indicator, "_displayText", indicator.transform.Find("Text").GetComponent<Text>());
             Make.Set(indicator, "_graphicTint", indicator.gameObject.AddComponent<GraphicTint>());
-        }
-
-        private static SimpleUISlot PlayerSlot(string name)
-        {
-            var button = Make.Button(name, null);
-            var slot = button.gameObject.AddComponent<SimpleUISlot>();
-            slot._button = button;
-            Make.Set(slot, "_text", button.transform.Find("Text").GetComponent<Text>());
-            return slot;
         }
 
         private static void BuildPlayerScreens()
@@ -249,20 +229,16 @@ namespace Host
             Make.Set(fishing, "_breakButton", Make.Button("Break", fishing.transform, fishing.Cancel).gameObject);
             Manager<FishingSystem>().UiController = fishing;
 
-            // Scene parts that other areas share: each is filled in only where nobody has yet.
             var overlay = Manager<OverlayManager>();
-            overlay.FadeImage = overlay.FadeImage ?? Make.Image("Fade", Canvas);
-            overlay.DamageImage = overlay.DamageImage ?? Make.Image("Damage", Canvas);
+            overlay.FadeImage = Make.Image("Fade", Canvas);
+            overlay.DamageImage = Make.Image("Damage", Canvas);
             var target = Manager<TargetInfoUIController>();
-            if (Make.Get(target, "_panel") == null)
-            {
-                var targetPanel = Make.Image("TargetInfo", Hud.transform);
-                Make.Set(target, "_panel", targetPanel.gameObject);
-                Make.Set(target, "_fillBar", Make.Image("Fill", targetPanel.transform));
-                Make.Set(target, "_targetName", Make.Text("Name", targetPanel.transform));
-            }
+            var targetPanel = Make.Image("TargetInfo", Hud.transform);
+            Make.Set(target, "_panel", targetPanel.gameObject);
+            Make.Set(target, "_fillBar", Make.Image("Fill", targetPanel.transform));
+            Make.Set(target, "_targetName", Make.Text("Name", targetPanel.transform));
             var postProcess = Manager<PostProcessManager>();
-            postProcess._stealthVolume = postProcess._stealthVolume ?? PlayerPart<PostProcessVolume>(postProcess.gameObject);
+            postProcess._stealthVolume = Part<PostProcessVolume>(postProcess.gameObject);
             Manager<DayCycleManager>();
         }
 
@@ -331,14 +307,6 @@ namespace Host
             var crate = PlayerWorldObject("Crate", new Vector3(-8f, 0.5f, 1.2f), new Vector3(1f, 1f, 0.5f)).AddComponent<DropBase>();
             crate.Initialize("Crate", true);
             crate.IsActive = true;
-            Resources.RegisterPrefab("Items/Sack", () =>
-            {
-                var sack = new GameObject("Sack") { layer = 29 };
-                sack.AddComponent<BoxCollider>();
-                sack.AddComponent<OutlineEffector>();
-                sack.AddComponent<DropBase>();
-                return sack;
-            });
 
             var bed = PlayerWorldObject("Bed", new Vector3(4f, 0.5f, 1.2f), new Vector3(2f, 1f, 0.5f));
             bed.AddComponent<SleepingPlaceInteractable>().layingPosition = bed.transform;

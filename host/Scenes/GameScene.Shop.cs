@@ -59,15 +59,13 @@ namespace Host
             confirmation.ItemSlot = ShopSlot("Item", confirmation.transform, false);
             var items = Make.Ui("Items", confirmation.transform);
             confirmation._contentPanel = items;
-            var preview = confirmation.ItemSlot.gameObject.AddComponent<SpawnerUIModule>();
-            preview._root = items.transform;
-            Make.Set(preview, "_prefab", Engine.CreateAsset(() =>
+            Spawner(confirmation.ItemSlot.gameObject, Engine.CreateAsset(() =>
             {
                 var slot = Make.Image("Preview", null).gameObject.AddComponent<SimpleUISlot>();
                 Make.Set(slot, "_icon", slot.GetComponent<UnityEngine.UI.Image>());
                 Make.Set(slot, "_text", Make.Text("Text", slot.transform));
                 return slot;
-            }));
+            }))._root = items.transform;
             confirmation.SingleBuyButton = Make.Button("Buy", confirmation.transform, confirmation.Buy);
             Make.Button("Close", confirmation.transform, confirmation.Disable);
 

@@ -12,7 +12,6 @@ using GALMEZA.Survival.Interact;
 using GALMEZA.Survival.SaveLoadModule;
 using GALMEZA.Survival.SeamlessWorld;
 using GALMEZA.Survival.ShipWreck;
-using GALMEZA.Survival.UI;
 using Other_Scripts;
 using UnityEngine;
 using UnityEngine.AI;
@@ -45,7 +44,7 @@ namespace Host
             BuildGlobalMap();
             BuildWrecks();
             Manager<LocationManager_v2>();
-            WorldScenes.Weather();
+            BuildWeather();
             Make.Component<SetDayTime>("DayTime");
             // Five campfires behind the spawn; the light manager lights the four nearest the camera.
             foreach (var x in new[] { -20f, -10f, 0f, 10f, 30f })
@@ -185,6 +184,21 @@ namespace Host
             wreck.saveModule = info.gameObject.AddComponent<InstanceSave>();
             wreck.saveModule.HandlerId = handlerId;
             return wreck;
+        }
+
+        /// <summary>The weather and its effects, and the sky (GameScene holds them: no code loads the Weather scene).</summary>
+        private static void BuildWeather()
+        {
+            var weather = Make.Component<SimpleWeather>("Weather");
+            var fog = Make.Component<SimpleFog>("Fog", weather.transform);
+            fog.UnderwaterFogReciver = Make.Object("UnderwaterFog", fog.transform);
+            fog.UnderwaterFogReciver.SetActive(false);
+            fog.m_UnderwaterGradient = new UnityEngine.Gradient();
+            fog.UnderwaterColor = new Color(0f, 0.3f, 0.4f, 1f);
+            var rain = Make.Component<RainParticles>("Rain", weather.transform);
+            var storm = Make.Component<LightningParticles>("Storm", weather.transform);
+            Make.Set(weather, "_effects", new AbstractWeatherEffect[] { fog, rain, storm });
+            Make.Component<TOD_Sky>("Sky");
         }
 
         private static void BuildSound()

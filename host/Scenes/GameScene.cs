@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using GALMEZA.Portable.UI;
+using GALMEZA.Portable.UI.Modules;
 using GALMEZA.Survival.UI;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 using Zenject;
 
 namespace Host
@@ -100,6 +103,44 @@ namespace Host
             var installer = Context.gameObject.AddComponent<T>();
             Context.Installers.Add(installer);
             return installer;
+        }
+
+        /// <summary>The object's T, added unless it is there already (a required component may have brought it).</summary>
+        private static T Part<T>(GameObject go) where T : Component
+        {
+            return go.GetComponent<T>() ?? go.AddComponent<T>();
+        }
+
+        /// <summary>A button as a list slot: its label is the slot's text.</summary>
+        private static SimpleUISlot ButtonSlot(string name)
+        {
+            var button = Make.Button(name, null);
+            var slot = button.gameObject.AddComponent<SimpleUISlot>();
+            slot._button = button;
+            Make.Set(slot, "_text", button.transform.Find("Text").GetComponent<Text>());
+            return slot;
+        }
+
+        private static SpawnerUIModule Spawner(GameObject go, SimpleUISlot prefab)
+        {
+            var spawner = go.AddComponent<SpawnerUIModule>();
+            Make.Set(spawner, "_prefab", prefab);
+            return spawner;
+        }
+
+        /// <summary>A slider whose change hands the slider itself to the call, as the inspector wires these screens.</summary>
+        private static Slider SelfSlider(string name, Transform parent, UnityAction<Slider> call, float min = 0f, float max = 1f)
+        {
+            var slider = Make.Slider(name, parent, min, max);
+            slider.onValueChanged.AddPersistentListener(call, slider);
+            return slider;
+        }
+
+        private static Toggle SelfToggle(string name, Transform parent, UnityAction<Toggle> call)
+        {
+            var toggle = Make.Toggle(name, parent);
+            toggle.onValueChanged.AddPersistentListener(call, toggle);
+            return toggle;
         }
     }
 }

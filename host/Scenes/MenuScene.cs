@@ -1,7 +1,6 @@
 using GALMEZA.Plugins.Advertise.Common;
 using GALMEZA.Reusable;
 using GALMEZA.Services.DailyBonus;
-using UnityEngine;
 
 namespace Host
 {

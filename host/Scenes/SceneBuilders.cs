@@ -21,7 +21,6 @@ namespace Host
             SceneManager.RegisterBuilder(Scenes.MAIN_MENU, MenuScene.Build, inBuildSettings: false);
             SceneManager.RegisterBuilder(Scenes.GAME_SCENE, GameScene.Build, inBuildSettings: false);
             SceneManager.RegisterBuilder(Scenes.GLOBAL_MAP, WorldScenes.GlobalMap, inBuildSettings: false);
-            SceneManager.RegisterBuilder(Scenes.WEATHER, WorldScenes.Weather, inBuildSettings: false);
             SceneManager.RegisterBuilder(Scenes.CUTSCENE, WorldScenes.NewGameCutscene, inBuildSettings: false);
             SceneManager.RegisterBuilder("Island_Palm", () => WorldScenes.Island("Island_Palm"));
             SceneManager.RegisterBuilder("Island_Reef", () => WorldScenes.Island("Island_Reef"));

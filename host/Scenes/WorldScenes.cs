@@ -7,8 +7,8 @@ using UnityEngine;
 namespace Host
 {
     /// <summary>
-    /// The world's own scenes: GlobalMap (an IslandInfo over each island of the SeamlessWorld table), Weather, the
-    /// new-game cutscene, and each island scene that LocationManager_v2 streams in (its sound zone).
+    /// The world's own scenes: GlobalMap (an IslandInfo over each island of the SeamlessWorld table), the new-game
+    /// cutscene, and each island scene that LocationManager_v2 streams in (its sound zone).
     /// </summary>
     public static class WorldScenes
     {
@@ -19,21 +19,6 @@ namespace Host
             {
                 GameScene.MapIsland(world.SceneName, islands, world.IslandRoot * 100f, new Vector3(world.x, 0f, world.z));
             }
-        }
-
-        /// <summary>GameScene holds the weather too: no code loads this scene.</summary>
-        public static void Weather()
-        {
-            var weather = Make.Component<SimpleWeather>("Weather");
-            var fog = Make.Component<SimpleFog>("Fog", weather.transform);
-            fog.UnderwaterFogReciver = Make.Object("UnderwaterFog", fog.transform);
-            fog.UnderwaterFogReciver.SetActive(false);
-            fog.m_UnderwaterGradient = new Gradient();
-            fog.UnderwaterColor = new Color(0f, 0.3f, 0.4f, 1f);
-            var rain = Make.Component<RainParticles>("Rain", weather.transform);
-            var storm = Make.Component<LightningParticles>("Storm", weather.transform);
-            Make.Set(weather, "_effects", new AbstractWeatherEffect[] { fog, rain, storm });
-            Make.Component<TOD_Sky>("Sky");
         }
 
         public static void NewGameCutscene()

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SA.Common.Pattern;
 using UnityEngine;
 
 namespace AssetBundles
@@ -13,7 +14,6 @@ namespace AssetBundles
         private static readonly Dictionary<string, string> _errors = new Dictionary<string, string>();
         private static readonly List<AssetBundleLoadOperation> _operations = new List<AssetBundleLoadOperation>();
         private static int _batchSize;
-        private static AssetBundleManager _instance;
 
         public static event Action<float> OnDownloadProgress;
         public static event Action<bool> OnDownloadsDone;
@@ -37,7 +37,7 @@ namespace AssetBundles
         /// <summary>Starts downloading BaseDownloadingURL + name unless it is loaded or on its way; a failed one starts again.</summary>
         public static void LoadAssetBundle(string assetBundleName)
         {
-            EnsureInstance();
+            _ = Singleton<AssetBundleManager>.Instance; // the object whose Update runs the downloads
             if (_loaded.ContainsKey(assetBundleName) || _downloading.ContainsKey(assetBundleName))
             {
                 return;
@@ -79,16 +79,6 @@ namespace AssetBundles
         internal static bool HasError(string assetBundleName)
         {
             return _errors.ContainsKey(assetBundleName);
-        }
-
-        private static void EnsureInstance()
-        {
-            if (_instance == null)
-            {
-                var go = new GameObject("AssetBundleManager");
-                DontDestroyOnLoad(go);
-                _instance = go.AddComponent<AssetBundleManager>();
-            }
         }
 
         private void Update()

@@ -37,14 +37,7 @@ namespace GALMEZA.Billing.Verification
         {
             ProductID = productId;
             Token = token;
-            _account = account;
-            _purchaseType = purchaseType;
-            _storeType = storeType;
         }
-
-        private readonly string _account;
-        private readonly PurchaseType _purchaseType;
-        private readonly StoreType _storeType;
 
         public string ProductID { get; }
         public string Token { get; }
@@ -54,38 +47,21 @@ namespace GALMEZA.Billing.Verification
     {
         public VerificationTimers(float retryDelay, float queueLifetime, float requestTimeout)
         {
-            _retryDelay = retryDelay;
-            _queueLifetime = queueLifetime;
-            _requestTimeout = requestTimeout;
         }
-
-        private readonly float _retryDelay;
-        private readonly float _queueLifetime;
-        private readonly float _requestTimeout;
     }
 
     public class ConnectionInfo
     {
         public ConnectionInfo(string host, int port)
         {
-            _host = host;
-            _port = port;
         }
-
-        private readonly string _host;
-        private readonly int _port;
     }
 
     public class ResourcesCertificateStorage : ICertificateStorage
     {
         public ResourcesCertificateStorage(string path, string password)
         {
-            _path = path;
-            _password = password;
         }
-
-        private readonly string _path;
-        private readonly string _password;
     }
 
     public class BillingVerificator : MonoBehaviour
@@ -95,17 +71,8 @@ namespace GALMEZA.Billing.Verification
 
         public event Action<VerificationResult, IPurchaseData> OnVerificationResult;
 
-        private int _queueSize;
-        private VerificationTimers _timers;
-        private ConnectionInfo _connection;
-        private ICertificateStorage _certificate;
-
         public void Setup(int queueSize, VerificationTimers timers, ConnectionInfo connection, ICertificateStorage certificate)
         {
-            _queueSize = queueSize;
-            _timers = timers;
-            _connection = connection;
-            _certificate = certificate;
         }
 
         public void WritePurchaseData(VerificationData data)

@@ -5,10 +5,6 @@ namespace SQLite4Unity3d
     {
         public enum Result
         {
-            OK = 0,
-            Error = 1,
-            Busy = 5,
-            Constraint = 19
         }
     }
 }

@@ -7,9 +7,7 @@ using UnityEngine;
 public class LocalNotificationTemplate
 {
     public int Id { get; internal set; }
-    public string Title { get; internal set; }
     public string Message { get; internal set; }
-    public DateTime FireDate { get; internal set; }
 }
 
 public class AndroidNotificationManager : Singleton<AndroidNotificationManager>
@@ -25,9 +23,7 @@ public class AndroidNotificationManager : Singleton<AndroidNotificationManager>
         var notification = new LocalNotificationTemplate
         {
             Id = ++_lastId,
-            Title = title,
-            Message = message,
-            FireDate = DateTime.Now.AddSeconds(seconds)
+            Message = message
         };
         _scheduled.Add(notification);
         Debug.Log($"[AndroidNotificationManager] Scheduled {notification.Id} \"{title}\" in {seconds} s: {message}");

@@ -4,9 +4,7 @@ using SA.Common.Pattern;
 
 public enum GPConnectionState
 {
-    STATE_UNCONFIGURED,
     STATE_DISCONNECTED,
-    STATE_CONNECTING,
     STATE_CONNECTED
 }
 

@@ -5,7 +5,6 @@ using UnityEngine;
 
 public class GooglePlayerTemplate
 {
-    public string playerId { get; internal set; }
     public string name { get; internal set; }
     public Texture2D icon { get; internal set; }
 }
@@ -31,7 +30,7 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
     internal void LoadPlayer()
     {
         _currentAccount = Environment.UserName;
-        _player = new GooglePlayerTemplate { playerId = _currentAccount, name = _currentAccount, icon = new Texture2D(1, 1) };
+        _player = new GooglePlayerTemplate { name = _currentAccount, icon = new Texture2D(1, 1) };
         OnPlayerDataRecived?.Invoke(_player);
     }
 }

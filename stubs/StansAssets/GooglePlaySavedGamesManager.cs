@@ -25,8 +25,8 @@ public class GP_SpanshotLoadResult : GooglePlayResult
 
 public class GP_SnapshotConflict
 {
-    public GP_Snapshot Snapshot { get; internal set; }
-    public GP_Snapshot ConflictingSnapshot { get; internal set; }
+    public GP_Snapshot Snapshot { get; }
+    public GP_Snapshot ConflictingSnapshot { get; }
 
     public void Resolve(GP_Snapshot snapshot)
     {

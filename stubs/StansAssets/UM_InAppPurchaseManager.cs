@@ -9,8 +9,8 @@ public class UM_InAppProduct
     public string DisplayName { get; set; } = string.Empty;
     public string LocalizedPrice { get; set; } = string.Empty;
     public float ActualPriceValue { get; set; }
-    public string CurrencyCode { get; set; } = "USD";
-    public Texture2D Texture { get; set; }
+    public string CurrencyCode { get; } = "USD";
+    public Texture2D Texture { get; }
 }
 
 public class GooglePurchaseTemplate
@@ -97,8 +97,6 @@ public static class UM_InAppPurchaseManager
 
 public enum UM_ConnectionState
 {
-    UNDEFINED,
-    CONNECTING,
     CONNECTED,
     DISCONNECTED
 }

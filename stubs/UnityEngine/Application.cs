@@ -6,12 +6,7 @@ namespace UnityEngine
 {
     public enum ApplicationInstallMode
     {
-        Unknown,
-        Store,
-        DeveloperBuild,
-        Adhoc,
-        Enterprise,
-        Editor
+        Unknown
     }
 
     public static class Application

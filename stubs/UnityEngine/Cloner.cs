@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         private static readonly Type[] _engineBases = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(GameObject) };
 
-        public static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation, bool worldSpace = false)
+        public static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (original == null)
             {
@@ -40,10 +40,6 @@ namespace UnityEngine
                     {
                         CopyFields(sc, pair.Value, map, 0);
                     }
-                }
-                if (parent != null)
-                {
-                    clone.transform.SetParent(parent, worldSpace);
                 }
                 if (position.HasValue)
                 {

@@ -299,16 +299,6 @@ namespace UnityEngine
             _invokes.Add(new InvokeEntry { Owner = owner, Method = method, At = Time.time + time, Rate = rate });
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            _invokes.RemoveAll(i => i.Owner == owner && (method == null || i.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return _invokes.Any(i => i.Owner == owner && i.Method == method);
-        }
-
         internal static void ScheduleDestroy(Object obj, float delay)
         {
             _destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
@@ -376,7 +366,7 @@ namespace UnityEngine
                 _behaviours.Remove(mb);
                 _pendingStart.Remove(mb);
                 StopCoroutines(co => co.Owner == mb);
-                CancelInvokes(mb, null);
+                _invokes.RemoveAll(i => i.Owner == mb);
             }
         }
 
@@ -470,6 +460,7 @@ namespace UnityEngine
             QuitRequested = false;
             SceneManager.Reset();
             Time.Reset();
+            Random.Reset();
         }
     }
 }

@@ -13,13 +13,6 @@ namespace UnityEngine.Profiling
     }
 }
 
-namespace UnityEngine.Rendering
-{
-    internal static class NamespacePlaceholder
-    {
-    }
-}
-
 namespace UnityEngine.Networking
 {
     internal static class NamespacePlaceholder
@@ -42,13 +35,6 @@ namespace UnityEngine.UIElements
 }
 
 namespace Unity.Profiling
-{
-    internal static class NamespacePlaceholder
-    {
-    }
-}
-
-namespace Unity.Collections
 {
     internal static class NamespacePlaceholder
     {

@@ -19,7 +19,6 @@ namespace Zenject
         public List<MonoInstaller> Installers
         {
             get { return _monoInstallers; }
-            set { _monoInstallers = value; }
         }
 
         public DiContainer Container

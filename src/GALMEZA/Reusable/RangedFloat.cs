@@ -1,4 +1,5 @@
 using System;
+using GALMEZA.Patterns;
 using UnityEngine;
 
 namespace GALMEZA.Reusable
@@ -29,11 +30,7 @@ namespace GALMEZA.Reusable
         /// </summary>
         public float Percents(float value)
         {
-            if (_maxValue == _minValue)
-            {
-                return value < _minValue ? 0f : 1f;
-            }
-            return Mathf.Clamp01((value - _minValue) / (_maxValue - _minValue));
+            return Base.Percents(value, _minValue, _maxValue);
         }
     }
 }

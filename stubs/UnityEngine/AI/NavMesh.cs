@@ -35,7 +35,7 @@ namespace UnityEngine.AI
 
         public float stoppingDistance { get; set; }
 
-        public float radius { get; set; } = 0.5f;
+        public float radius { get; } = 0.5f;
 
         public bool pathPending
         {
@@ -50,7 +50,6 @@ namespace UnityEngine.AI
         public Vector3 destination
         {
             get { return _hasPath ? _destination : transform.position; }
-            set { SetDestination(value); }
         }
 
         public float remainingDistance

@@ -5,9 +5,9 @@ namespace UnityEngine
     {
         private static System.Random _random = new System.Random(0);
 
-        public static void InitState(int seed)
+        internal static void Reset()
         {
-            _random = new System.Random(seed);
+            _random = new System.Random(0);
         }
 
         public static float value => (float)_random.NextDouble();

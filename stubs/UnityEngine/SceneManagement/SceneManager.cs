@@ -15,7 +15,6 @@ namespace UnityEngine.SceneManagement
     internal sealed class SceneData
     {
         public string Name;
-        public int BuildIndex;
         public bool IsLoaded;
         public readonly List<GameObject> Roots = new List<GameObject>();
     }
@@ -37,11 +36,6 @@ namespace UnityEngine.SceneManagement
         public bool isLoaded
         {
             get { return _data != null && _data.IsLoaded; }
-        }
-
-        public int buildIndex
-        {
-            get { return _data?.BuildIndex ?? -1; }
         }
 
         public bool IsValid()
@@ -124,7 +118,7 @@ namespace UnityEngine.SceneManagement
 
         internal static SceneData DontDestroyScene
         {
-            get { return _dontDestroy ?? (_dontDestroy = new SceneData { Name = "DontDestroyOnLoad", BuildIndex = -1, IsLoaded = true }); }
+            get { return _dontDestroy ?? (_dontDestroy = new SceneData { Name = "DontDestroyOnLoad", IsLoaded = true }); }
         }
 
         internal static SceneData SceneForNewObjects()
@@ -135,7 +129,7 @@ namespace UnityEngine.SceneManagement
             }
             if (_active == null)
             {
-                _active = new SceneData { Name = "Untitled", BuildIndex = -1, IsLoaded = true };
+                _active = new SceneData { Name = "Untitled", IsLoaded = true };
                 _loaded.Add(_active);
             }
             return _active;
@@ -234,7 +228,7 @@ namespace UnityEngine.SceneManagement
                     Unload(old);
                 }
             }
-            var data = new SceneData { Name = sceneName, BuildIndex = _buildOrder.IndexOf(sceneName) };
+            var data = new SceneData { Name = sceneName };
             _loaded.Add(data);
             if (mode == LoadSceneMode.Single || _active == null)
             {
@@ -255,7 +249,7 @@ namespace UnityEngine.SceneManagement
             data.IsLoaded = true;
             var scene = new Scene(data);
             sceneLoaded?.Invoke(scene, mode);
-            Engine.Broadcast("OnLevelWasLoaded", data.BuildIndex);
+            Engine.Broadcast("OnLevelWasLoaded", _buildOrder.IndexOf(sceneName));
             return scene;
         }
 

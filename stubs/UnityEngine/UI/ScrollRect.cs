@@ -13,25 +13,21 @@ namespace UnityEngine.UI
         public RectTransform content
         {
             get { return _content; }
-            set { _content = value; }
         }
 
         public RectTransform viewport
         {
             get { return _viewport; }
-            set { _viewport = value; }
         }
 
         public bool horizontal
         {
             get { return _horizontal; }
-            set { _horizontal = value; }
         }
 
         public bool vertical
         {
             get { return _vertical; }
-            set { _vertical = value; }
         }
 
         public virtual void OnBeginDrag(PointerEventData eventData)

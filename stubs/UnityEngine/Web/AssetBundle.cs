@@ -16,26 +16,11 @@ namespace UnityEngine
             return manifest && type.IsAssignableFrom(typeof(AssetBundleManifest)) ? new AssetBundleManifest { name = "AssetBundleManifest" } : null;
         }
 
-        public T LoadAsset<T>(string assetName) where T : Object
-        {
-            return LoadAsset(assetName, typeof(T)) as T;
-        }
-
         public AssetBundleRequest LoadAssetAsync(string assetName, Type type)
         {
             var request = new AssetBundleRequest { asset = LoadAsset(assetName, type) };
             request.Finish();
             return request;
-        }
-
-        public string[] GetAllScenePaths()
-        {
-            return Array.Empty<string>();
-        }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            DestroyImmediate(this);
         }
     }
 
@@ -46,14 +31,5 @@ namespace UnityEngine
 
     public class AssetBundleManifest : Object
     {
-        public string[] GetAllAssetBundles()
-        {
-            return Array.Empty<string>();
-        }
-
-        public string[] GetAllDependencies(string assetBundleName)
-        {
-            return Array.Empty<string>();
-        }
     }
 }

@@ -1,7 +1,4 @@
 // Stand-in for UnityEngine's Animator and Animation: an Animator keeps its parameters and per-layer states; nothing is animated.
-// A clip state that the host adds (AddClip, in place of a controller asset) plays as the engine would play it: it is entered
-// from its layer's current state while its bool parameter is set, its time stands still while its pause parameter is set, its
-// animation events call their methods by name on the object's scripts at their times, and at its end it goes back.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,6 +34,7 @@ namespace UnityEngine
             _clips.Add(new Clip { Layer = layer, Name = name, EnterWhen = enterWhen, PauseWhen = pauseWhen, Length = length, Events = events });
         }
 
+        // A clip is entered from its layer's state, its events call methods by name on the object's scripts, and at its end it goes back.
         private void Update()
         {
             foreach (var clip in _clips)

@@ -14,10 +14,7 @@ namespace UnityEngine
 
     public enum ForceMode
     {
-        Force = 0,
-        Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
+        VelocityChange
     }
 
     public struct Ray
@@ -93,9 +90,9 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; } = Vector3.zero;
+        public Vector3 center { get; } = Vector3.zero;
 
-        public float radius { get; set; } = 0.5f;
+        public float radius { get; } = 0.5f;
 
         internal override Vector3 WorldCenter
         {
@@ -125,11 +122,11 @@ namespace UnityEngine
         [NonSerialized]
         private bool _grounded;
 
-        public Vector3 center { get; set; } = Vector3.zero;
+        public Vector3 center { get; } = Vector3.zero;
 
-        public float radius { get; set; } = 0.5f;
+        public float radius { get; } = 0.5f;
 
-        public float height { get; set; } = 2f;
+        public float height { get; } = 2f;
 
         /// <summary>Whether the last Move ended on something below.</summary>
         public bool isGrounded
@@ -163,7 +160,7 @@ namespace UnityEngine
                 transform.position += dir * travel;
                 _grounded |= normal.y > 0.7f;
                 motion = dir * (length - travel);
-                motion -= normal * (motion.x * normal.x + motion.y * normal.y + motion.z * normal.z);
+                motion -= normal * Vector3.Dot(motion, normal);
             }
         }
     }
@@ -261,8 +258,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                var reach = collider.WorldRadius >= 0f ? Vector3.one * collider.WorldRadius : collider.WorldExtents;
-                var t = CastBox(center, dir, collider.WorldCenter, reach + extents, out var n);
+                var t = CastBox(center, dir, collider.WorldCenter, collider.WorldExtents + extents, out var n);
                 if (t != null && t.Value >= 0f && t.Value <= maxDistance && t.Value < distance)
                 {
                     distance = t.Value;
@@ -316,8 +312,8 @@ namespace UnityEngine
         {
             normal = Vector3.zero;
             var m = origin - center;
-            float b = Dot(m, dir);
-            float c = Dot(m, m) - radius * radius;
+            float b = Vector3.Dot(m, dir);
+            float c = Vector3.Dot(m, m) - radius * radius;
             if (c <= 0f)
             {
                 return -1f;
@@ -405,11 +401,6 @@ namespace UnityEngine
                 Mathf.Clamp(point.x, center.x - extents.x, center.x + extents.x),
                 Mathf.Clamp(point.y, center.y - extents.y, center.y + extents.y),
                 Mathf.Clamp(point.z, center.z - extents.z, center.z + extents.z));
-        }
-
-        private static float Dot(Vector3 a, Vector3 b)
-        {
-            return a.x * b.x + a.y * b.y + a.z * b.z;
         }
     }
 }

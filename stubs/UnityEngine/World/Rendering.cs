@@ -137,11 +137,8 @@ namespace UnityEngine
 
     public class LODGroup : Component
     {
-        private LOD[] _lods = new LOD[0];
-
         public void SetLODs(LOD[] lods)
         {
-            _lods = (LOD[])lods.Clone();
         }
 
         public void RecalculateBounds()
@@ -197,11 +194,8 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        private static int _level;
-
         public static void SetQualityLevel(int index)
         {
-            _level = index;
         }
     }
 

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace GALMEZA.Interfaces.Survival
 {
     /// <summary>
@@ -7,8 +5,5 @@ namespace GALMEZA.Interfaces.Survival
     /// </summary>
     public interface IDamageReciever
     {
-        bool IsHitable { get; }
-
-        void GetDamage(float damage, float defensePenetration, Transform sender = null, Collider hitCollider = null);
     }
 }

@@ -1,5 +1,3 @@
-using GALMEZA.Reusable;
-
 namespace GALMEZA.Interfaces.Survival
 {
     /// <summary>
@@ -7,6 +5,5 @@ namespace GALMEZA.Interfaces.Survival
     /// </summary>
     public interface IWater
     {
-        RangedFloatValue Thirst { get; }
     }
 }

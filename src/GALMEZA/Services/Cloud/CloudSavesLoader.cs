@@ -121,9 +121,11 @@ namespace GALMEZA.Services.Cloud {
 
         void WriteData(GP_Snapshot Snapshot) {
             // The open database is dropped before its file is replaced, so its rollback lands in the
-            // old file; the next read picks up the restored data from disk.
+            // old file.
             DataBaseManager.Instance.DropGameDatabase();
             File.WriteAllBytes(Application.persistentDataPath + "/" + Snapshot.meta.Title, Snapshot.bytes);
+            // Caches are dropped after each file so the next read picks up the restored data from
+            // disk.
             SaveController.DropCache();
             // The slot holds the restored save now, so the next player start loads it.
             SaveController.IsNewGame = false;

@@ -1,14 +1,9 @@
-using System;
-
 namespace GALMEZA.Services.Push
 {
     /// <summary>
     /// Schedules local notifications on the device.
     /// </summary>
-    public interface ILocalPushService : IDisposable
+    public interface ILocalPushService
     {
-        void CreatePush(string title, string message, DateTime fireTime);
-
-        void CancelAllNotifications();
     }
 }

@@ -33,7 +33,6 @@ namespace GALMEZA.Survival.HelperSystem
         StatsLowHealth,
         StatsLowFood,
         StatsLowWater,
-        StatsLowEnergy,
         StatsLowWarm,
         WorkbenchWoodPlaced,
         WorkbenchStonePlaced,

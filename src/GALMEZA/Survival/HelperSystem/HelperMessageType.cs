@@ -30,7 +30,6 @@ namespace GALMEZA.Survival.HelperSystem
         PlayerLevelUp,
         PlayerUnderwater,
         StatsLowFood,
-        StatsLowEnergy,
         StatsLowWater,
         StatsLowWarm,
         WorkbenchWoodPlaced,

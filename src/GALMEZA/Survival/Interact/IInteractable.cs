@@ -6,7 +6,5 @@ namespace GALMEZA.Survival.Interact
     public interface IInteractable
     {
         bool IsActive { get; }
-
-        void Use();
     }
 }

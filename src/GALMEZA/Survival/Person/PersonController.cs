@@ -115,8 +115,6 @@ namespace GALMEZA.Survival.Person
                     return WalkSpeed;
                 case PersonInput.PersonMoveState.Run:
                     return RunSpeed;
-                case PersonInput.PersonMoveState.Swim:
-                    return SwimSpeed;
                 default:
                     return 0f;
             }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GALMEZA.Portable.Pool;
-using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Portable.UI;
 using GALMEZA.Survival.QuestSystem;

@@ -5,8 +5,5 @@ namespace GALMEZA.Survival.SaveLoadModule
     /// </summary>
     public interface IRespawnable
     {
-        bool Respawn { get; }
-
-        float RespawnTime { get; }
     }
 }

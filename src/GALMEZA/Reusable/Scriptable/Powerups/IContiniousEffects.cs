@@ -5,10 +5,5 @@ namespace GALMEZA.Reusable.Scriptable.Powerups
     /// </summary>
     public interface IContiniousEffects
     {
-        bool IsComplete { get; }
-
-        void Execute();
-
-        void Exit();
     }
 }

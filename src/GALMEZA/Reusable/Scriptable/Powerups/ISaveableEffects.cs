@@ -5,12 +5,5 @@ namespace GALMEZA.Reusable.Scriptable.Powerups
     /// </summary>
     public interface ISaveableEffects
     {
-        string HandlerId { get; }
-
-        void Save();
-
-        void Load();
-
-        void Delete();
     }
 }

@@ -169,17 +169,17 @@ namespace Game.Tests
                 Assert.DoesNotContain("Loaded RateUsWindow", printed);
 
                 // Five minutes on.
-                Make.Set(RateUsManager.Instance, "_cooldownTime", DateTime.Now.AddMinutes(-1));
+                Make.Set(RateUsManager.Instance, "_cooldownTime", TimeManager.CurrentDateTime.AddMinutes(-1));
                 printed = host.Play(rateUs) + host.Play("show RateUs", "tap RateUs/Later", "wait 1");
                 Assert.Contains("RateUs/Question: Do you like the game? Rate us!", printed);
                 Assert.Equal((int)RateUsState.Later, PlayerPrefs.GetInt("RateUsWindowState"));
                 Assert.False(SceneManager.GetSceneByName(Scenes.RATE_US).isLoaded);
 
-                Make.Set(RateUsManager.Instance, "_cooldownTime", DateTime.Now.AddMinutes(-1));
+                Make.Set(RateUsManager.Instance, "_cooldownTime", TimeManager.CurrentDateTime.AddMinutes(-1));
                 printed = host.Play(rateUs) + host.Play("tap RateUs/No", "wait 1");
                 Assert.Equal((int)RateUsState.No, PlayerPrefs.GetInt("RateUsWindowState"));
 
-                Make.Set(RateUsManager.Instance, "_cooldownTime", DateTime.Now.AddMinutes(-1));
+                Make.Set(RateUsManager.Instance, "_cooldownTime", TimeManager.CurrentDateTime.AddMinutes(-1));
                 printed = host.Play(rateUs);
                 Assert.DoesNotContain("Loaded RateUsWindow", printed);
             }

@@ -103,7 +103,7 @@ namespace Game.Tests
                 UnityEngine.SceneManagement.SceneManager.LoadScene(Scenes.GAME_SCENE);
                 host.Play("wait 3");
                 Assert.False(GameObject.Find("Bush"));
-                DataBasePrefs.WriteKey(Scenes.GAME_SCENE + 302, DateTime.Now.AddSeconds(-1).ToString());
+                DataBasePrefs.WriteKey(Scenes.GAME_SCENE + 302, TimeManager.CurrentDateTime.AddSeconds(-1).ToString());
                 UnityEngine.SceneManagement.SceneManager.LoadScene(Scenes.GAME_SCENE);
                 host.Play("wait 3");
                 Assert.True(GameObject.Find("Bush").GetComponent<DropBase>().IsActive);
@@ -216,7 +216,7 @@ namespace Game.Tests
                 host.Use();
                 Assert.Contains("TimeCanvas(Clone)/Text: 23:59:5", host.Play("show XMassTree"));
 
-                GameObject.Find("XMassTree").GetComponent<XMassInteractable>()._growTime = DateTime.Now.AddSeconds(-1);
+                GameObject.Find("XMassTree").GetComponent<XMassInteractable>()._growTime = TimeManager.CurrentDateTime.AddSeconds(-1);
                 host.Play("wait 0.5");
                 var printed = host.Use();
 
@@ -265,7 +265,7 @@ namespace Game.Tests
                 Assert.Equal(1, Item(10000301).Count);
                 Assert.Contains("TimeCanvas(Clone)/Text: 00:59:5", host.Play("show FarmPlot"));
 
-                GameObject.Find("FarmPlot").GetComponent<FarmInteractable>()._growTime = DateTime.Now.AddSeconds(-1);
+                GameObject.Find("FarmPlot").GetComponent<FarmInteractable>()._growTime = TimeManager.CurrentDateTime.AddSeconds(-1);
                 Assert.Contains("TimeCanvas(Clone)/Text: Grown!", host.Play("wait 1.1", "show FarmPlot"));
                 var gathered = host.Play("axis Use X Axis 1", "wait 0.1", "show " + Hud + "SmartUse/Options", "axis Use X Axis 0", "wait 1.5");
                 Assert.Contains("Options/Option(Clone): Gather Loot", gathered);
@@ -297,7 +297,7 @@ namespace Game.Tests
                 // Energy grows by one for every whole five minutes the game was closed.
                 stats.Energy.CurrentValue = 50f;
                 SaveController.Instance.SaveAll(SaveController.GlobalSaveId);
-                DataBasePrefs.WriteKey("PLAYER_EnergyTime", DateTime.Now.AddMinutes(-17));
+                DataBasePrefs.WriteKey("PLAYER_EnergyTime", TimeManager.CurrentDateTime.AddMinutes(-17));
                 SaveController.Instance.LoadAll();
                 Assert.Equal(53f, stats.Energy.CurrentValue);
             }

@@ -12,7 +12,7 @@ using UnityEngine.UI;
 namespace Host
 {
     /// <summary>
-    /// The player's input, one command a line: tap, set, drag, axis, button, wait, show, quit.
+    /// The player's input, one command a line: tap, set, drag, axis, button, wait, show, pause, push, quit.
     /// Every command but wait runs one frame after it, so that its effect shows.
     /// </summary>
     public sealed class PlayerInput
@@ -95,6 +95,14 @@ namespace Host
                     break;
                 case "show":
                     Show(rest);
+                    break;
+                case "pause":
+                    // The app going to the background (true) and coming back (false).
+                    Engine.Broadcast("OnApplicationPause", bool.Parse(rest));
+                    break;
+                case "push":
+                    // A push arriving on the device.
+                    GoogleCloudMessageService.Instance.QueueMessage(rest);
                     break;
                 case "quit":
                     Application.Quit();

@@ -147,6 +147,14 @@ namespace Game.Tests
                 Assert.InRange(wolf.SmartAiTame.Hunger.CurrentValue, 98.5f, 100f);
                 Assert.Contains("OrderDefaultTameState", host.Use(1f));
                 Assert.Equal(States.Idle, State(wolf));
+                // It follows the player on the ground; walked up to, it is found by Use.
+                host.Play("axis Vertical -0.5", "wait 4", "axis Vertical 0", "wait 4");
+                Assert.Equal(0f, wolf.transform.position.y, 2);
+                var way = Vector3.ProjectOnPlane(wolf.transform.position - GameScene.Player.transform.position, Vector3.up);
+                host.Play(FormattableString.Invariant($"axis Horizontal {way.normalized.x / 2f}"), FormattableString.Invariant($"axis Vertical {way.normalized.z / 2f}"),
+                    FormattableString.Invariant($"wait {(way.magnitude - 1f) / 3f}"), "axis Horizontal 0", "axis Vertical 0");
+                Assert.Contains("Interaction Started Wolf(Clone) (GALMEZA.Survival.AI.Tame.OrderStayTameState)", host.Use(1f));
+                host.Use(1f);
 
                 wolf.SmartAiTame.Hunger.CurrentValue = 14f;
                 Assert.Contains("Your animal Wolf is hungry", host.Play("wait 0.5", "show Canvas/Tips"));
@@ -155,6 +163,7 @@ namespace Game.Tests
                 var tamed = UnityEngine.Object.FindObjectsOfType<SmartAI>().Single(x => x.SmartAiTame.IsTamed);
                 Assert.Equal(400101, tamed.InstanceSave.HandlerId);
                 Assert.InRange(tamed.SmartAiTame.Hunger.CurrentValue, 5f, 14f);
+                Assert.Equal(0f, tamed.transform.position.y, 2);
             }
         }
     }

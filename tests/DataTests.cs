@@ -98,11 +98,15 @@ namespace Game.Tests
                 Assert.Equal(1, Saves(host.Output));
                 host.Play("wait 50");
                 Assert.Equal(1, Saves(host.Output));
-                Engine.Broadcast("OnApplicationPause", false);
+                host.Play("pause true", "pause false");
                 Assert.Equal(2, Saves(host.Output));
 
                 printed = host.Restart();
                 Assert.Contains("[SaveController] LoadAll", printed);
+                // The continued game stands on the ground where it was saved and walks to the bed.
+                printed += host.WalkTo(4f) + host.Use(3f);
+                Assert.DoesNotContain("Underwater True", printed);
+                Assert.Contains("Interaction Started Bed", printed);
             }
         }
 

@@ -175,9 +175,7 @@ namespace Game.Tests
                 Assert.Equal(30, Wallet.GetCurrency("SOFT"));
 
                 // A pause within five minutes of the start shows no ad.
-                Engine.Broadcast("OnApplicationPause", true);
-                Engine.Broadcast("OnApplicationPause", false);
-                Assert.Contains("Pause Ads NEXT_TIME Block.", host.Output);
+                Assert.Contains("Pause Ads NEXT_TIME Block.", host.Play("pause true", "pause false"));
                 AdvertisementManager.IsAdsDisabled = false;
             }
         }
@@ -187,8 +185,7 @@ namespace Game.Tests
         {
             using (var host = InGame())
             {
-                GoogleCloudMessageService.Instance.QueueMessage("gcm.notification.title=Gift, clr=1, day=1");
-                var printed = host.Play("wait 10");
+                var printed = host.Play("push gcm.notification.title=Gift, clr=1, day=1", "wait 10");
                 Assert.Contains("GOLD_HANDLER::Gold clear via notification", printed);
                 Assert.DoesNotContain("GOLD_HANDLER::Not found gold key", printed);
 

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using AssetBundles;
 using GALMEZA.Survival.SaveLoadModule;
 using Host;
@@ -34,6 +35,9 @@ namespace Game.Tests
                 Assert.Contains("[BalanceLoader] -> Loaded: BalanceUltimate.db", printed);
                 Assert.Equal("y", PlayerPrefs.GetString(PrivacyPolicyUIController.PRIVACY_POLICY_KEY));
                 Assert.Contains("Loaded MenuScene", printed);
+                var cached = File.ReadAllText(Path.Combine(Application.persistentDataPath, "LoginConfig.txt"));
+                Assert.Contains("\"LoginInformation\":\"Stand-in login config\"", cached);
+                Assert.EndsWith("/Bundles/15/", AssetBundleManager.BaseDownloadingURL);
             }
         }
 
@@ -99,7 +103,6 @@ namespace Game.Tests
                 var bundles = Path.Combine(new System.Uri(server).LocalPath, "Android", "com.examplestudio.survival.clans", "Bundles", "15");
                 File.WriteAllText(Path.Combine(bundles, "BundlesConfig.txt"), "{\"version\":1,\"BaseBundles\":[\"gamecore\",\"extras\"],\"ManifestBundlesName\":\"Android\"}");
                 ServerManager._activeServer = server;
-                AssetBundleManager.AssetBundleManifestObject = null; // as at a fresh start: an earlier test's is kept in the static
                 HostApp.StartScene(Scenes.CONTENT_MANAGER);
 
                 var printed = host.StartToMenu() + host.Play("show Canvas/UpdateData");
@@ -116,15 +119,43 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheLoginConfigIsFetchedAndCached()
+        public void WithNoLoginConfigTheLoginRetriesFrameAfterFrameUntilTheServerHasIt()
         {
-            using (var host = new TestHost())
+            using (var host = new TestHost(null))
             {
-                host.StartToMenu();
+                var server = ServerManager._activeServer;
+                ServerManager._activeServer = ServerCopy(host, "Login");
+                HostApp.StartScene(Scenes.CONTENT_MANAGER);
 
-                var cached = File.ReadAllText(Path.Combine(Application.persistentDataPath, "LoginConfig.txt"));
-                Assert.Contains("\"LoginInformation\":\"Stand-in login config\"", cached);
-                Assert.EndsWith("/Bundles/15/", AssetBundleManager.BaseDownloadingURL);
+                var printed = host.StartToMenu();
+
+                Assert.InRange(Regex.Matches(printed, "Cant Load Config!").Count, 100, 200);
+                Assert.Contains("Loaded MenuScene", printed);
+
+                ServerManager._activeServer = server;
+                host.Play("wait 1");
+                Assert.DoesNotContain("Cant Load Config!", host.Play("wait 1"));
+                Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "LoginConfig.txt")));
+            }
+        }
+
+        [Fact]
+        public void AnOfflineStartAfterAnOnlineOneTakesTheBundlesFromTheCache()
+        {
+            using (var online = new TestHost())
+            {
+                online.StartToMenu();
+                using (var offline = new TestHost(null, root: online.Root))
+                {
+                    ServerManager._activeServer = new System.Uri(Directory.CreateDirectory(Path.Combine(online.Root, "empty")).FullName).AbsoluteUri;
+                    HostApp.StartScene(Scenes.CONTENT_MANAGER);
+
+                    var printed = offline.StartGame();
+
+                    Assert.Contains("BundlesConfig.txt error", printed);
+                    Assert.DoesNotContain("InitializeManifest Error", printed);
+                    Assert.Contains("Loaded GameScene", printed);
+                }
             }
         }
 

@@ -2,12 +2,11 @@ using GALMEZA.Portable.CrossPromo;
 
 namespace Host
 {
-    /// <summary>Banner: the cross-promo banner, its config loader first so that the banner finds the config at start.</summary>
+    /// <summary>Banner: the cross-promo banner; its config loader (BannerManager) is FirstScene's, loaded before the banner starts.</summary>
     public static class BannerScene
     {
         public static void Build()
         {
-            Make.Component<BannerManager>("BannerManager");
             var canvas = Make.Canvas("BannerCanvas").transform;
             var banner = Make.Ui("Banner", canvas).AddComponent<BannerUIController>();
             var open = Make.Button("Open", banner.transform, banner.BannerButton, "Get it on Google Play");

@@ -1,4 +1,5 @@
 using GALMEZA.Plugins.Splunk;
+using GALMEZA.Portable.CrossPromo;
 using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
 using GALMEZA.Reusable.SceneLoader;
@@ -26,6 +27,7 @@ namespace Host
             // Settings apply from the start (settings.xml), and the rate-us gate hears every later scene load.
             Make.Component<SettingsController>("SettingsController", manager.transform);
             Make.Component<RateUsManager>("RateUsManager", manager.transform);
+            Make.Component<BannerManager>("BannerManager", manager.transform);
             var canvas = Make.Canvas("Canvas").transform;
 
             var update = Make.Ui("UpdateData", canvas).AddComponent<UpdateDataUIController>();

@@ -75,7 +75,10 @@ namespace Host
         private static GameObject Creature(string name, SmartAIData data, params string[] feed)
         {
             var root = new GameObject(name);
-            Make.Component<BoxCollider>("Model", root.transform).size = new Vector3(1f, 2f, 2f);
+            var body = Make.Component<BoxCollider>("Model", root.transform);
+            body.size = new Vector3(1f, 2f, 2f);
+            // The creature stands on the ground at its origin; its body rises above it.
+            body.center = new Vector3(0f, 1f, 0f);
             var ai = root.AddComponent<SmartAI>();
             ai.Data = data;
             Make.Set(ai, "_balance", new SourceBalance());

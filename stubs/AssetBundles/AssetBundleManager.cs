@@ -1,4 +1,4 @@
-// Stand-in for Unity's sample AssetBundleManager: downloads bundles through WWW in its Update and loads bundle scenes.
+// Stand-in for Unity's sample AssetBundleManager: downloads bundles through WWW's cache in its Update and loads bundle scenes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,7 +43,8 @@ namespace AssetBundles
                 return;
             }
             _errors.Remove(assetBundleName);
-            _downloading[assetBundleName] = new WWW(BaseDownloadingURL + assetBundleName);
+            // The manifest stand-in holds no bundle hashes: a bundle, once downloaded, is served from the cache (version 0).
+            _downloading[assetBundleName] = WWW.LoadFromCacheOrDownload(BaseDownloadingURL + assetBundleName, 0);
             _batchSize++;
         }
 
@@ -69,6 +70,18 @@ namespace AssetBundles
             Debug.Log("[AssetBundleManager] Loaded: " + string.Join(", ", _loaded.Keys)
                 + " | Downloading: " + string.Join(", ", _downloading.Keys)
                 + " | Errors: " + string.Join(", ", _errors.Select(e => e.Key + " (" + e.Value + ")")));
+        }
+
+        /// <summary>Forgets every bundle and download, as a new process starts with none (Engine.Reset).</summary>
+        internal static void Reset()
+        {
+            _loaded.Clear();
+            _downloading.Clear();
+            _errors.Clear();
+            _operations.Clear();
+            _batchSize = 0;
+            BaseDownloadingURL = string.Empty;
+            AssetBundleManifestObject = null;
         }
 
         internal static bool IsLoaded(string assetBundleName)

@@ -461,6 +461,7 @@ namespace UnityEngine
             SceneManager.Reset();
             Time.Reset();
             Random.Reset();
+            AssetBundles.AssetBundleManager.Reset();
         }
     }
 }

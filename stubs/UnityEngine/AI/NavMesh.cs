@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AI's NavMesh and NavMeshAgent: the NavMesh is everywhere, paths are straight lines, agents walk them frame by frame.
+// Stand-in for UnityEngine.AI's NavMesh and NavMeshAgent: the NavMesh is the top of the ground (colliders tagged Terrain) and everywhere off it, paths are straight lines, agents walk them frame by frame.
 using System;
 
 namespace UnityEngine.AI
@@ -15,11 +15,26 @@ namespace UnityEngine.AI
 
     public static class NavMesh
     {
-        /// <summary>Every point is on the NavMesh, so the nearest NavMesh point is the point itself.</summary>
+        /// <summary>The nearest NavMesh point: the ground's top under or over the point, when within maxDistance.</summary>
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition };
-            return true;
+            hit = new NavMeshHit { position = OnGround(sourcePosition) };
+            return (hit.position - sourcePosition).magnitude <= maxDistance;
+        }
+
+        /// <summary>The point moved to the top of the ground it stands over; off the ground, the point itself.</summary>
+        internal static Vector3 OnGround(Vector3 point)
+        {
+            foreach (var ground in Object.FindObjectsOfType<Collider>())
+            {
+                var center = ground.WorldCenter;
+                var extents = ground.WorldExtents;
+                if (ground.enabled && ground.CompareTag("Terrain") && Math.Abs(point.x - center.x) <= extents.x && Math.Abs(point.z - center.z) <= extents.z)
+                {
+                    return new Vector3(point.x, center.y + extents.y, point.z);
+                }
+            }
+            return point;
         }
     }
 
@@ -74,7 +89,7 @@ namespace UnityEngine.AI
             {
                 return false;
             }
-            _destination = target;
+            _destination = NavMesh.OnGround(target);
             _hasPath = true;
             return true;
         }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWW: file:// and jar: URLs are read at once, http(s) through one shared HttpClient.
+// Stand-in for UnityEngine.WWW: file:// and jar: URLs are read at once, http(s) through one shared HttpClient; a load shows done no earlier than the next frame. LoadFromCacheOrDownload keeps what it loaded in a cache folder under the persistent folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,13 +18,24 @@ namespace UnityEngine
         private readonly string _url;
         private byte[] _bytes;
         private string _error;
-        private volatile bool _isDone;
+        private volatile bool _finished;
+        private readonly int _frame = Time.frameCount;
+        private int _polls;
+        private bool _done;
         private AssetBundle _assetBundle;
 
-        public WWW(string url)
+        private readonly string _cacheTo;
+
+        public WWW(string url) : this(url, null, null)
+        {
+        }
+
+        /// <summary>Loads url, or the cached copy of it when one is given; a load of cacheTo's url is kept there.</summary>
+        private WWW(string url, string cached, string cacheTo)
         {
             _url = url;
-            string address = Rewrite(url);
+            _cacheTo = cacheTo;
+            string address = cached != null ? "file://" + cached : Rewrite(url);
             if (address.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || address.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 Task.Run(() => Download(address));
@@ -54,9 +65,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The cached copy of this version of the bundle at url, as the engine's cache keeps it (by name and version); else a download that is kept there.</summary>
         public static WWW LoadFromCacheOrDownload(string url, int version)
         {
-            return new WWW(url);
+            string name = url.Split('?')[0].TrimEnd('/');
+            string cached = Path.Combine(Application.persistentDataPath, "UnityCache", name.Substring(name.LastIndexOf('/') + 1), version.ToString());
+            return File.Exists(cached) ? new WWW(url, cached, null) : new WWW(url, null, cached);
         }
 
         public string url
@@ -64,24 +78,32 @@ namespace UnityEngine
             get { return _url; }
         }
 
+        /// <summary>
+        /// True from the frame after the load began, as the engine reports it; a wait that spins on isDone within
+        /// that frame sees it done once the file is read, as the engine's loader thread finishes meanwhile.
+        /// </summary>
         public bool isDone
         {
-            get { return _isDone; }
+            get
+            {
+                _done |= _finished && (Time.frameCount > _frame || ++_polls > 100);
+                return _done;
+            }
         }
 
         public float progress
         {
-            get { return _isDone ? 1f : 0f; }
+            get { return isDone ? 1f : 0f; }
         }
 
         public string error
         {
-            get { return _isDone ? _error : null; }
+            get { return isDone ? _error : null; }
         }
 
         public byte[] bytes
         {
-            get { return _isDone && _bytes != null ? _bytes : Array.Empty<byte>(); }
+            get { return isDone && _bytes != null ? _bytes : Array.Empty<byte>(); }
         }
 
         public string text
@@ -93,7 +115,7 @@ namespace UnityEngine
         {
             get
             {
-                if (_assetBundle == null && _isDone && _error == null)
+                if (_assetBundle == null && isDone && _error == null)
                 {
                     string path = _url.Split('?')[0].TrimEnd('/');
                     _assetBundle = new AssetBundle(path.Substring(path.LastIndexOf('/') + 1));
@@ -104,7 +126,7 @@ namespace UnityEngine
 
         public override bool keepWaiting
         {
-            get { return !_isDone; }
+            get { return !isDone; }
         }
 
         public void Dispose()
@@ -144,7 +166,12 @@ namespace UnityEngine
         {
             _bytes = data;
             _error = error;
-            _isDone = true;
+            if (_cacheTo != null && error == null)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(_cacheTo));
+                File.WriteAllBytes(_cacheTo, data);
+            }
+            _finished = true;
         }
     }
 }

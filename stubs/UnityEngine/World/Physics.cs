@@ -335,7 +335,7 @@ namespace UnityEngine
             float[] o = { origin.x - center.x, origin.y - center.y, origin.z - center.z };
             float[] d = { dir.x, dir.y, dir.z };
             float[] e = { extents.x, extents.y, extents.z };
-            if (Math.Abs(o[0]) <= e[0] && Math.Abs(o[1]) <= e[1] && Math.Abs(o[2]) <= e[2])
+            if (Math.Abs(o[0]) < e[0] && Math.Abs(o[1]) < e[1] && Math.Abs(o[2]) < e[2])
             {
                 return -1f;
             }

@@ -181,10 +181,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void QueuedPushReachesTheGoldHandlerAndNotificationsSchedule()
+        public void QueuedPushReachesTheGoldHandlerAndNotificationsScheduleAndAnalyticsRecordTheSession()
         {
+            var before = DevToDev.Analytics.Recorded.Count;
             using (var host = InGame())
             {
+                var events = DevToDev.Analytics.Recorded.Skip(before).ToList();
+                Assert.Contains(events, e => e.Name == "StartSession");
+                Assert.Contains("[DevToDev] Server Balance=5", host.Output);
+                Assert.Contains("[DevToDev] Server Bundles=15", host.Output);
+                Assert.Contains("[DevToDev] Scene Load=MenuScene", host.Output);
+                Assert.Contains("[DevToDev] Scene Load=GameScene", host.Output);
+
                 var printed = host.Play("push gcm.notification.title=Gift, clr=1, day=1", "wait 10");
                 Assert.Contains("GOLD_HANDLER::Gold clear via notification", printed);
                 Assert.DoesNotContain("GOLD_HANDLER::Not found gold key", printed);
@@ -193,18 +201,6 @@ namespace Game.Tests
                 Assert.Contains(AndroidNotificationManager.Instance.ScheduledNotifications, x => x.Message == "10 second");
                 host.Play("tap " + Social + "/ClearNotifications");
                 Assert.Empty(AndroidNotificationManager.Instance.ScheduledNotifications);
-            }
-        }
-
-        [Fact]
-        public void AnalyticsRecordsTheSessionAndSceneLoads()
-        {
-            var before = DevToDev.Analytics.Recorded.Count;
-            using (var host = InGame())
-            {
-                var events = DevToDev.Analytics.Recorded.Skip(before).ToList();
-                Assert.Contains(events, e => e.Name == "StartSession");
-                Assert.Contains(events, e => e.Name == "Scene" && "GameScene".Equals(e.Params["Load"]));
             }
             Assert.Contains(DevToDev.Analytics.Recorded.Skip(before), e => e.Name == "EndSession");
         }

@@ -50,11 +50,13 @@ namespace Game.Tests
                 File.WriteAllText(save, string.Empty);
                 HostApp.StartScene(Scenes.CONTENT_MANAGER);
 
-                var printed = host.Play("wait 1", "show Canvas/ServerChoose", "tap Canvas/ServerChoose/Slot2", "tap Canvas/ServerChoose/Connect",
-                    "wait 3", "tap Canvas/PrivacyPolicy/Close", "wait 3");
+                var printed = host.Play("wait 1", "show Canvas/ServerChoose", "tap Canvas/ServerChoose/Slot2", "show Canvas/ServerChoose/Slot1/Selected",
+                    "show Canvas/ServerChoose/Slot2/Selected", "tap Canvas/ServerChoose/Connect", "wait 3", "tap Canvas/PrivacyPolicy/Close", "wait 3");
 
                 Assert.Contains("Slot2/SaveTime: " + File.GetLastWriteTime(save), printed);
                 Assert.Contains("Slot1/SaveTime: \n", printed.Replace("\r", string.Empty));
+                Assert.Contains("no active object at Canvas/ServerChoose/Slot1/Selected", printed);
+                Assert.DoesNotContain("no active object at Canvas/ServerChoose/Slot2/Selected", printed);
                 Assert.Equal(2, PlayerPrefs.GetInt(ServerChooseUIController.DEFAULT_SERVER_KEY));
                 Assert.Contains("Canvas/PrivacyPolicy/Close is not interactable", printed);
                 Assert.DoesNotContain("Loaded MenuScene", printed);
@@ -62,6 +64,14 @@ namespace Game.Tests
                 printed = host.Play("tap Canvas/PrivacyPolicy/Read", "tap Canvas/PrivacyPolicy/Close", "wait 3");
 
                 Assert.Contains("Loaded MenuScene", printed);
+
+                // A second start: the consent, given before, shows no more.
+                using (var again = new TestHost(root: host.Root))
+                {
+                    printed = again.Play("wait 1", "tap Canvas/ServerChoose/Connect", "wait 5", "show Canvas/PrivacyPolicy");
+                    Assert.Contains("Loaded MenuScene", printed);
+                    Assert.Contains("no active object at Canvas/PrivacyPolicy", printed);
+                }
             }
         }
 

@@ -1,5 +1,6 @@
 using GALMEZA.Plugins.Splunk;
 using GALMEZA.Portable.CrossPromo;
+using GALMEZA.Services.Analytics;
 using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
 using GALMEZA.Reusable.SceneLoader;
@@ -28,6 +29,10 @@ namespace Host
             Make.Component<SettingsController>("SettingsController", manager.transform);
             Make.Component<RateUsManager>("RateUsManager", manager.transform);
             Make.Component<BannerManager>("BannerManager", manager.transform);
+            // Analytics hear the session from the downloads on.
+            Make.Component<AnalyticsService>("AnalyticsService", manager.transform).gameObject.AddComponent<AnalyticsListener>();
+            // The startup sequence starts before the consent panel, which then decides for itself whether it shows.
+            var project = Make.Component<ProjectManager>("ProjectManager");
             var canvas = Make.Canvas("Canvas").transform;
 
             var update = Make.Ui("UpdateData", canvas).AddComponent<UpdateDataUIController>();
@@ -50,6 +55,8 @@ namespace Host
                 var description = button.gameObject.AddComponent<DescriptionUIModule>();
                 Make.Set(description, "_description", Make.Text("SaveTime", button.transform));
             }
+            // The slot buttons form a group, so that the chosen one is the highlighted one.
+            chooser.gameObject.AddComponent<GameButtonGroup>().Init(chooser.GameButtons);
             Make.Button("Connect", chooser.transform, chooser.Connect);
 
             var privacy = Make.Ui("PrivacyPolicy", canvas).AddComponent<PrivacyPolicyUIController>();
@@ -74,7 +81,6 @@ namespace Host
             Make.Text("Text", panel.transform, "Loading...");
             panel.SetActive(false);
 
-            var project = Make.Component<ProjectManager>("ProjectManager");
             project._controller1 = chooser;
             project._privacyController = privacy;
             project._loader1 = balanceLoader;

@@ -4,7 +4,6 @@ using GALMEZA.Plugins.Advertise.Common;
 using GALMEZA.Plugins.AndroidNative.Push;
 using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
-using GALMEZA.Services.Analytics;
 using GALMEZA.Services.Billings;
 using GALMEZA.Services.PlayServices;
 using GALMEZA.StoreSale;
@@ -14,7 +13,7 @@ using UnityEngine;
 namespace Host
 {
     /// <summary>
-    /// GameScene's shop and services: the shop screens, billing with its verificator, the sale, ads, push, analytics,
+    /// GameScene's shop and services: the shop screens, billing with its verificator, the sale, ads, push,
     /// and the HUD's Google Play panel.
     /// </summary>
     public static partial class GameScene
@@ -75,7 +74,6 @@ namespace Host
             Manager<StoreSaleController>();
             BuildAdvertise();
             Manager<FirebasePushUpdater>();
-            Manager<AnalyticsService>().gameObject.AddComponent<AnalyticsListener>();
 
             var social = Make.Ui("Social", Hud.transform);
             Make.Button("SignIn", social.transform, Kept<GoogleServicesManager>().Connect);

@@ -84,6 +84,8 @@ namespace Game.Tests
                 var printed = host.Use() + host.Play("show " + Menu);
                 Assert.Contains("Recepies/Recipe/Text: BarkVest", printed);
                 Assert.Contains("Recepies/Recipe/Text: FlintSpear", printed);
+                Assert.Contains("Recepies/Recipe/Text: HeavyCrossbow", printed);
+                Assert.Contains("Recepies/Recipe/Text: FlintPistol", printed);
                 Assert.Contains("Check/Resources/Slot(Clone)/Text: 0/2", printed);
                 Assert.Contains("NotEnough/Text: Not enought resources.", printed);
                 Assert.Contains("NotEnough/Text: Level 5", host.Play("tap " + Menu + "/Recepies/Recipe#2", "show " + Panel));

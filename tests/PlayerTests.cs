@@ -183,8 +183,10 @@ namespace Game.Tests
         {
             using (var host = InGame())
             {
-                Give(16000303, "Worm", 5);
-                EquipController.Instance.Equip(Give(13000306, "FishingRod"));
+                // The crate gives the rod and the worms.
+                host.WalkTo(-8f);
+                host.Use();
+                EquipController.Instance.Equip(Item(13000306));
                 host.WalkTo(20f);
 
                 var cast = host.Play(Attack, "wait 3", "show Canvas/GameUI/Fishing");
@@ -241,7 +243,7 @@ namespace Game.Tests
                 Assert.Contains("Log(Clone)/Text: FlintAxe x1 dropped.", shown);
                 Assert.Contains("Inventory is full!", shown);
                 var sack = GameObject.Find("Sack(Clone)").GetComponent<DropBase>();
-                Assert.Equal(new[] { "FlintAxe", "Worm" }, sack.DropItems.Select(x => x.Name).ToArray());
+                Assert.Equal(new[] { "FlintAxe", "Worm", "FishingRod", "HuntingBow", "FlintArrow" }, sack.DropItems.Select(x => x.Name).ToArray());
 
                 ItemStorageManager.Discard(Item(10000302), 60);
                 Assert.Contains("Interaction Started Sack", host.Use());
@@ -355,12 +357,14 @@ namespace Game.Tests
                 host.Play(Attack, "wait 1");
                 Assert.Equal(1, Item(14000302).Count);
 
+                // The crate's bow and arrows.
                 var health = GameObject.Find("Tree").GetComponent<GALMEZA.Survival.Environment.EnvironmentObject>().DamageReciever.Health;
-                Give(16000300, "ReedArrow", 3);
-                EquipController.Instance.Equip(Give(13000302, "HuntingBow"));
+                host.WalkTo(-8f);
+                host.Use();
+                EquipController.Instance.Equip(Item(13000302));
                 host.WalkTo(-12f);
-                Assert.Contains("[ArrowScript] Launch ReedArrow", host.Play(Attack, "wait 1"));
-                Assert.Equal(2, EquipController.Instance.equipStorage.FilteredRecord(x => x.Id == 16000300).Count);
+                Assert.Contains("[ArrowScript] Launch FlintArrow", host.Play(Attack, "wait 1"));
+                Assert.Equal(4, EquipController.Instance.equipStorage.FilteredRecord(x => x.Id == 16000100).Count);
                 // 10 + 5 + 5 damage, halved: the arrow's penetration is half the tree's defence.
                 Assert.Equal(50f, health.CurrentValue);
 

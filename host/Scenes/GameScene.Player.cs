@@ -96,8 +96,11 @@ namespace Host
                 player.AddComponent<AttackWeapon>(), player.AddComponent<SpearAttack>(), bow, crossbow, shot,
                 player.AddComponent<BucketAttack>(), fishing
             });
-            Resources.RegisterPrefab("Items/ReedArrow", () => PlayerProjectile("ReedArrow", 30f));
-            Resources.RegisterPrefab("Items/IronBolt", () => PlayerProjectile("IronBolt", 40f));
+            // The projectile of each bow and crossbow supply row, at Items/<supply name>.
+            foreach (var (supply, speed) in new[] { ("ReedArrow", 30f), ("FlintArrow", 30f), ("SteelArrow", 30f), ("IronBolt", 40f), ("BoneBolt", 40f) })
+            {
+                Resources.RegisterPrefab("Items/" + supply, () => PlayerProjectile(supply, speed));
+            }
             var combo = Part<AttackComboListener>(player);
             combo._playerAttack = attack;
             combo._staminaManager = stamina;

@@ -61,6 +61,8 @@ namespace Game.Tests
                 var printed = host.Play("tap " + Panel + "/Check/Craft", "wait 1", "show " + Panel);
                 Assert.Contains("Panel/Progress/Time: ", printed);
                 Assert.Equal(3, Count(Fiber));
+                // Reopened during the craft, the menu shows it running.
+                Assert.Contains("Progress/Accelerate/Text: Accelerate", host.Play(CloseMenu, "tap Canvas/GameUI/Hud/HudMenu/Craft", "show " + Panel));
 
                 // The craft runs on the clock: five seconds on, it is done by itself.
                 var craft = SingletonMono<CraftManager>.Instance.ActiveCraftingData;
@@ -119,15 +121,18 @@ namespace Game.Tests
                 host.Play("tap " + Build + "Accept", "wait 0.5", "tap " + Build + "Cancel");
                 Assert.Equal(10, Count(Branch));
 
+                Give(Branch, "Branch", 4);
                 host.WalkTo(-26f);
                 OpenBuildMenu(host, false);
                 host.Play("tap " + BuildMenu + "Recepies/Recipe", "wait 0.5", "tap " + Build + "Accept", "wait 0.5", "tap " + Build + "Rotate", "wait 0.5",
-                    "tap " + Build + "Accept");
+                    "tap " + Build + "Accept", "wait 0.5", "tap " + Build + "Accept");
                 Assert.Equal(2, Count(Branch));
-                Assert.Equal(new[] { 0f, 90f }, Pieces().Select(x => Mathf.Round(x.transform.eulerAngles.y)).OrderBy(x => x));
+                // A foundation does not turn: three take three cells.
+                Assert.Equal(3, Pieces().Select(x => x.transform.position).Distinct().Count());
+                Assert.All(Pieces(), x => Assert.Equal(0f, Mathf.Round(x.transform.eulerAngles.y)));
 
                 host.Restart();
-                Assert.Equal(new[] { "WoodenFoundation", "WoodenFoundation" }, Pieces().Select(x => x.name.Split('(')[0]));
+                Assert.Equal(new[] { "WoodenFoundation", "WoodenFoundation", "WoodenFoundation" }, Pieces().Select(x => x.name.Split('(')[0]));
                 var wall = UnityEngine.Object.FindObjectsOfType<BuildObject>().Single(x => x.BuildType == BuildType.Wall);
                 Assert.Equal("(-18.0, 0.0, 3.1)", wall.transform.position.ToString());
             }

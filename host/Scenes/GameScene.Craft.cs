@@ -71,10 +71,6 @@ namespace Host
             var menu = Controller<CraftingMenuUIController>(PlayerCanvas, "CraftingMenu");
             Make.Button("Close", menu.transform, PlayerCanvas.OpenHud);
 
-            var recepies = Controller<CraftRecepiesUIController>(menu, "Recepies");
-            recepies._spawner = Spawner(recepies.gameObject, ListSlot("Recipe"));
-            Make.Set(recepies, "_group", recepies.gameObject.AddComponent<GameButtonGroup>());
-
             var panel = Controller<CraftPanelUIController>(menu, "Panel");
             Make.Set(panel, "PanelName", Make.Text("Name", panel.transform));
             Make.Set(panel, "DescriptionText", Make.Text("Description", panel.transform));
@@ -104,6 +100,11 @@ namespace Host
             panel.TakePanel.AddComponent<CraftTakeUIController>();
             Make.Button("Take", panel.TakePanel.transform, panel.TakeCrafted);
 
+            // The recipe list comes after the panel, so that opening the menu shows a running craft in the panel
+            // after the panel's own reset.
+            var recepies = Controller<CraftRecepiesUIController>(menu, "Recepies");
+            recepies._spawner = Spawner(recepies.gameObject, ListSlot("Recipe"));
+            Make.Set(recepies, "_group", recepies.gameObject.AddComponent<GameButtonGroup>());
             craft.RecepiesUiController = recepies;
             craft.PanelUiController = panel;
         }
@@ -179,7 +180,8 @@ namespace Host
                 });
             }
             carcass.Dots = dots.ToArray();
-            carcass.RotationSteps = new[] { Step(BuildType.Foundation), Step(BuildType.Wall) };
+            // A square foundation needs no turning: only walls have a rotation step.
+            carcass.RotationSteps = new[] { Step(BuildType.Wall) };
             return carcass;
         }
 

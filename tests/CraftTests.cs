@@ -168,10 +168,11 @@ namespace Game.Tests
             {
                 host.WalkTo(-18f);
                 OpenBuildMenu(host);
-                host.Play("tap " + BuildMenu + "Recepies/Recipe", "wait 0.5", "tap " + Build + "Accept", "wait 0.5", "tap " + Build + "Accept",
-                    "wait 0.5", "tap " + Build + "Cancel");
-                var near = Pieces().OrderBy(x => x.transform.position.z).First();
+                host.Play("tap " + BuildMenu + "Recepies/Recipe", "wait 0.5", "tap " + Build + "Accept", "wait 0.5", "tap " + Build + "Cancel");
+                var near = Pieces().Single();
 
+                // Away from it and back: the player steps onto the foundation to use it.
+                host.Play("axis Vertical -0.5", "wait 2", "axis Vertical 0", "axis Vertical 0.5", "wait 3", "axis Vertical 0", "wait 0.5");
                 Assert.Contains("Resources/Resource/Text: 6/3", host.Use() + host.Play("show Canvas/BuildingUpgrade"));
                 host.Play("tap Canvas/BuildingUpgrade/Panel/Close");
                 Assert.Equal(6, Count(Flint));

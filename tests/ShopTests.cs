@@ -116,7 +116,9 @@ namespace Game.Tests
         {
             using (var host = StartShop())
             {
-                var unpaid = host.Play("tap " + Shop + "Coins") + BuyProduct(host);
+                // The store's slots, taken from the popular tab's pool, show no purchase limit.
+                Assert.DoesNotContain("Limit/Count", host.Play("tap " + Shop + "Coins", "show " + Shop + "Slots"));
+                var unpaid = BuyProduct(host);
                 Assert.Contains("[UM_InAppPurchaseManager] Purchase coins100 not paid", unpaid);
                 Assert.Contains("[InAppListener] -> OnPurchaseFinished Id: coins100 | Result: False", unpaid);
                 Assert.DoesNotContain("ProcessPurcachedProduct", unpaid);

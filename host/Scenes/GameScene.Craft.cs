@@ -204,7 +204,8 @@ namespace Host
             piece.Tags = new[] { "Terrain" };
             piece.combineDeactivate = new GameObjectVector3Pair[0];
             var box = go.AddComponent<BoxCollider>();
-            box.size = type == BuildType.Wall ? new Vector3(3f, 3f, 0.3f) : new Vector3(3f, 1f, 3f);
+            // A foundation is a low slab that the player steps onto.
+            box.size = type == BuildType.Wall ? new Vector3(3f, 3f, 0.3f) : new Vector3(3f, 0.3f, 3f);
             box.center = Vector3.up * box.size.y / 2f;
             box.enabled = false;
             Make.Set(piece, "_colliders", new List<Collider> { box });

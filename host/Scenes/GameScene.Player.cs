@@ -105,8 +105,10 @@ namespace Host
             combo._playerAttack = attack;
             combo._staminaManager = stamina;
 
-            Part<InteractionTrigger>(player);
-            player.GetComponent<SphereCollider>().isTrigger = true;
+            // The interaction trigger sits at the player's waist, so that it reaches the floor the player stands on.
+            var waist = Make.Component<InteractionTrigger>("Interaction", player.transform);
+            waist.transform.localPosition = new Vector3(0f, -0.5f, 0f);
+            waist.GetComponent<SphereCollider>().isTrigger = true;
             Part<ScreenUseController>(player);
             Part<SmartUseController>(player);
             return attack;

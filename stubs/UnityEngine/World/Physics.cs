@@ -128,6 +128,9 @@ namespace UnityEngine
 
         public float height { get; } = 2f;
 
+        /// <summary>The highest ledge that Move steps onto, the engine's default.</summary>
+        public float stepOffset { get; } = 0.3f;
+
         /// <summary>Whether the last Move ended on something below.</summary>
         public bool isGrounded
         {
@@ -160,8 +163,28 @@ namespace UnityEngine
                 transform.position += dir * travel;
                 _grounded |= normal.y > 0.7f;
                 motion = dir * (length - travel);
+                if (normal.y == 0f && Step(dir))
+                {
+                    continue;
+                }
                 motion -= normal * Vector3.Dot(motion, normal);
             }
+        }
+
+        /// <summary>Climbs onto a ledge in the way that is no higher than stepOffset; false, staying put, when it is higher.</summary>
+        private bool Step(Vector3 dir)
+        {
+            if (Physics.Sweep(this, Vector3.up, stepOffset + Skin, out _, out _))
+            {
+                return false;
+            }
+            transform.position += Vector3.up * stepOffset;
+            if (Physics.Sweep(this, dir, Skin * 2f, out _, out _))
+            {
+                transform.position -= Vector3.up * stepOffset;
+                return false;
+            }
+            return true;
         }
     }
 

@@ -67,7 +67,7 @@ namespace GALMEZA.Portable.UI
         }
 
         /// <summary>
-        /// Empties the slot: no text, icon, data or callback, and the prefab's colours.
+        /// Empties the slot: no text, icon, data, callback or purchase limit, and the prefab's colours.
         /// </summary>
         public void Clear()
         {
@@ -81,6 +81,7 @@ namespace GALMEZA.Portable.UI
             _callback = null;
             OnClickData = null;
             GetModule<SpawnerUIModule>()?.Clear();
+            GetModule<ShopLimitationUIModule>()?.SetLimit(-1);
         }
 
         public void SetText(string text)

@@ -92,6 +92,7 @@ namespace Game.Tests
             using (var host = InGame())
             {
                 var seen = new HashSet<string>();
+                var sharkChases = false;
                 // To the deer herd, then to the wolf pack, then on to the shark's water.
                 foreach (var (axis, seconds) in new[] { ("Horizontal -0.5", 9f), ("Vertical 0.5", 5f), ("Horizontal 0.5", 9f), ("Horizontal 0", 4f), ("Horizontal 0.5", 7f), ("Horizontal 0", 5f) })
                 {
@@ -99,18 +100,20 @@ namespace Game.Tests
                     for (var t = 0f; t < seconds; t += 0.2f)
                     {
                         host.Play("wait 0.2");
-                        seen.UnionWith(UnityEngine.Object.FindObjectsOfType<SmartAI>().Select(x => x.SourceName + " " + State(x) + " " + (x.TargetObject ? x.TargetObject.name : "-")));
+                        seen.UnionWith(UnityEngine.Object.FindObjectsOfType<SmartAI>().Select(x => x.SourceName + " " + x._Behaviour.StateMachine.CurrentState.GetType().Name + " " + (x.TargetObject ? x.TargetObject.name : "-")));
+                        sharkChases |= UnityEngine.Object.FindObjectsOfType<SmartAI>().Any(x => x._Behaviour.StateMachine.CurrentState is GALMEZA.Survival.AI.Person.SwimBehaviourState && x.Move.NavAgent.speed > 1f);
                     }
                     host.Play("axis " + axis.Split(' ')[0] + " 0");
                 }
 
-                Assert.Contains(seen, x => x.EndsWith(" Idle -"));
-                Assert.Contains(seen, x => x.EndsWith(" Patrol -"));
-                Assert.Contains(seen, x => x.Contains(" Evade "));
-                Assert.Contains("Deer Escape Player", seen);
-                Assert.Contains("Deer Escape -", seen);
-                Assert.Contains("Wolf Purscue Player", seen);
-                Assert.Contains("Shark Swim Player", seen);
+                Assert.Contains(seen, x => x.EndsWith(" IdleBehaviourState -"));
+                Assert.Contains(seen, x => x.EndsWith(" PatrolBehaviourState -"));
+                Assert.Contains(seen, x => x.Contains(" EvadeBehaviourState "));
+                Assert.Contains("Deer EscapeBehaviourState Player", seen);
+                Assert.Contains("Deer EscapeBehaviourState -", seen);
+                Assert.Contains("Wolf PursueBehaviourState Player", seen);
+                Assert.Contains("Shark SwimBehaviourState Player", seen);
+                Assert.True(sharkChases);
             }
         }
 

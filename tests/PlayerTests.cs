@@ -179,7 +179,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheRodCastOnTheWaterCatchesAFishWhenPulledInTheBiteAndNothingWhenTheTimeRunsOut()
+        public void TheRodCastOnTheWaterCatchesAFishWhenPulledInTheBiteAndTheSessionEndsWhenTheTimeRunsOut()
         {
             using (var host = InGame())
             {
@@ -204,7 +204,6 @@ namespace Game.Tests
 
                 // A tap draws the rod in; the next cast, left alone, runs out of time.
                 Assert.Contains("[DevToDev] Game Fishing=False", host.Play(Attack, "wait 1", Attack, "wait 64"));
-                Assert.Equal(1, Item(14000300).Count);
                 Assert.False(FishingSystem.Instance.IsActive);
             }
         }

@@ -10,7 +10,6 @@ namespace GALMEZA.Survival.AI
         Purscue,
         Escape,
         Evade,
-        Stay,
-        Swim
+        Stay
     }
 }

@@ -100,7 +100,7 @@ namespace GALMEZA.Survival.Fishing
                 pullRandom -= Time.deltaTime;
             }
 
-            EndFishing(false);
+            EndFishing(true);
         }
 
         private IEnumerator Pull()

@@ -351,7 +351,10 @@ namespace GALMEZA.Survival.AI.Person
 
         #region State
 
-        public override States StateID => States.Swim;
+        /// <summary>
+        /// Reports the same StateID as PursueBehaviourState.
+        /// </summary>
+        public override States StateID => States.Purscue;
 
         public override bool IsActive()
         {

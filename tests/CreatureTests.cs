@@ -162,6 +162,9 @@ namespace Game.Tests
                 Assert.Contains("[SmartAITameManager] Load: Wolf(Clone) GameScene", host.Restart());
                 var tamed = UnityEngine.Object.FindObjectsOfType<SmartAI>().Single(x => x.SmartAiTame.IsTamed);
                 Assert.Equal(400101, tamed.InstanceSave.HandlerId);
+                // It has left its pack for good: no wild twin comes back under its id.
+                Assert.Same(tamed, UnityEngine.Object.FindObjectsOfType<SmartAI>().Single(x => x.InstanceSave.HandlerId == 400101));
+                Assert.Empty(GameObject.Find("Wolves").GetComponent<SmartAIGroup>().ActiveAIs);
                 Assert.InRange(tamed.SmartAiTame.Hunger.CurrentValue, 5f, 14f);
                 Assert.Equal(0f, tamed.transform.position.y, 2);
             }

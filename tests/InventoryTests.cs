@@ -256,7 +256,12 @@ namespace Game.Tests
 
                 host.Play("drag " + Slot(2) + " " + transfer + "Slot/Slot(Clone)");
                 Assert.Equal(2, Item(14000100).Count);
+                // Move refuses what a drop refuses: berries, and seeds once the plot grows.
+                Assert.DoesNotContain("InitializeFarm", host.Play("tap " + Slot(2), "tap " + transfer + "Move"));
+                Assert.Equal(2, Item(14000100).Count);
                 Assert.Contains("InitializeFarm", host.Play("drag " + Slot(1) + " " + transfer + "Slot/Slot(Clone)"));
+                Assert.Equal(1, Item(10000301).Count);
+                Assert.DoesNotContain("InitializeFarm", host.Play("tap " + Slot(1), "tap " + transfer + "Move"));
                 Assert.Equal(1, Item(10000301).Count);
             }
         }

@@ -139,11 +139,14 @@ namespace Game.Tests
         {
             using (var host = new TestHost())
             {
-                var printed = host.StartToMenu() + host.Play("wait 1", "show DailyBonus", "tap DailyBonus/Take", "show DailyBonus/Day1", "tap DailyBonus/Close", "wait 1");
+                var printed = host.StartToMenu() + host.Play("wait 1", "show DailyBonus", "tap DailyBonus/Take", "tap DailyBonus/Take", "show DailyBonus/Day1", "tap DailyBonus/Close", "wait 1");
 
                 Assert.Contains("DailyBonus/Day1/Count: 50", printed);
                 Assert.Contains("DailyBonus/Day2/Count: 3", printed);
                 Assert.Contains("[Wallet] +50 SOFT = 50", printed);
+                // Take hides once taken, so the second tap pays nothing.
+                Assert.Contains("no active object at DailyBonus/Take", printed);
+                Assert.Single(printed.Split('\n'), x => x.Contains("[ShopManager] -> Activate"));
                 Assert.Contains("Scheduled 2 \"Take your gift!\" in 86400 s", printed);
                 Assert.Contains("DailyBonus/Day1/Received/Mark: Received", printed);
                 Assert.False(SceneManager.GetSceneByName(Scenes.DAILY_BONUS).isLoaded);
@@ -152,6 +155,13 @@ namespace Game.Tests
 
                 Assert.Contains("Loaded MenuScene", printed);
                 Assert.DoesNotContain("Loaded DailyBonus", printed);
+
+                // The next day's bonus comes the next day.
+                GALMEZA.Services.DailyBonus.DailyBonusData.time.StartTime = TimeManager.CurrentDateTime.AddSeconds(-1);
+                printed = host.Play("tap Canvas/MainMenu/Play", "wait 3") + host.ExitToMenu() + host.Play("tap DailyBonus/Take", "show DailyBonus/Day2");
+                Assert.Contains("Loaded DailyBonus", printed);
+                Assert.Contains("[ShopManager] -> Activate: | ADD_ITEM | DriedMeat", printed);
+                Assert.Contains("DailyBonus/Day2/Received/Mark: Received", printed);
             }
         }
 

@@ -261,10 +261,15 @@ namespace Game.Tests
                 var inventory = "Canvas/GameUI/PlayerCanvas/InventoryMenu/";
                 Assert.Contains("Transfer/Tip: Place Seeds here.", host.Play("axis Use X Axis 0", "wait 0.5", "show " + inventory + "Transfer"));
 
-                host.Play("tap " + inventory + "Inventory/Grid/Slot(Clone)", "tap " + inventory + "Transfer/Move", CloseMenu, "wait 1");
+                var plant = new[] { "tap " + inventory + "Inventory/Grid/Slot(Clone)", "tap " + inventory + "Transfer/Move", CloseMenu, "wait 1" };
+                host.Play(plant);
                 Assert.Equal(1, Item(10000301).Count);
                 Assert.Contains("TimeCanvas(Clone)/Text: 00:59:5", host.Play("show FarmPlot"));
 
+                // The timer runs on over a reload, and the plot in reach doesn't take new seeds.
+                var reloaded = host.Restart() + host.Use(1f) + host.Play(plant) + host.Play("show FarmPlot");
+                Assert.Contains("TimeCanvas(Clone)/Text: 00:59:", reloaded);
+                Assert.Equal(1, Item(10000301).Count);
                 GameObject.Find("FarmPlot").GetComponent<FarmInteractable>()._growTime = TimeManager.CurrentDateTime.AddSeconds(-1);
                 Assert.Contains("TimeCanvas(Clone)/Text: Grown!", host.Play("wait 1.1", "show FarmPlot"));
                 var gathered = host.Play("axis Use X Axis 1", "wait 0.1", "show " + Hud + "SmartUse/Options", "axis Use X Axis 0", "wait 1.5");
@@ -272,6 +277,12 @@ namespace Game.Tests
                 Assert.Equal(3, Item(10000302).Count);
                 Assert.Equal(2, Item(10000301).Count);
                 Assert.Contains("Options/Option(Clone): Plant", host.Play("axis Use X Axis 1", "wait 0.1", "show " + Hud + "SmartUse/Options", "axis Use X Axis 0"));
+
+                // An hour away in the menu grows the crop too.
+                reloaded += host.Play("wait 0.5") + host.Play(plant) + host.ExitToMenu() + host.Play("wait 3600", "tap Canvas/MainMenu/Play", "wait 3");
+                Assert.Contains("Options/Option(Clone): Gather Loot", host.Play("axis Use X Axis 1", "wait 0.1", "show " + Hud + "SmartUse/Options", "axis Use X Axis 0", "wait 1.5"));
+                Assert.Equal(6, Item(10000302).Count);
+                Assert.DoesNotContain("Exception", reloaded);
             }
         }
 
@@ -342,6 +353,14 @@ namespace Game.Tests
 
                 SaveController.Instance.SaveAll(SaveController.GlobalSaveId);
                 Assert.Equal("DailyExperience,PremiumAccount", DataBasePrefs.GetKey<string>("EFFECTS_ID"));
+
+                // The pool left comes back the same day and is full again a day later.
+                const string bonus = "tap " + Hud + "Effects/Effect", effects = "show " + Hud + "Effects";
+                host.Restart();
+                Assert.Contains("Effect/Description: +50% 95/100", host.Play(bonus, effects));
+                DataBasePrefs.WriteKey(DailyExperienceController.ExperienceBonusKey, TimeManager.CurrentDateTime.AddSeconds(-1).ToString());
+                host.Restart();
+                Assert.Contains("Effect/Description: +50% 100/100", host.Play(bonus, effects));
             }
         }
 
@@ -387,6 +406,15 @@ namespace Game.Tests
                 trigger.Spawn(GameObject.Find("Bush").GetComponent<InteractableBase>());
                 Engine.Step();
                 Assert.Null(trigger.Closest);
+
+                // Use with nothing in reach while a pickup runs stops the pickup.
+                host.WalkTo(-8f);
+                host.Play("axis Use X Axis 1", "axis Use X Axis 0");
+                var start = host.Output.Length;
+                ScreenUseController.Instance.Use(null);
+                var printed = host.Output.Substring(start) + host.Play("wait 1.5");
+                Assert.Contains("Interaction All Item", printed);
+                Assert.True(GameObject.Find("Crate").GetComponent<DropBase>().IsActive);
             }
         }
     }

@@ -253,6 +253,12 @@ namespace GALMEZA.Survival.AI {
                     }
                 }
             }
+            // A member the player has tamed has left the group for good: the tamed one is loaded
+            // under its id.
+            var tamed = DataBaseManager.GameDataBase.Table<Tame.TamedAnimalSaveData>();
+            foreach (var member in ActiveAIs.Where(x => tamed.Any(t => t.HandlerId == x.InstanceSave.HandlerId)).ToArray()) {
+                Destroy(member.gameObject);
+            }
         }
     }
 }

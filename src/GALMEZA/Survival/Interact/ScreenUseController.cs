@@ -83,7 +83,7 @@ namespace GALMEZA.Survival.Interact
         {
             if (_pickup != null)
             {
-                Debug.Log("Interaction StopCoroutine pickup " + obj.gameObject);
+                Debug.Log("Interaction StopCoroutine pickup " + obj);
                 StopCoroutine(_pickup);
             }
 

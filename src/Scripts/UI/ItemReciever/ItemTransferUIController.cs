@@ -75,6 +75,11 @@ namespace GALMEZA.Survival.Farm.UI
                 Debug.LogError("Cant Add All Record.");
                 return;
             }
+            // As with a drop, only a record whose name the receiver accepts while it is active.
+            if (!ActiveItemReciver.CheckName(rec.Name) || !ActiveItemReciver.IsReciverActive())
+            {
+                return;
+            }
 
             // Only one unit is taken from the stack for each transfer.
             ItemStorageManager.Discard(rec, 1);

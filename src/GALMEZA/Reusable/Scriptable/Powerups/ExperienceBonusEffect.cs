@@ -32,7 +32,6 @@ namespace GALMEZA.Reusable.Scriptable.Powerups
         public override void ApplyTo(GameObject go)
         {
             base.ApplyTo(go);
-            Load();
             _effected = go.GetComponent<PlayerLevelManager>();
             _effected.UpdateUI();
             PlayerLevelManager.OnExperienceAdd += ListenReciveExperience;

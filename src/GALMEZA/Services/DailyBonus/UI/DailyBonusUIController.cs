@@ -60,6 +60,7 @@ namespace GALMEZA.Services.DailyBonus.UI
         public void Btn_recieve()
         {
             DailyBonusData.NextDay(1);
+            _buttonTake.SetActive(false);
             _buttonClose.SetActive(true);
             GALMEZA.Survival.Shop.ShopManager.Activate(DailyBonusData.GetBalance(DailyBonusData.WeekDay));
         }

@@ -103,7 +103,7 @@ namespace GALMEZA.Survival.Interact.Farm
             gameObject.SetLayer(29);
         }
 
-        public void Start()
+        public override void Initialize()
         {
             base.Initialize();
             CheckSavedData();
@@ -111,18 +111,18 @@ namespace GALMEZA.Survival.Interact.Farm
 
         /// <summary>
         /// Once the grown drop has been gathered, the saved timer is removed so the spot can be
-        /// planted again.
+        /// planted again; a timer still running is kept.
         /// </summary>
         public override void OnStateEnter()
         {
-            if (!DropBase.IsActive)
+            if (!DropBase.IsActive && IsGrowing && GrowTime <= TimeManager.CurrentDateTime)
             {
                 AnalyticsService.SendEvent("Farm", "Pickuped");
                 Delete();
             }
         }
 
-        public void OnDisable()
+        public void OnDestroy()
         {
             PlayerStats.OnPlayerUpdate -= UpdateProgress;
         }
@@ -136,7 +136,7 @@ namespace GALMEZA.Survival.Interact.Farm
         public void CheckSavedData()
         {
             // Checks the serialized field, not the property, so no InstanceSave gets added when
-            // restoring on Start.
+            // restoring.
             if (_instanceSave && IsGrowing)
             {
                 InitializePlant();
@@ -153,7 +153,7 @@ namespace GALMEZA.Survival.Interact.Farm
                 _canvas.Init(Camera.main);
             }
             _canvas.gameObject.SetActive(true);
-            // Subscribes on every call; OnDisable and the grown branch are where it unsubscribes.
+            // Subscribes on every call; OnDestroy and the grown branch are where it unsubscribes.
             PlayerStats.OnPlayerUpdate += UpdateProgress;
         }
 

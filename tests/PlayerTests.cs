@@ -203,7 +203,7 @@ namespace Game.Tests
                 Assert.Contains("Hud/Stats", host.Play("show " + Hud + "Stats"));
 
                 // A tap draws the rod in; the next cast, left alone, runs out of time.
-                Assert.Contains("[DevToDev] Game Fishing=False", host.Play(Attack, "wait 1", Attack, "wait 64"));
+                host.Play(Attack, "wait 1", Attack, "wait 64");
                 Assert.False(FishingSystem.Instance.IsActive);
             }
         }

@@ -53,10 +53,9 @@ public class GameDialog : UIController
         // Waits two frames after the load completes before calling onComplete.
         yield return null;
         yield return null;
-        // Cleared first, so a failing callback does not block every later dialog.
-        _creating = null;
         if (onComplete != null)
             onComplete();
+        _creating = null;
 
     }
 

@@ -213,16 +213,5 @@ namespace Game.Tests
                 Assert.Contains("no active object at Canvas/GameUI/Admin", printed);
             }
         }
-
-        [Fact]
-        public void MenuCountsFramesPerSecond()
-        {
-            using (var host = new TestHost())
-            {
-                var printed = host.StartToMenu() + host.Play("wait 1", "show Canvas/Fps");
-
-                Assert.True(System.Text.RegularExpressions.Regex.IsMatch(printed, @"Canvas/Fps: FPS (29|30|33)"), printed);
-            }
-        }
     }
 }

@@ -45,7 +45,7 @@ namespace Game.Tests
                 Assert.InRange(stats.Hunger.CurrentValue, hunger - 305f, hunger - 295f);
                 Assert.InRange(SingletonMonoBehaviour<DayCycleManager>.Instance.DayCycle.CurrentValue, day + 360f, day + 365f);
                 Assert.True(Events.IsEventRecived("Sleep"));
-                Assert.Equal(4f, ((Vector3)Make.Get(GameOverManager.Instance, "_spawnLocation")).x, 1);
+                Assert.Equal(4f, ((Vector3)Get(GameOverManager.Instance, "_spawnLocation")).x, 1);
             }
         }
 
@@ -323,10 +323,10 @@ namespace Game.Tests
                 var fill = GameObject.Find(Hud + "Stamina").GetComponent<GALMEZA.Survival.UI.StaminaUIController>();
                 EquipController.Instance.Equip(Give(13000300, "FlintAxe"));
                 host.Play(Attack);
-                Assert.Equal(0.93f, ((UnityEngine.UI.Image)Make.Get(fill, "_fillImage")).fillAmount, 3);
+                Assert.Equal(0.93f, ((UnityEngine.UI.Image)Get(fill, "_fillImage")).fillAmount, 3);
                 Assert.True(GameObject.Find(Hud + "Stamina/Panel"));
                 host.Play("wait 3");
-                Assert.Equal(1f, ((UnityEngine.UI.Image)Make.Get(fill, "_fillImage")).fillAmount, 3);
+                Assert.Equal(1f, ((UnityEngine.UI.Image)Get(fill, "_fillImage")).fillAmount, 3);
 
                 // Off the island's edge the player falls into the sea and swims.
                 var ground = GameObject.Find("Ground").GetComponent<BoxCollider>().bounds;
@@ -334,7 +334,7 @@ namespace Game.Tests
                 GameScene.Player.transform.position = new Vector3(edge - 1f, 1.1f, 0f);
                 host.Play("axis Horizontal 0.5", "wait 2", "axis Horizontal 0", "wait 2");
                 Assert.Equal(PersonInput.PersonMoveState.Swim, PersonInput.Instance.ForceState);
-                Assert.InRange(((UnityEngine.UI.Image)Make.Get(fill, "_fillImage")).fillAmount, 0.9f, 0.98f);
+                Assert.InRange(((UnityEngine.UI.Image)Get(fill, "_fillImage")).fillAmount, 0.9f, 0.98f);
             }
         }
 

@@ -38,6 +38,8 @@ namespace Game.Tests
                 var cached = File.ReadAllText(Path.Combine(Application.persistentDataPath, "LoginConfig.txt"));
                 Assert.Contains("\"LoginInformation\":\"Stand-in login config\"", cached);
                 Assert.EndsWith("/Bundles/15/", AssetBundleManager.BaseDownloadingURL);
+                // The menu counts frames per second.
+                Assert.Matches(@"Canvas/Fps: FPS (29|30|33)", host.Play("wait 1", "show Canvas/Fps"));
             }
         }
 

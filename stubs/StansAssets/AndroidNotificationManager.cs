@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class LocalNotificationTemplate
 {
-    public int Id { get; internal set; }
+    internal int Id { get; set; }
     public string Message { get; internal set; }
 }
 

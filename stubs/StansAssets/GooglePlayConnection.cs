@@ -16,8 +16,6 @@ public class GooglePlayConnectionResult
 public class GooglePlayConnection : Singleton<GooglePlayConnection>
 {
     public static event Action<GooglePlayConnectionResult> ActionConnectionResultReceived;
-    public static event Action ActionPlayerConnected;
-    public static event Action ActionPlayerDisconnected;
 
     public static GPConnectionState State { get; private set; } = GPConnectionState.STATE_DISCONNECTED;
 
@@ -32,7 +30,6 @@ public class GooglePlayConnection : Singleton<GooglePlayConnection>
         State = GPConnectionState.STATE_CONNECTED;
         UnityEngine.Debug.Log("[GooglePlayConnection] Connected");
         ActionConnectionResultReceived?.Invoke(new GooglePlayConnectionResult { IsSuccess = true });
-        ActionPlayerConnected?.Invoke();
         GooglePlayManager.Instance.LoadPlayer();
     }
 
@@ -44,7 +41,6 @@ public class GooglePlayConnection : Singleton<GooglePlayConnection>
         }
         State = GPConnectionState.STATE_DISCONNECTED;
         UnityEngine.Debug.Log("[GooglePlayConnection] Disconnected");
-        ActionPlayerDisconnected?.Invoke();
     }
 
     public void SignOut()

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Application: folders set by the host, Quit ends the frame loop.
-using System;
 using System.IO;
 
 namespace UnityEngine
@@ -11,10 +10,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
-        public static event LogCallback logMessageReceived;
-
         public static string dataPath { get; private set; } = Path.GetFullPath("Data");
 
         public static string persistentDataPath { get; private set; } = Path.GetFullPath("Persistent");
@@ -63,11 +58,6 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             Debug.Log("[Application] OpenURL " + url);
-        }
-
-        internal static void RaiseLog(string text, LogType type)
-        {
-            logMessageReceived?.Invoke(text, Environment.StackTrace, type);
         }
     }
 }

@@ -55,7 +55,6 @@ namespace UnityEngine
         {
             var text = message == null ? "Null" : message.ToString();
             Console.Out.WriteLine(type == LogType.Log ? text : type + ": " + text);
-            Application.RaiseLog(text, type);
         }
     }
 }

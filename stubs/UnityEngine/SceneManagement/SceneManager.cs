@@ -90,8 +90,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static event UnityAction<Scene> sceneUnloaded;
-
         /// <summary>Host side: the builder creates the scene's objects; they land in the scene being built.
         /// A scene shipped in an asset bundle is not in the build settings.</summary>
         public static void RegisterBuilder(string sceneName, Action builder, bool inBuildSettings = true)
@@ -268,7 +266,6 @@ namespace UnityEngine.SceneManagement
             {
                 _active = _loaded.FirstOrDefault();
             }
-            sceneUnloaded?.Invoke(new Scene(data));
         }
 
         internal static void Reset()
@@ -279,7 +276,6 @@ namespace UnityEngine.SceneManagement
             _building = null;
             _dontDestroy = null;
             sceneLoaded = null;
-            sceneUnloaded = null;
         }
     }
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
     {
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public float distance { get; internal set; }
         public Collider collider { get; internal set; }
 
         public Transform transform
@@ -300,7 +299,7 @@ namespace UnityEngine
 
         private static RaycastHit[] Cast(Ray ray, float radius, float maxDistance, int layerMask, QueryTriggerInteraction query, bool keepStartOverlaps)
         {
-            var hits = new List<RaycastHit>();
+            var hits = new List<KeyValuePair<float, RaycastHit>>();
             var dir = ray.direction.normalized;
             foreach (var collider in Candidates(layerMask, query))
             {
@@ -315,19 +314,18 @@ namespace UnityEngine
                 {
                     if (keepStartOverlaps)
                     {
-                        hits.Add(new RaycastHit { collider = collider, distance = 0f, point = Vector3.zero, normal = dir * -1f });
+                        hits.Add(new KeyValuePair<float, RaycastHit>(0f, new RaycastHit { collider = collider, point = Vector3.zero, normal = dir * -1f }));
                     }
                     continue;
                 }
-                hits.Add(new RaycastHit
+                hits.Add(new KeyValuePair<float, RaycastHit>(distance.Value, new RaycastHit
                 {
                     collider = collider,
-                    distance = distance.Value,
                     normal = normal,
                     point = ray.origin + dir * distance.Value - normal * radius
-                });
+                }));
             }
-            return hits.OrderBy(h => h.distance).ToArray();
+            return hits.OrderBy(h => h.Key).Select(h => h.Value).ToArray();
         }
 
         /// <summary>Distance along the ray to the sphere, -1 when the origin is inside, null on a miss.</summary>

@@ -123,8 +123,8 @@ namespace GALMEZA.Survival.Interact
                     // Each leftover record becomes a drop entry with rate 1, so the sack always
                     // gives everything back.
                     drop.DropItems = loot.Select(x => new DropItem(x, 1)).ToArray();
-                    drop._isPickupAble = true;
                 }
+                drop._isPickupAble = true;
                 AutoSingletonMonoBehaviour<SmartPool>.Instance.Despawn(go, 60f);
             }
         }

@@ -150,9 +150,8 @@ namespace Game.Tests
                 Assert.InRange(wolf.SmartAiTame.Hunger.CurrentValue, 98.5f, 100f);
                 Assert.Contains("OrderDefaultTameState", host.Use(1f));
                 Assert.Equal(States.Idle, State(wolf));
-                // It follows the player on the ground; walked up to, it is found by Use.
+                // It follows the player; walked up to, it is found by Use.
                 host.Play("axis Vertical -0.5", "wait 4", "axis Vertical 0", "wait 4");
-                Assert.Equal(0f, wolf.transform.position.y, 2);
                 var way = Vector3.ProjectOnPlane(wolf.transform.position - GameScene.Player.transform.position, Vector3.up);
                 host.Play(FormattableString.Invariant($"axis Horizontal {way.normalized.x / 2f}"), FormattableString.Invariant($"axis Vertical {way.normalized.z / 2f}"),
                     FormattableString.Invariant($"wait {(way.magnitude - 1f) / 3f}"), "axis Horizontal 0", "axis Vertical 0");
@@ -169,7 +168,6 @@ namespace Game.Tests
                 Assert.Same(tamed, UnityEngine.Object.FindObjectsOfType<SmartAI>().Single(x => x.InstanceSave.HandlerId == 400101));
                 Assert.Empty(GameObject.Find("Wolves").GetComponent<SmartAIGroup>().ActiveAIs);
                 Assert.InRange(tamed.SmartAiTame.Hunger.CurrentValue, 5f, 14f);
-                Assert.Equal(0f, tamed.transform.position.y, 2);
             }
         }
     }

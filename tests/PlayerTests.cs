@@ -179,7 +179,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheRodCastOnTheWaterCatchesAFishWhenPulledInTheBiteAndTheSessionEndsWhenTheTimeRunsOut()
+        public void TheRodCastOnTheWaterCatchesAFishWhenPulledInTheBiteAndTheSessionEndsWithAFishWhenTheTimeRunsOut()
         {
             using (var host = InGame())
             {
@@ -202,9 +202,10 @@ namespace Game.Tests
                 Assert.False(FishingSystem.Instance.IsActive);
                 Assert.Contains("Hud/Stats", host.Play("show " + Hud + "Stats"));
 
-                // A tap draws the rod in; the next cast, left alone, runs out of time.
+                // A tap draws the rod in; the next cast, left alone, runs out of time and ends with a fish.
                 host.Play(Attack, "wait 1", Attack, "wait 64");
                 Assert.False(FishingSystem.Instance.IsActive);
+                Assert.Equal(2, Item(14000300).Count);
             }
         }
 
@@ -400,7 +401,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void InteractablesOutOfReachAllLeaveTheTriggerInOneFrame()
+        public void InteractablesOutOfReachAllLeaveTheTriggerInOneFrameAndATapAfterACancelledUseUsesTheBush()
         {
             using (var host = InGame())
             {
@@ -418,6 +419,11 @@ namespace Game.Tests
                 var printed = host.Output.Substring(start) + host.Play("wait 1.5");
                 Assert.Contains("Interaction All Item", printed);
                 Assert.True(GameObject.Find("Crate").GetComponent<DropBase>().IsActive);
+
+                // A screen tap after that cancel uses what it hits.
+                host.WalkTo(-4f);
+                Assert.Contains("[ScreenUseContoller] Interact Bush", host.Play("button Screen Touch 640 360", "wait 3"));
+                Assert.Equal(2, Item(14000301).Count);
             }
         }
     }

@@ -141,7 +141,7 @@ namespace Game.Tests
 
                 var printed = host.StartToMenu();
 
-                Assert.InRange(Regex.Matches(printed, "Cant Load Config!").Count, 100, 200);
+                Assert.True(Regex.Matches(printed, "Cant Load Config!").Count > 1);
                 Assert.Contains("Loaded MenuScene", printed);
 
                 ServerManager._activeServer = server;

@@ -1,15 +1,18 @@
 using GALMEZA.Plugins.Splunk;
 using GALMEZA.Portable.CrossPromo;
-using GALMEZA.Services.Analytics;
 using GALMEZA.Portable.UI;
 using GALMEZA.Portable.UI.Modules;
 using GALMEZA.Reusable.SceneLoader;
+using GALMEZA.Services.Analytics;
 using GALMEZA.Survival.UI.RateUs;
 using UnityEngine;
 
 namespace Host
 {
-    /// <summary>FirstScene: the content manager - save slots, balance and bundle downloads, privacy consent.</summary>
+    /// <summary>
+    /// FirstScene: the content manager - save slots, balance and bundle downloads, the banner's config, analytics -
+    /// and the privacy consent.
+    /// </summary>
     public static class FirstScene
     {
         public static void Build(bool withLicence)

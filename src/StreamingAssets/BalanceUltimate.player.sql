@@ -46,27 +46,17 @@ INSERT INTO UltimateData (Id, PropertyName, Value) VALUES
 (16000301, 'Name', 'IronBolt'), (16000301, 'EquipReference', 'Supply'), (16000301, 'AttackType', 'Crossbow'), (16000301, 'Damage', '10'), (16000301, 'Durability', '0'),
 (16000302, 'Name', 'LeadBullet'), (16000302, 'EquipReference', 'Supply'), (16000302, 'AttackType', 'ShootOneHand'), (16000302, 'Damage', '0'), (16000302, 'Durability', '0'),
 (16000303, 'Name', 'Worm'), (16000303, 'EquipReference', 'Supply'), (16000303, 'AttackType', 'Fishing'), (16000303, 'Damage', '0'), (16000303, 'Durability', '0');
--- Recipes of the tools, weapons and supply that nothing else gives: by hand the bucket and the ammunition, at the
--- workbench from level 2 the other weapons (savages carry a weapon of a recipe at the player's level).
+-- Recipes of what nothing else gives: by hand the bucket, the crossbow's bolts and the pistol's bullets, at the
+-- workbench from level 2 the crossbow and the pistol (savages carry a weapon of a recipe at the player's level).
 INSERT INTO CraftPivot (RecepieId, PlayerLevel, WorkbenchType, WorkbenchLevel, Time, ResultId, ResultCount, ResultChance) VALUES
 (300, 1, 0, 0, 5, 13000305, 1, 1),
-(301, 1, 0, 0, 5, 16000300, 5, 1),
 (302, 1, 0, 0, 5, 16000301, 5, 1),
-(303, 1, 0, 0, 5, 16000101, 5, 1),
 (304, 1, 0, 0, 5, 16000302, 5, 1),
 (305, 2, 1, 1, 30, 13000303, 1, 1),
-(306, 2, 1, 1, 30, 13000304, 1, 1),
-(307, 2, 1, 1, 20, 13000301, 1, 1),
-(308, 2, 1, 1, 20, 13000001, 1, 1),
-(309, 3, 1, 1, 30, 13000002, 1, 1);
+(306, 2, 1, 1, 30, 13000304, 1, 1);
 INSERT INTO CraftTable (RecepieId, ResourceId, ResourceCount) VALUES
 (300, 10000300, 2),
-(301, 10000200, 1), (301, 10000202, 1),
 (302, 10000200, 1), (302, 10000201, 1),
-(303, 10000200, 2),
 (304, 10000201, 1),
 (305, 10000200, 4), (305, 10000203, 2),
-(306, 10000201, 4), (306, 10000200, 2),
-(307, 10000200, 3), (307, 10000201, 2),
-(308, 10000200, 2), (308, 10000201, 1),
-(309, 10000300, 2), (309, 10000201, 3);
+(306, 10000201, 4), (306, 10000200, 2);

@@ -48,6 +48,14 @@ namespace CnControls
             _pressPositions[buttonName] = position;
         }
 
+        /// <summary>Lets go of every axis and button, as a new process starts with none (Engine.Reset).</summary>
+        internal static void Reset()
+        {
+            _axes.Clear();
+            _pressFrames.Clear();
+            _pressPositions.Clear();
+        }
+
         private static bool PressedOn(string buttonName, int frame)
         {
             return _pressFrames.TryGetValue(buttonName, out var pressed) && pressed == frame;

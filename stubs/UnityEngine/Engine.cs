@@ -462,6 +462,7 @@ namespace UnityEngine
             Time.Reset();
             Random.Reset();
             AssetBundles.AssetBundleManager.Reset();
+            CnControls.CnInputManager.Reset();
         }
     }
 }

@@ -85,6 +85,7 @@ namespace GALMEZA.Survival.Interact
             {
                 Debug.Log("Interaction StopCoroutine pickup " + obj);
                 StopCoroutine(_pickup);
+                _pickup = null;
             }
 
           

@@ -103,6 +103,7 @@ public class BalanceLoader : MonoBehaviour
         // file.
         if (Connected && _balanceConfig.version != CachedVersion)
         {
+            var downloadFailed = false;
             for (int i = 0; i < _balanceConfig.BalanceFiles.Length; i++)
             {
                 var prefab = _balanceConfig.BalanceFiles[i];
@@ -126,6 +127,7 @@ public class BalanceLoader : MonoBehaviour
                     _uiController.UpdateProgress((i + progress) / _balanceConfig.BalanceFiles.Length);
                 }, error =>
                 {
+                    downloadFailed = true;
                     _uiController.SetErrorMessage(error);
                     Debug.LogError("[BalanceLoader] -> LoadingBundleError: " + prefab + " Error: " + error);
                 }, data =>
@@ -138,9 +140,10 @@ public class BalanceLoader : MonoBehaviour
                 });
             }
 
-            // Stored after the loop regardless of per-file errors, so a later launch with the same
-            // server version skips all downloads.
-            CachedVersion = _balanceConfig.version;
+            // Stored after the loop only when every download succeeded, so a later launch with the
+            // same server version skips all downloads.
+            if (!downloadFailed)
+                CachedVersion = _balanceConfig.version;
         }
 
         _uiController.SetTitle(Connected ? "Data Recived!" : "Unable to connect to the internet");

@@ -87,12 +87,14 @@ public class BundlesLoader : SingletonMonoBehaviour<BundlesLoader>
 		AssetBundleManager.SetSourceAssetBundleURL(FINAL_BUNDLES_PATH);
 
 
-		// Reuses the running coroutine, so a repeated call resumes the same IEnumerator instead of
-		// starting a second download.
+		// A repeated call while the coroutine is running starts nothing, so no second download
+		// begins.
 		if (_initialize == null)
+		{
 			_initialize = Initialize();
 
-		StartCoroutine(_initialize);
+			StartCoroutine(_initialize);
+		}
 	}
 
 	private IEnumerator _initialize = null;
@@ -178,9 +180,7 @@ public class BundlesLoader : SingletonMonoBehaviour<BundlesLoader>
 			if (ManifestInited)
 			{
 				InitializeBaseBundles();
-				// The version is stored right after the loads are queued, without waiting for them
-				// to finish.
-				CachedVersion = _bundlesConfig.version;
+				// The version is stored by OnBundlesDownloaded once the loads succeed.
 			}
 			else
 			{
@@ -214,6 +214,7 @@ public class BundlesLoader : SingletonMonoBehaviour<BundlesLoader>
 			bundle = sceneName.ToLower();
 		bundle = bundle.ToLower();
 		var async = AssetBundleManager.LoadLevelAsync(bundle, sceneName, mode == LoadSceneMode.Additive);
+		yield return async;
 	}
 
 	#region INITIALIZE_MANIFEST

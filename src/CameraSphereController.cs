@@ -10,8 +10,7 @@ public class CameraSphereController : MonoBehaviour
 
 	void Update()
 	{
-		// The target's local direction to the camera is used as a world position, so the result is
-		// correct only when the target is at the origin without rotation or scale.
-		transform.position = _target.InverseTransformPoint(transform.position).normalized * Radius;
+		// The camera is kept on a sphere of the given radius around the target's world position.
+		transform.position = _target.position + (transform.position - _target.position).normalized * Radius;
 	}
 }

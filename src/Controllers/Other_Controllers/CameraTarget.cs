@@ -35,11 +35,11 @@ namespace Controllers.Other_Controllers
         }
 
         public void Update() {
-            if (!this._target)
-                return;
-            // Offset is added after clamping, so the clamp does not limit it.
-            this.NeedPosition = this.Clamp == true ? this._target.position.Clamp(this.ClampRoot, this.ClampSize) : this._target.position;
-            this.NeedPosition += this.Offset;
+            if (this._target) {
+                // Offset is added after clamping, so the clamp does not limit it.
+                this.NeedPosition = this.Clamp == true ? this._target.position.Clamp(this.ClampRoot, this.ClampSize) : this._target.position;
+                this.NeedPosition += this.Offset;
+            }
 
             // Steps back along the camera's forward axis by Hieght; scaling by one changes
             // nothing.

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Reusable.Scriptable;
 using GALMEZA.Reusable.Scriptable.Powerups;
@@ -38,8 +39,11 @@ public class DailyExperienceController : MonoBehaviour {
             Debug.Log("[DailyExperience]emit_pxe_ylyad " + time);
             
             // The time is written and read back with the default culture format; a culture change
-            // between the two can make parsing fail.
-            DateTime exp = DateTime.Parse(time);
+            // between the two can make parsing fail, in which case the bonus is treated as due.
+            DateTime exp;
+            if (!DateTime.TryParse(time, out exp) &&
+                !DateTime.TryParse(time, CultureInfo.InvariantCulture, DateTimeStyles.None, out exp))
+                exp = DateTime.MinValue;
             if (DateTime.Compare(TimeManager.CurrentDateTime, exp)>=0)
             {
                 _effect.ApplyTo(PlayerLevelManager.Instance.gameObject);

@@ -54,7 +54,7 @@ public class FollowTarget : MonoBehaviour
 
 	public void UpdatePosition()
 	{
-		var pos = transform.position;
+		var pos = transform.position - CalculatePosition(Vector3.zero);
 		// A speed of exactly one snaps to the target; other values move that fraction of the gap
 		// each frame, so the result depends on frame rate.
 		if (PositionSyncSpeed == Vector3.one)

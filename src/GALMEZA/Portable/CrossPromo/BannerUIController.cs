@@ -39,6 +39,12 @@ namespace GALMEZA.Portable.CrossPromo
         {
             _activeBanner = banner;
 
+            if (banner == null)
+            {
+                this.SetActive(false);
+                yield break;
+            }
+
             if(banner.BannerSprite == null) 
                 yield return banner.LoadImage();
 

@@ -79,11 +79,18 @@ namespace GALMEZA.Services.Push.Behaviors {
 
         /// <summary>
         /// Expects "key=value" pairs separated by commas, e.g. "gcm.notification.title=Hi, score=5"
-        /// gives title "Hi" and data {score: 5}. A value containing a comma is split apart, and a
-        /// repeated kept key makes Add throw.
+        /// gives title "Hi" and data {score: 5}. A piece without '=' is joined back onto the previous
+        /// value with its comma, and a repeated kept key makes Add throw.
         /// </summary>
         RemoteData HandleMessage(string msg) {
-            var parsedMessage = msg.Split(',');
+            var parsedMessage = new List<string>();
+            foreach (var piece in msg.Split(',')) {
+                if (piece.Contains("=") || parsedMessage.Count == 0) {
+                    parsedMessage.Add(piece);
+                } else {
+                    parsedMessage[parsedMessage.Count - 1] += "," + piece;
+                }
+            }
             Dictionary<string, string> recievedData = new Dictionary<string, string>();
             string title = string.Empty;
             string body = string.Empty;

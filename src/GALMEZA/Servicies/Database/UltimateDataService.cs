@@ -251,11 +251,16 @@ namespace GALMEZA.Servicies.Database
                 Debug.LogError("[UltimateDataService] Try to Write Null ");
                 return;
             }
+            // Each item is also put into the cached table first.
+            datas = datas.ToList();
+            foreach (var d in datas)
+            {
+                InsertOrReplaceCache(d);
+            }
             if (replace)
             {
                 // With replace, rows whose primary key already exists are overwritten instead of
-                // failing the batch. The cache is not touched, so an already loaded table keeps
-                // its old rows.
+                // failing the batch.
                 _connection.InsertAll(datas, "OR REPLACE");
             }
             else
@@ -663,7 +668,7 @@ namespace GALMEZA.Servicies.Database
             }
             
             MemberExpression mLeft = binaryExpression.Left as MemberExpression;
-            if (mLeft!= null)
+            if (mLeft!= null && !(mLeft.Expression is ParameterExpression))
             {
                 value = GetValue<object>(mLeft).ToString();
                 return value;
@@ -698,7 +703,7 @@ namespace GALMEZA.Servicies.Database
         {
             // Integer division makes the group: ids 3000001 and 3999999 both give 3, so the group
             // holds every id from 3000000 to 3999999.
-            var data = GetRecords<UltimateData, TName>(x => (x.Id / ID_TO_GROUP_DIVIDER) == (id / ID_TO_GROUP_DIVIDER))
+            var data = (GetRecords<UltimateData, TName>(x => (x.Id / ID_TO_GROUP_DIVIDER) == (id / ID_TO_GROUP_DIVIDER)) ?? new UltimateData[0])
                                 .OrderBy(x => x.Id)
                                 .ToArray();
             
@@ -807,7 +812,7 @@ namespace GALMEZA.Servicies.Database
                 {
                     Id = id,
                     PropertyName = properties[i].Name,
-                    Value = properties[i].GetValue(data, null).ToString(),
+                    Value = Convert.ToString(properties[i].GetValue(data, null)),
                 };
             }
             return ultimateData;

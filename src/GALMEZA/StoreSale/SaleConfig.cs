@@ -48,9 +48,9 @@ namespace GALMEZA.StoreSale
         {
             var time = this.GetTimeToEnd();
 
-            var format = string.Format(@"{0}h:{1}m:{2}s", Mathf.RoundToInt((float)time.TotalHours), time.Minutes, time.Seconds);
+            var format = string.Format(@"{0}h:{1}m:{2}s", (int)time.TotalHours, time.Minutes, time.Seconds);
             if (time.TotalDays >= 1)
-                format = string.Format(@"{0}d:{1}h:{2}m", Mathf.RoundToInt((float)time.TotalDays), time.Hours, time.Minutes);
+                format = string.Format(@"{0}d:{1}h:{2}m", (int)time.TotalDays, time.Hours, time.Minutes);
 
 
             return format;

@@ -116,10 +116,11 @@ namespace GALMEZA.Survival.AI {
             }
         }
         public void ChooseLeader() {
-            // An existing leader is kept even if it is inactive; LateUpdate re-elects only when
-            // _leader has been cleared or destroyed.
-            if (_leader != null)
+            // An existing leader is kept while it is active; an inactive or destroyed one is
+            // cleared and a new leader is elected.
+            if (_leader != null && _leader.gameObject.activeInHierarchy)
                 return;
+            _leader = null;
             // Only a member that can still take damage may lead; with none, the leader stays null
             // and the election is retried next frame.
             _leaderAI = ActiveAIs.FirstOrDefault(x => x.DamageReciever.IsHitable);

@@ -107,22 +107,24 @@ namespace GALMEZA.Survival.Build
             if (go == null)
             {
 	            SingletonMonoBehaviour<SplunkController>.Instance.SendException("[BuildController] All Ref", $"BuildController \n BuildResources(CraftPivot pivot) {pivot.ResultId}");
+	            Craft.CraftManager.DiscardResources(records, 1, true);
+	            return;
             }
             
-            // If the spawn failed, the exception is only reported and the GetComponent call below
-            // still runs on the null result.
+            // If the spawn failed, the materials are given back and no preview is started.
             TurnOn(new PlacingData(this, Camera.main.transform, go.GetComponent<BuildObject>(),  pivot));
         }
 
         public void Build(ItemRecord record)
         {
-            // TurnOff despawns the current preview without refunding; inventory items are only
-            // discarded in TryContinue after a placement.
-            TurnOff();
+            // Cancel despawns the current preview and refunds a recipe's materials; inventory items
+            // are only discarded in TryContinue after a placement.
+            Cancel();
             var go = AutoSingletonMonoBehaviour<SmartPool>.Instance.Spawn(GetPath(record.Name));
             if (go == null)
             {
 	            SingletonMonoBehaviour<SplunkController>.Instance.SendException("[BuildController] All Ref", $"BuildController \n Build(InventoryRecord record) {record.Name}");
+	            return;
             }
             
             TurnOn(new PlacingData(this, UnityEngine.Camera.main.transform, go.GetComponent<BuildObject>(),  record));

@@ -213,7 +213,9 @@ namespace GALMEZA.Survival.Build {
             if (build) {
                 size = build.Size;
             }
-            ExpandMatrix(xDelta, yDelta + (int) Mathf.Clamp( size.y -1, 0,size.y-1), zDelta, rootItem);
+            int extraY = (int) Mathf.Clamp( size.y -1, 0,size.y-1);
+            int growY = yDelta < 0 ? yDelta - extraY : yDelta + extraY;
+            ExpandMatrix(xDelta, growY, zDelta, rootItem);
             // The root is looked up again because ExpandMatrix may have moved it to new indexes.
             var indexes = Elements.FindIndexes(rootItem);
             if (indexes.Count == 0) {
@@ -222,7 +224,7 @@ namespace GALMEZA.Survival.Build {
             var index = indexes.FirstOrDefault();
 
             int finalX = (int) index.x + xDelta;
-            int finalY = (int) index.y + yDelta;
+            int finalY = (int) index.y + (yDelta < 0 ? growY : yDelta);
             int finalZ = (int) index.z + zDelta;
             
             Debug.Log("finalX _ " + finalX + "; finalY _ "+ finalY + "; finalZ _ " +finalZ);

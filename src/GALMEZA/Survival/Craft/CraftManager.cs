@@ -98,6 +98,11 @@ namespace GALMEZA.Survival.Craft
 
                 }
                 else {
+                    if (_crafting != null)
+                    {
+                        StopCoroutine(_crafting);
+                        _crafting = null;
+                    }
                     CurrentMultiplier = 1;
                     PanelUiController.SetCraftInfo(null);
                 }
@@ -539,6 +544,8 @@ namespace GALMEZA.Survival.Craft
                 Wallet.Spend("SOFT", Mathf.Abs( (int)ActiveCraftingData.CurrentTime.TotalSeconds));
                 ActiveCraftingData.EndTime = ActiveCraftingData.EndTime.AddSeconds(-ActiveCraftingData.CurrentTime.TotalSeconds);
             }
+
+            SaveData(ActiveCraftingData);
 
             // The coroutine is restarted so the panel shows the changed time at once.
             StopCoroutine(_crafting);

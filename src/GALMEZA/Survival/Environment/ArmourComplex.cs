@@ -39,7 +39,7 @@ namespace GALMEZA.Survival.Environment {
             float level = UnityEngine.Mathf.Floor(armourPenetration / 100);
             float probability_difference = level * 100;
 
-            float armourPenetrationByProbability = (armourPenetration - probability_difference) / (Entity.Balance.Defence - probability_difference);
+            float armourPenetrationByProbability = Entity.Balance.Defence <= probability_difference ? 1 : (armourPenetration - probability_difference) / (Entity.Balance.Defence - probability_difference);
             float resultDamage = UnityEngine.Mathf.Clamp(UnityEngine.Mathf.Clamp01(armourPenetrationByProbability) * damage - Entity.Balance.DamageAbsorption, 0, damage);
 
             return resultDamage;

@@ -81,6 +81,18 @@ namespace GALMEZA.Survival.Environment {
             }
         }
 
+        private void OnDisable() {
+            RestoreSharedMaterials();
+        }
+
+        private void RestoreSharedMaterials() {
+            if(_instancedMaterails == null) return;
+            foreach(var renderer in _renderers) {
+                int index = Array.IndexOf(_instancedMaterails, renderer.sharedMaterial);
+                if(index >= 0) renderer.sharedMaterial = _sharedMaterials[index];
+            }
+        }
+
         [ContextMenu("StartDisolve")]
         public void StartDisolve() {
 

@@ -130,8 +130,8 @@ namespace GALMEZA.Survival.Environment
         }
 
         /// <summary>
-        /// A receiver added at runtime gets its armour built here, because Awake only rebuilds
-        /// armour for a serialized receiver.
+        /// A receiver found or added at runtime gets its armour built here, because Awake only
+        /// rebuilds armour for a serialized receiver.
         /// </summary>
         public virtual DamageReciever DamageReciever
         {
@@ -142,7 +142,10 @@ namespace GALMEZA.Survival.Environment
 
                 _damageReciever = GetComponent<DamageReciever>();
                 if (_damageReciever)
+                {
+                    _damageReciever.Armour = new ArmourComplex(this);
                     return _damageReciever;
+                }
 
                 _damageReciever = gameObject.AddComponent<DamageReciever>();
                 _damageReciever.Armour = new ArmourComplex(this);
@@ -199,8 +202,6 @@ namespace GALMEZA.Survival.Environment
 
             if (RespawnModule)
                 RespawnModule.Load(SaveController.GlobalSaveId);
-
-            OnEnvironmentSetActive?.Invoke(this, true);
         }
 
         /// <summary>
@@ -212,6 +213,8 @@ namespace GALMEZA.Survival.Environment
             DamageReciever.OnDamageRecived += ListenDamageRecived;
             DamageReciever.OnDie += ListenDie;
             Drop.OnUse += ListenUse;
+
+            OnEnvironmentSetActive?.Invoke(this, true);
         }
 
         protected virtual void OnDisable()

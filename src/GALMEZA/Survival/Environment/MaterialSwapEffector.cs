@@ -40,6 +40,9 @@ namespace GALMEZA.Survival.Environment {
         /// them.
         /// </summary>
         public void GameInitialize(GameObject root) {
+            if(root == _root && _root != null) {
+                SetActive(false);
+            }
             Root = root;
             InitializeRenderers(root);
             CollectShaderMaterails();

@@ -30,9 +30,10 @@ namespace GALMEZA.Survival.HelperSystem.Data
             if(!_cachedResources.TryGetValue(col.GetInstanceID(), out _tempRes))
             {
                 // With UnityEngine.Object, ?? checks only a true null, not Unity's
-                // destroyed-object null, so a missing component may not fall back to the parent
-                // search.
-                _tempRes = col.GetComponent<T>() ?? col.GetComponentInParent<T>();
+                // destroyed-object null, so the parent search is chosen with an explicit == null
+                // test.
+                _tempRes = col.GetComponent<T>();
+                if(_tempRes == null) _tempRes = col.GetComponentInParent<T>();
                 // Misses are cached permanently, so a T added to that object later is never found.
                 if(_tempRes == null) { _ignored.Add(col.GetInstanceID()); return null; }
 				

@@ -141,7 +141,8 @@ namespace GALMEZA.Survival.HelperSystem
                 Debug.Log("[HelperController] Loaded -> " + newHelperText);
 
                 // Progress is stored as XML of the shown message types, written by OnSaveHandler.
-                _showedMessages = XmlSerial.SafeParceXML<List<HelperMessageType>>(newHelperText);
+                _showedMessages = XmlSerial.SafeParceXML<List<HelperMessageType>>(newHelperText)
+                    ?? new List<HelperMessageType>();
             }
 
             // Loaded progress that lacks all three tutorial phases is treated as finished: the
@@ -154,7 +155,7 @@ namespace GALMEZA.Survival.HelperSystem
 
         private void OnSaveHandler(int id)
         {
-            // Null is skipped so a failed parse does not overwrite stored progress.
+            // Null is skipped rather than written as stored progress.
             if (_showedMessages == null)
                 return;
 
@@ -368,7 +369,7 @@ namespace GALMEZA.Survival.HelperSystem
 
             if (File.Exists(filePath))
             {
-                _showedMessages = XmlSerial.ReadXml<List<HelperMessageType>>(filePath);
+                _showedMessages = XmlSerial.ReadXml<List<HelperMessageType>>(filePath) ?? _showedMessages;
             }
         }
 

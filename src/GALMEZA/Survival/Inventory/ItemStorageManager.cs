@@ -108,8 +108,9 @@ namespace GALMEZA.Survival.Inventory {
             // and Count - 1, e.g. 5 split by 2 leaves 3 and makes 2.
             record.Count -= count;
             splittedRecord.Count = count;
-            // The new stack takes the lowest free slot in the inventory storage, whatever storage
-            // the source record is in.
+            // The new stack goes into the inventory storage at its lowest free slot, whatever
+            // storage the source record is in.
+            splittedRecord.HandlerId = inventoryStorage.HandlerId;
             splittedRecord.SlotId = inventoryStorage.MinimalEmptySlotId;
 
             DataBaseManager.GameDataBase.UpdateSingle(record);

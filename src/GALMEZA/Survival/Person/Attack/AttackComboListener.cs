@@ -54,6 +54,7 @@ namespace GALMEZA.Survival.Person.Attack
             // swing.
             _playerAttack.Animator.SetBool("IsAttack", true);
             _playerAttack.Animator.SetInteger("Combo", 0);
+            Combo = 0;
         }
 
         public void OnAttackBegin()

@@ -38,6 +38,7 @@ namespace GALMEZA.Survival.Person.Equip
             if (_weaponEquiped)
             {
                 AutoSingletonMonoBehaviour<SmartPool>.Instance.Despawn(_weaponEquiped);
+                _weaponEquiped = null;
             }
 
             if (weapon == null)

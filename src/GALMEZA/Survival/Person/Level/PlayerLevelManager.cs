@@ -182,7 +182,7 @@ namespace GALMEZA.Survival.Person.Level
         /// </summary>
         public float GetExpToNextLevel(int experience)
         {
-            float l = GetLevel(_experience);
+            float l = (int)GetLevel(_experience);
             return (experience - ExpToLevel(l)) / (ExpToLevel(l + 1) - ExpToLevel(l));
         }
 

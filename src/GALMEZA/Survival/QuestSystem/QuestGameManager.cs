@@ -93,6 +93,7 @@ namespace GALMEZA.Survival.QuestSystem
 
             QuestHelper.Log("Quest removed");
 
+            quest.OnValuesUpdateUnit -= OnQuestUpdatedHandler;
             _activeQuests.Remove(quest);
             RaiseOnQuestRemoved(quest);
             Save();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using GALMEZA.SaveSystem.Database;
 using GALMEZA.Survival.Environment;
 using GALMEZA.Portable.Pool;
@@ -50,8 +51,8 @@ namespace GALMEZA.Survival.SaveLoadModule
                 Debug.LogWarning("[RespawnModule] SaveGameFiles Not Initialized " + gameObject.name);
                 return;
             }
-            // The deadline is saved as local time text; Load parses it with DateTime.Parse, so
-            // both sides rely on the same culture format.
+            // The deadline is saved as local time text; Load parses it in the current culture
+            // first.
             var t = TimeManager.CurrentDateTime.AddSeconds(RespawnTime).ToString();
             Debug.Log("[RespawnModule] -> Save " + gameObject.name + " | Id : " + _handlerId + " | RespawnTime : " + t);
             DataBasePrefs.WriteKey(Scene + _handlerId, t);
@@ -76,7 +77,13 @@ namespace GALMEZA.Survival.SaveLoadModule
                 return;
             }
             
-            var date = DateTime.Parse(dataString);
+            // Text written under another culture may not parse; the deadline is then treated as passed.
+            DateTime date;
+            if (!DateTime.TryParse(dataString, out date) &&
+                !DateTime.TryParse(dataString, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+            {
+                date = DateTime.MinValue;
+            }
 
             // Still before the deadline: the object stays gone this session.
             if ( DateTime.Compare(TimeManager.CurrentDateTime, date) <= 0) 

@@ -75,9 +75,9 @@ namespace GALMEZA.Survival.SaveLoadModule
 
         void OnApplicationPause(bool state)
         {
-            // Pause callbacks with false fire on resume; saving is skipped until the first
+            // Pause callbacks with true fire when going to background; saving is skipped until the first
             // autosave has run.
-            if ( state == false && IsSessionSaved )
+            if ( state == true && IsSessionSaved )
             {
                 SaveAll(GlobalSaveId);
             }

@@ -19,6 +19,11 @@ namespace UnityEngine
             Engine.StopCoroutines(c => c.Root == routine);
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            Engine.StopCoroutines(c => c == routine);
+        }
+
         public void StopAllCoroutines()
         {
             Engine.StopCoroutines(c => c.Owner == this);

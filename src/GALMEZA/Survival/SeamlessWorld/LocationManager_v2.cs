@@ -43,6 +43,7 @@ namespace GALMEZA.Survival.SeamlessWorld
         private List<string> _scenesToRemove = new List<string>();
         public List<SeamlessWorld> ToLoadScenes = new List<SeamlessWorld>();
         private int _toLoadCount;
+        private Coroutine _waitButton;
 
         void OnEnable()
         {
@@ -58,6 +59,11 @@ namespace GALMEZA.Survival.SeamlessWorld
         {
             PlayerStats.OnPlayerStart -= OnPlayerStart;
             SceneManager.sceneLoaded -= SceneLoaded;
+            if (_waitButton != null)
+            {
+                StopCoroutine(_waitButton);
+                _waitButton = null;
+            }
         }
 
 
@@ -141,9 +147,9 @@ namespace GALMEZA.Survival.SeamlessWorld
 
         private void OnPlayerStart()
         {
-            if (PersonInput.HasInstance)
+            if (PersonInput.HasInstance && _waitButton == null)
             {
-                StartCoroutine(WaitButton());
+                _waitButton = StartCoroutine(WaitButton());
             }
         }
 
@@ -166,6 +172,7 @@ namespace GALMEZA.Survival.SeamlessWorld
             // Player is set last so Update does not run ChangeWorld before the first load has
             // started.
             player = temp;
+            _waitButton = null;
         }
 
         /// <summary>

@@ -166,13 +166,17 @@ namespace GALMEZA.Survival.Statistic
 			var collection = DataBaseManager.GameDataBase.Table<LevelStatisticData>().Where(x => x.SessionId == GameStatisticManager.Instance.SessionId).ToArray();
 			if (collection.Length == 0)
 			{
-				// NaN marks a session with no records; a single record still divides by zero.
+				// NaN marks a session with no records; a session without a time span gives 0.
 				return float.NaN;
 			}
 
 			float minTime = collection.Min(x => x.Time);
 			float maxTime = collection.Max(x => x.Time);
 			float deltaExp = collection.Sum(x => x.ExperienceDelta);
+			if (maxTime <= minTime)
+			{
+				return 0f;
+			}
 
 			return (deltaExp / (maxTime - minTime)).Round(0.01f);
 		}

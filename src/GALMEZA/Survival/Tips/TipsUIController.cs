@@ -30,6 +30,8 @@ namespace GALMEZA.Survival.Tips
             }
 
             SetActive(true);
+            if (!_tipText)
+                return;
            // Falls back to the raw message when the localization lookup returns an empty string;
            // the lookup may run twice.
            _tipText.text = GALMEZA.Localization.LocalizationManager.GetTip(msg.Message) == string.Empty

@@ -73,6 +73,7 @@ namespace GALMEZA.Survival.UI.Helper
             // placed.
             _activeData = data;
             CacheDataValues(data);
+            MoveObjectsToHelperCanvas(data);
             CreateTriggers(data);
             CorrectHole(data);
         }

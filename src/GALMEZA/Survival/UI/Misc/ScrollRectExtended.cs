@@ -51,10 +51,10 @@ namespace GALMEZA.Survival.UI.Misc
                 _targetPos.y = content.anchoredPosition.y;
             }
 
-            // Clamped to the range from -size to 0, so a 500-wide content takes X between -500 and
-            // 0.
-            _targetPos.x = Mathf.Clamp(_targetPos.x, -content.sizeDelta.x, 0);
-            _targetPos.y = Mathf.Clamp(_targetPos.y, -content.sizeDelta.y, 0);
+            // Clamped to the scroll range, from -(content size - viewport size) to 0, so a 500-wide
+            // content in a 400-wide viewport takes X between -100 and 0.
+            _targetPos.x = Mathf.Clamp(_targetPos.x, -Mathf.Max(0, content.rect.width - viewport.rect.width), 0);
+            _targetPos.y = Mathf.Clamp(_targetPos.y, -Mathf.Max(0, content.rect.height - viewport.rect.height), 0);
 
             _moveCoroutine = MoveCoroutine(_targetPos, speed);
             StartCoroutine(_moveCoroutine);

@@ -20,6 +20,7 @@ namespace GALMEZA.Survival.UI
         public Color _lowColor = (Color.red + Color.black) / 2;
 #pragma warning restore CS0618
         private IEnumerator _drowFailIndication = null;
+        private Color _tintColorBeforeFlash;
 
         /// <summary>
         /// Starting at the minimum float keeps the panel hidden until the first stamina change.
@@ -48,6 +49,13 @@ namespace GALMEZA.Survival.UI
             PlayerStats.OnPlayerUpdate -= PlayerUpdate;
             PlayerStaminaManager.OnStaminaPercentsChange -= UpdatePercents;
             PlayerStaminaManager.OnStaminaDrowFailed -= StartDrowFailIndication;
+            if (_drowFailIndication != null)
+            {
+                StopCoroutine(_drowFailIndication);
+                _drowFailIndication = null;
+                if (tintImage)
+                    tintImage.color = _tintColorBeforeFlash;
+            }
         }
 
         private void StartDrowFailIndication()
@@ -66,6 +74,7 @@ namespace GALMEZA.Survival.UI
         private IEnumerator DrowFailIndication()
         {
             var temp = tintImage.color;
+            _tintColorBeforeFlash = temp;
             tintImage.color = _lowColor;
             // Fades back to the color saved before the flash over one unit of the fade call.
             yield return tintImage.ColorFade(temp, 1);

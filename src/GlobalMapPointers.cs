@@ -93,6 +93,7 @@ public class GlobalMapPointers : SingletonMono<GlobalMapPointers>
         bool r = SpawnedPointers.ContainsKey(tracking);
         if (r)
         {
+            AutoSingletonMonoBehaviour<SmartPool>.Instance.Despawn(SpawnedPointers[tracking]);
             SpawnedPointers.Remove(tracking);
             SpawnedInfos.Remove(tracking);
         }

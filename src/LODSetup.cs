@@ -21,8 +21,8 @@ public class LODSetup : MonoBehaviour
         for (var i = 0; i < lods.Length; ++i)
         {
             lods[i] = new LOD();
-            // Each level gets an equal share, so 0.05 over 4 renderers gives 0.0125.
-            lods[i].screenRelativeTransitionHeight = CULL_PERCENTS / renderers.Length;
+            // Levels split the range above CULL_PERCENTS equally; the last level culls at CULL_PERCENTS.
+            lods[i].screenRelativeTransitionHeight = 1f - (1f - CULL_PERCENTS) * (i + 1) / lods.Length;
             lods[i].renderers = new Renderer[1] { renderers[i] };
         }
         _lodGroup.SetLODs(lods);

@@ -12,6 +12,7 @@ public class PlayerNameManager : MonoBehaviour
     public const string DEFAULT_PLAYER_NAME = "Player";
     public const string NAME_KEY = "PLAYER_NAME";
     public InputField InputField;
+    private bool _nameIsGenerated;
 
     private void OnEnable()
     {
@@ -28,8 +29,9 @@ public class PlayerNameManager : MonoBehaviour
 
     private void ListenPlayer(GooglePlayerTemplate obj)
     {
-        if ((!PlayerPrefs.HasKey(NAME_KEY)))
+        if ((!PlayerPrefs.HasKey(NAME_KEY)) || _nameIsGenerated)
         {
+            InputField.text = obj.name;
             SetName(obj.name);
         }
     }
@@ -44,14 +46,16 @@ public class PlayerNameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Saves the default at once, so NAME_KEY always exists after enable and the Play Games name in
-    /// ListenPlayer is then never applied.
+    /// Saves the default at once, so NAME_KEY always exists after enable; a generated default may still
+    /// be replaced by the Play Games name in ListenPlayer.
     /// </summary>
     private void SetDefaults()
     {
+        bool generated = !PlayerPrefs.HasKey(NAME_KEY);
         var defaultName =  GetPreseted();
         InputField.text = defaultName;
         SetName(defaultName);
+        _nameIsGenerated = generated;
 
     }
 
@@ -105,6 +109,7 @@ public class PlayerNameManager : MonoBehaviour
     
     public void SetName(string name)
     {
+        _nameIsGenerated = false;
         PlayerPrefs.SetString(NAME_KEY,name);
         // Bytes use the platform default encoding, so non-ASCII names may not decode the same on
         // another device.

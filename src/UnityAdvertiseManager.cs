@@ -45,26 +45,26 @@ public class UnityAdvertiseManager : AdvertisementManager
 			return;
 		}
 		
-		// Unsupported and NONE types still reach Show, using the "video" placement with no
-		// options.
+		// NONE and the banner types return without showing; the interstitial and other types use
+		// the "video" placement with no options.
 		ShowOptions optionsPlacementOnly = null;
 		var placementId = VideoPlacementsId;
 		switch (type)
 		{
 			case AdvertiseTypes.NONE:
-				break;
+				return;
 			case AdvertiseTypes.INTERSTITIAL:
 				Debug.LogWarning($"AdvertiseTypes {type} Unsupported by Unity Ads");
 				break;
 			case AdvertiseTypes.BANNER:
 				Debug.LogWarning($"AdvertiseTypes {type} Unsupported by Unity Ads");
-				break;
+				return;
 			case AdvertiseTypes.BANNER_BOTTOM:
 				Debug.LogWarning($"AdvertiseTypes {type} Unsupported by Unity Ads");
-				break;
+				return;
 			case AdvertiseTypes.BANNER_TOP:
 				Debug.LogWarning($"AdvertiseTypes {type} Unsupported by Unity Ads");
-				break;
+				return;
 			case AdvertiseTypes.REWARDED_VIDEO:
 				optionsPlacementOnly = new ShowOptions();
 				// Only rewarded videos attach a result handler.

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using GALMEZA.Reusable.Scriptable;
 using GALMEZA.Survival.AI.Tame;
@@ -241,7 +242,10 @@ namespace GALMEZA.Survival.AI
 
             if (!string.IsNullOrEmpty(data.RespawnTime))
             {
-                var dateTime = DateTime.Parse(data.RespawnTime);
+                // Text written under another culture that does not parse reads as a time already
+                // passed.
+                if (!DateTime.TryParse(data.RespawnTime, out var dateTime))
+                    DateTime.TryParse(data.RespawnTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out dateTime);
                 // While the stored respawn time has not yet passed, the creature is removed for
                 // this session.
                 if (DateTime.Compare(TimeManager.CurrentDateTime, dateTime) <= 0)

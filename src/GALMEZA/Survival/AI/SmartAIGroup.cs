@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using GALMEZA.Portable;
@@ -246,7 +247,10 @@ namespace GALMEZA.Survival.AI {
             for (var i = 0;i<recs.Length;i++) {
                 var smartAIInScene = ActiveAIs.FirstOrDefault(x=>x.InstanceSave.HandlerId == recs[i].HandlerId);
                 if (smartAIInScene && !String.IsNullOrEmpty(recs[i].RespawnTime)) {
-                    DateTime nextRespawnTime = DateTime.Parse(recs[i].RespawnTime);
+                    // Text written under another culture that does not parse reads as a time
+                    // already passed.
+                    if (!DateTime.TryParse(recs[i].RespawnTime, out var nextRespawnTime))
+                        DateTime.TryParse(recs[i].RespawnTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out nextRespawnTime);
                     // A respawn time equal to or later than the current game time removes the
                     // creature from the scene.
                     if (DateTime.Compare(TimeManager.CurrentDateTime, nextRespawnTime) <= 0) { //RespawnTime Not Passed -> Kill

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using GALMEZA.Patterns;
@@ -229,8 +230,11 @@ namespace GALMEZA.Survival.Interact
                 if (_growTime == default(DateTime))
                 {
                     // Cached after the first read, and reads through _instanceSave, which must
-                    // already be set.
-                    _growTime = DateTime.Parse(DataBasePrefs.GetKey<string>(XMAS_KEY + _instanceSave.HandlerId));
+                    // already be set. Text written under another culture that does not parse reads
+                    // as a time already passed.
+                    var text = DataBasePrefs.GetKey<string>(XMAS_KEY + _instanceSave.HandlerId);
+                    if (!DateTime.TryParse(text, out _growTime))
+                        DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out _growTime);
                 }
                 return _growTime;
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using GALMEZA.Patterns;
 using GALMEZA.Portable.Pool;
@@ -183,10 +184,13 @@ namespace GALMEZA.Survival.Interact.Farm
             get
             {
                 // The time is read from prefs once and cached; the getter uses the field directly,
-                // so it relies on _instanceSave already being set.
+                // so it relies on _instanceSave already being set. Text written under another
+                // culture that does not parse reads as a time already passed.
                 if (_growTime == default(DateTime))
                 {
-                    _growTime = DateTime.Parse(DataBasePrefs.GetKey<string>(FARM_KEY + _instanceSave.HandlerId));
+                    var text = DataBasePrefs.GetKey<string>(FARM_KEY + _instanceSave.HandlerId);
+                    if (!DateTime.TryParse(text, out _growTime))
+                        DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out _growTime);
                 }
                 return _growTime;
             }

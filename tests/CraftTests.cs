@@ -74,6 +74,19 @@ namespace Game.Tests
                 Assert.Equal(2, Count(Cordage));
                 Assert.Contains("Check/Resources/Slot(Clone)/Text: 3/3", printed);
                 Assert.Equal("2", Events.GetEventValue("CompleteCraft" + Cordage));
+
+                // A craft sped up keeps its new end in the next run.
+                Wallet.AddCurrency("SOFT", 20);
+                host.Play("tap " + Panel + "/Check/Craft", "tap " + Panel + "/Progress/Accelerate", CloseMenu);
+                host.ExitToMenu();
+                using (var again = new TestHost(root: host.Root))
+                {
+                    again.StartToMenu();
+                    again.StartGame();
+                    again.Play("tap Canvas/GameUI/Hud/HudMenu/Craft");
+                    craft = SingletonMono<CraftManager>.Instance.ActiveCraftingData;
+                    Assert.True((craft.EndTime - craft.StartTime).TotalSeconds < 1);
+                }
             }
         }
 
@@ -151,7 +164,12 @@ namespace Game.Tests
 
                 host.WalkTo(-18f);
                 OpenBuildMenu(host);
+                // A recipe's preview gives its materials back when an item of the inventory is built instead.
+                var branches = Count(Branch);
+                host.Play("tap " + BuildMenu + "Recepies/Recipe#2", "wait 0.5", "tap Canvas/GameUI/Hud/HudMenu/Build");
+                Assert.Equal(branches - 2, Count(Branch));
                 host.Play("tap " + BuildMenu + "Furniture", "tap " + BuildMenu + "Recepies/Recipe", "wait 0.5", "tap " + Build + "Accept");
+                Assert.Equal(branches, Count(Branch));
                 host.WalkTo(-24f);
                 host.Play("wait 0.5", "tap " + Build + "Accept");
 

@@ -79,7 +79,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AutosaveRunsEveryMinuteAfterThePlayerStartsAndOnResumeAndTheNextStartLoads()
+        public void AutosaveRunsEveryMinuteAfterThePlayerStartsAndOnPauseAndTheNextStartLoads()
         {
             using (var host = new TestHost())
             {
@@ -91,14 +91,17 @@ namespace Game.Tests
                 Assert.NotEqual(string.Empty, SaveController.GetSaveTime(3));
                 Assert.DoesNotContain("[SaveController] LoadAll", printed);
 
-                Engine.Broadcast("OnApplicationPause", false);
+                Engine.Broadcast("OnApplicationPause", true);
                 host.Play("wait 50");
                 Assert.Equal(0, Saves(host.Output));
                 host.Play("wait 15");
                 Assert.Equal(1, Saves(host.Output));
                 host.Play("wait 50");
                 Assert.Equal(1, Saves(host.Output));
-                host.Play("pause true", "pause false");
+                // Going to the background saves; coming back does not.
+                host.Play("pause true");
+                Assert.Equal(2, Saves(host.Output));
+                host.Play("pause false");
                 Assert.Equal(2, Saves(host.Output));
 
                 printed = host.Restart();

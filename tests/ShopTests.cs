@@ -198,6 +198,9 @@ namespace Game.Tests
                 var printed = host.Play("push gcm.notification.title=Gift, clr=1, day=1", "wait 10");
                 Assert.Contains("GOLD_HANDLER::Gold clear via notification", printed);
                 Assert.DoesNotContain("GOLD_HANDLER::Not found gold key", printed);
+                // A body holding a comma is read whole.
+                printed = host.Play("push gcm.notification.title=Gift, gcm.notification.body=Hi, friend, clr=1, day=1", "wait 10");
+                Assert.Contains("GOLD_HANDLER::Gold clear via notification", printed);
 
                 Assert.Contains("Scheduled", host.Play("tap " + Social + "/Notify"));
                 Assert.Contains(AndroidNotificationManager.Instance.ScheduledNotifications, x => x.Message == "10 second");

@@ -107,6 +107,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABalanceFileThatFailedIsDownloadedAgainOnTheNextStart()
+        {
+            using (var host = new TestHost(null))
+            {
+                var server = ServerCopy(host);
+                File.WriteAllText(Path.Combine(new System.Uri(server).LocalPath, "Android", "com.torbedex.survival.clans", "Balance", "5", "BalanceConfig.txt"),
+                    "{\"version\":2,\"BalanceFiles\":[\"BalanceUltimate.db\",\"Missing.db\"]}");
+                ServerManager._activeServer = server;
+                HostApp.StartScene(Scenes.CONTENT_MANAGER);
+                Assert.Contains("LoadingBundleError: Missing.db", host.StartToMenu());
+
+                using (var again = new TestHost(null, root: host.Root))
+                {
+                    ServerManager._activeServer = server;
+                    HostApp.StartScene(Scenes.CONTENT_MANAGER);
+
+                    Assert.Contains("[BalanceLoader] -> Loaded: BalanceUltimate.db", again.StartToMenu());
+                }
+            }
+        }
+
+        [Fact]
         public void AMissingBundleShowsTheErrorAndRetryLoadsTheMenu()
         {
             using (var host = new TestHost(null))
@@ -122,11 +144,13 @@ namespace Game.Tests
                 Assert.Contains("Failed downloading bundle extras", printed);
                 Assert.Contains("UpdateData/Title: Data is not downloaded!", printed);
                 Assert.DoesNotContain("Loaded MenuScene", printed);
+                Assert.Equal(-1, PlayerPrefs.GetInt(BundlesLoader.DOWNLOADED_CONFIG_VERSION_KEY, -1));
 
                 File.WriteAllText(Path.Combine(bundles, "extras"), string.Empty);
                 printed = host.Play("tap Canvas/BundleManager/Retry", "wait 2");
 
                 Assert.Contains("Loaded MenuScene", printed);
+                Assert.Equal(1, PlayerPrefs.GetInt(BundlesLoader.DOWNLOADED_CONFIG_VERSION_KEY, -1));
             }
         }
 

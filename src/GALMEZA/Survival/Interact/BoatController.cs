@@ -14,8 +14,8 @@ using UnityEngine.AI;
 namespace GALMEZA.Survival.Interact
 {
     /// <summary>
-    /// Boat the player stands on and pushes by tapping; a NavMeshAgent takes over when no one is
-    /// aboard.
+    /// Boat the player stands on and pushes by tapping; while someone is aboard a NavMeshAgent
+    /// carries it on the global map's voyages.
     /// </summary>
     [RequireComponent(typeof(Rigidbody))]
     public class BoatController : InteractableBase
@@ -198,7 +198,7 @@ namespace GALMEZA.Survival.Interact
                 OnSetActive.Invoke(this, !IsActive);
             }
 
-            // The agent runs only while nobody is aboard.
+            // The agent runs only while someone is aboard, for the map's voyages.
             SetActiveAgent(!IsActive);
         }
 

@@ -23,13 +23,13 @@ public class BalanceLoader : MonoBehaviour
     [ContextMenu("Create Test Config")]
     public void CreateConfig()
     {
-        var json = new BalanceConfig
+        var config = new BalanceConfig
         {
             version = 1,
             BalanceFiles = new[] {"BalanceUltimate.db"}
         };
 
-        var serialized = System.Text.Encoding.Default.GetBytes(JsonUtility.ToJson(json));
+        var serialized = System.Text.Encoding.Default.GetBytes(JsonUtility.ToJson(config));
 
         // Written to a separate test file, so the saved BalanceConfig.txt used as the offline
         // fallback is left untouched.
@@ -106,33 +106,33 @@ public class BalanceLoader : MonoBehaviour
             var downloadFailed = false;
             for (int i = 0; i < _balanceConfig.BalanceFiles.Length; i++)
             {
-                var prefab = _balanceConfig.BalanceFiles[i];
-                if (prefab == null)
+                var fileName = _balanceConfig.BalanceFiles[i];
+                if (fileName == null)
                 {
                     Debug.LogError("[BalanceLoader] -> Incredable strange thing. Balance data.");
                     continue;
                 }
 
-                var savePath = Application.persistentDataPath + Path.DirectorySeparatorChar + prefab;
+                var savePath = Application.persistentDataPath + Path.DirectorySeparatorChar + fileName;
                 // Entries come from the server. Any entry that resolves outside
                 // persistentDataPath, such as "../x", is skipped and not written.
                 if (!IsInsideFolder(Application.persistentDataPath, savePath))
                 {
-                    Debug.LogError("[BalanceLoader] -> Invalid balance file name: " + prefab);
+                    Debug.LogError("[BalanceLoader] -> Invalid balance file name: " + fileName);
                     continue;
                 }
 
-                yield return Base.WWWLoad(FINAL_BALANCE_PATH + prefab, progress =>
+                yield return Base.WWWLoad(FINAL_BALANCE_PATH + fileName, progress =>
                 {
                     _uiController.UpdateProgress((i + progress) / _balanceConfig.BalanceFiles.Length);
                 }, error =>
                 {
                     downloadFailed = true;
                     _uiController.SetErrorMessage(error);
-                    Debug.LogError("[BalanceLoader] -> LoadingBundleError: " + prefab + " Error: " + error);
+                    Debug.LogError("[BalanceLoader] -> LoadingBundleError: " + fileName + " Error: " + error);
                 }, data =>
                 {
-                    Debug.Log("[BalanceLoader] -> Loaded: " + prefab);
+                    Debug.Log("[BalanceLoader] -> Loaded: " + fileName);
                     Base.SaveFile(
                         data,
                         savePath, Base.SaveMode
@@ -224,8 +224,8 @@ public class BalanceLoader : MonoBehaviour
 
         if (_balanceConfig == null)
         {
-            var bytes = Base.LoadFile(Application.persistentDataPath + "/" + CONFIG);
-            _balanceConfig = JsonUtility.FromJson<BalanceConfig>(bytes);
+            var text = Base.LoadFile(Application.persistentDataPath + "/" + CONFIG);
+            _balanceConfig = JsonUtility.FromJson<BalanceConfig>(text);
         }
 
         if (_balanceConfig == null)

@@ -206,10 +206,10 @@ public class BundlesLoader : SingletonMonoBehaviour<BundlesLoader>
 			yield return null;
 
 		var bundle = string.Empty;
-		var fod = _bundlesConfig.PossibleScenes.FirstOrDefault(x => x.key == sceneName);
+		var scenePair = _bundlesConfig.PossibleScenes.FirstOrDefault(x => x.key == sceneName);
 
-		if (fod != null)
-			bundle = fod.value;
+		if (scenePair != null)
+			bundle = scenePair.value;
 		else
 			bundle = sceneName.ToLower();
 		bundle = bundle.ToLower();
@@ -323,14 +323,14 @@ public class BundlesLoader : SingletonMonoBehaviour<BundlesLoader>
 			{
 				var err = "ERROR CODE: BU15 ";
 
-				var url = "\n";
+				var extraDesc = "\n";
 				// A 403 response gets an extra line telling the player to update from Google Play.
 				if (error.Contains("403 Forbidden"))
 				{
-					url += "Try to update from Google Play";
+					extraDesc += "Try to update from Google Play";
 				}
 
-				_uiController.SetErrorMessage(err + error + url);
+				_uiController.SetErrorMessage(err + error + extraDesc);
 				Debug.LogError("[BundlesLoader] -> Loading Config Error: " + error);
 				Debug.LogError("[BundlesLoader] -> Path : " + FINAL_BUNDLES_PATH);
 				_bundlesConfig = null;

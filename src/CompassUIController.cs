@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class CompassUIController : MonoBehaviour {
     private Transform targetTransform;
-    private RectTransform links;
+    private RectTransform rectTransform;
 
     private Vector3 defaultPosition;
 
@@ -16,8 +16,8 @@ public class CompassUIController : MonoBehaviour {
     [SerializeField]
     private float multiplier = 1.6f;
     private void Start() {
-        links = GetComponent<RectTransform>();
-        defaultPosition = links.localPosition;
+        rectTransform = GetComponent<RectTransform>();
+        defaultPosition = rectTransform.localPosition;
     }
 
     private void OnEnable() {
@@ -45,6 +45,6 @@ public class CompassUIController : MonoBehaviour {
         }
 
         defaultPosition.x = -rotationAngle * multiplier;
-        links.localPosition = defaultPosition;
+        rectTransform.localPosition = defaultPosition;
     }
 }

@@ -69,18 +69,18 @@ public class GlobalMapPointers : SingletonMono<GlobalMapPointers>
         bool r = SpawnedPointers.ContainsKey(tracking);
         if (!r)
         {
-            var t =AutoSingletonMonoBehaviour<SmartPool>.Instance.Spawn(Prefab, tracking.position + (Vector3.up * 25), Quaternion.identity);
-            var c = t.GetComponent<PointerUIController>();
-            if (c && info)
+            var pointer =AutoSingletonMonoBehaviour<SmartPool>.Instance.Spawn(Prefab, tracking.position + (Vector3.up * 25), Quaternion.identity);
+            var pointerUI = pointer.GetComponent<PointerUIController>();
+            if (pointerUI && info)
             {
-                c.SetIcon(info.Icon);
+                pointerUI.SetIcon(info.Icon);
                 // Shifts by half the island size, e.g. size (10, 4, 10) moves the pointer by (5,
                 // 2, 5).
-                t.transform.position += info.size / 2;
-                c.lookAt.TargetTargetTransform = Camera;
+                pointer.transform.position += info.size / 2;
+                pointerUI.lookAt.TargetTargetTransform = Camera;
             }
 
-            SpawnedPointers.Add(tracking, t );
+            SpawnedPointers.Add(tracking, pointer );
             SpawnedInfos.Add( tracking, info);
         }
     }

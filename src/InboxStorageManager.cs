@@ -54,9 +54,9 @@ public class InboxStorageManager : AutoSingletonMonoBehaviour<InboxStorageManage
     /// </summary>
     public void MoveToInventory(SimpleUISlot arg1, object record)
     {
-        ItemRecord record1 = record as ItemRecord;
-        ItemStorageManager.Delete(record1);
-        record1.SlotId = null;
-        AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.Add(record1);
+        ItemRecord itemRecord = record as ItemRecord;
+        ItemStorageManager.Delete(itemRecord);
+        itemRecord.SlotId = null;
+        AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.Add(itemRecord);
     }
 }

@@ -71,9 +71,9 @@ public class InboxUIController : MonoBehaviour
     /// <summary>
     /// Respawns after each move so the list matches the storage.
     /// </summary>
-    private void MoveToInventory(SimpleUISlot arg1, object arg2)
+    private void MoveToInventory(SimpleUISlot slot, object record)
     {
-        AutoSingletonMonoBehaviour<InboxStorageManager>.Instance.MoveToInventory(arg1, arg2);
+        AutoSingletonMonoBehaviour<InboxStorageManager>.Instance.MoveToInventory(slot, record);
         Spawn();
     }
 }

@@ -376,23 +376,23 @@ public partial class MatrixManager
 
         // Drops cells where the X and Z offsets are equal, which removes both the piece's own cell
         // and its diagonal neighbour, leaving edge neighbours.
-        var nyPositions = matrix.NotNullElementsPositions<BuildObject>(matrixPosition, flatSize).Where(x => (x.value - matrixPosition).x != (x.value - matrixPosition).z).ToList();
+        var nearbyPositions = matrix.NotNullElementsPositions<BuildObject>(matrixPosition, flatSize).Where(x => (x.value - matrixPosition).x != (x.value - matrixPosition).z).ToList();
         // This array is returned unfilled; every entry stays Vector3.zero.
-        Vector3[] deactivate = new Vector3[nyPositions.Count];
+        Vector3[] deactivate = new Vector3[nearbyPositions.Count];
 
-        for (int i = 0; i < nyPositions.Count; i++)
+        for (int i = 0; i < nearbyPositions.Count; i++)
         {
             // The direction is rotated into the grid's facing so the correct joint on the piece is
             // hidden.
-            buildObject.SetActiveCombines(matrix.MatrixRotation * (matrixPosition - nyPositions[i].value), false);
+            buildObject.SetActiveCombines(matrix.MatrixRotation * (matrixPosition - nearbyPositions[i].value), false);
         }
 
         //deactive others
-        for (int i = 0; i < nyPositions.Count; i++)
+        for (int i = 0; i < nearbyPositions.Count; i++)
         {
             // Each neighbour hides its joint on the opposite side, so both halves of a shared
             // joint go.
-            nyPositions[i].key.SetActiveCombines(matrix.MatrixRotation * (nyPositions[i].value - matrixPosition), false);
+            nearbyPositions[i].key.SetActiveCombines(matrix.MatrixRotation * (nearbyPositions[i].value - matrixPosition), false);
         }
 
 
@@ -405,11 +405,11 @@ public partial class MatrixManager
     {
         Vector3 flatSize = (Vector3.right + Vector3.forward) * 2;
 
-        var nyPositions = matrix.NotNullElementsPositions<BuildObject>(matrixPosition, flatSize).Where(x => (x.value - matrixPosition).x != (x.value - matrixPosition).z).ToList();
+        var nearbyPositions = matrix.NotNullElementsPositions<BuildObject>(matrixPosition, flatSize).Where(x => (x.value - matrixPosition).x != (x.value - matrixPosition).z).ToList();
 
-        for (int i = 0; i < nyPositions.Count; i++)
+        for (int i = 0; i < nearbyPositions.Count; i++)
         {
-            buildObject.SetActiveCombines(matrix.MatrixRotation * (matrixPosition - nyPositions[i].value), false);
+            buildObject.SetActiveCombines(matrix.MatrixRotation * (matrixPosition - nearbyPositions[i].value), false);
         }
     }
 }

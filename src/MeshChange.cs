@@ -21,18 +21,18 @@ public class MeshChange : MonoBehaviour
     /// </summary>
     public void UpdateMesh(float percents)
     {
-         int ci = (int)((1 - percents) * (renderers.Length) - 1);
+         int index = (int)((1 - percents) * (renderers.Length) - 1);
         
-         Debug.Log(percents + "renderers.Length " + renderers.Length + "    cureent Mesh "  +ci);
+         Debug.Log(percents + "renderers.Length " + renderers.Length + "    cureent Mesh "  +index);
         
         
-        ci = Mathf.Clamp(ci, 0, renderers.Length - 1);
+        index = Mathf.Clamp(index, 0, renderers.Length - 1);
 
         foreach (var r in renderers)
         {
             if (r == null) continue;
             // Only the selected renderer stays enabled; all the others are hidden.
-            r.enabled = renderers[ci] == r;
+            r.enabled = renderers[index] == r;
         }
 
     }

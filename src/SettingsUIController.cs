@@ -35,9 +35,9 @@ public class SettingsUIController : UIController
 		AutoSingletonMonoBehaviour<SettingsController>.Instance.Save();
 	}
 
-	public void SetAutOResolution(Toggle golle)
+	public void SetAutOResolution(Toggle toggle)
 	{
-		ResolutionManager.IsAutoEnabled = golle.isOn;
+		ResolutionManager.IsAutoEnabled = toggle.isOn;
 	}
 
 	public void SetSensitivity(Slider slider)
@@ -52,9 +52,9 @@ public class SettingsUIController : UIController
 		AutoSingletonMonoBehaviour<SettingsController>.Instance.Save();
 	}
 
-	public void SetSound(Toggle toggleSpriteSwap)
+	public void SetSound(Toggle toggle)
 	{
-		AutoSingletonMonoBehaviour<SettingsController>.Instance.SetSound(toggleSpriteSwap.isOn);
+		AutoSingletonMonoBehaviour<SettingsController>.Instance.SetSound(toggle.isOn);
 	}
 
 	public void SetGraphicLevel(Slider slider)

@@ -153,7 +153,7 @@ namespace GALMEZA.Reusable.SceneLoader
             
             OnLoadingStatus?.Invoke(IsActive);
 
-            var min = 0f;
+            var progress = 0f;
             while ( _scenesToLoad.Count > 0 ) 
             {
                 for ( int i = 0; i < _scenesToLoad.Count; i++ )
@@ -187,7 +187,7 @@ namespace GALMEZA.Reusable.SceneLoader
                         {
                             // Progress reports the last unfinished operation in the list, not the
                             // minimum or an average.
-                            min = _scenesToLoad[i].operation.progress;
+                            progress = _scenesToLoad[i].operation.progress;
                         }
                     }
                     
@@ -210,7 +210,7 @@ namespace GALMEZA.Reusable.SceneLoader
 
                 #endregion
 
-                OnLoadingProgress?.Invoke(min);
+                OnLoadingProgress?.Invoke(progress);
                 yield return null;
             }
             IsActive = _scenesToLoad.Count > 0 ? true : false;

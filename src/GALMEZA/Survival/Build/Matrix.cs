@@ -53,9 +53,9 @@ namespace GALMEZA.Survival.Build {
                         var go = AutoSingletonMonoBehaviour<SmartPool>.Instance.Spawn("BuildPrimitives/" + GameConveter.GetResourcesPath(sm.itemID[bladeIndex][rowIndex][columnIndex]));
                         go.transform.position = sm.PlaceItemsMatrix[bladeIndex][rowIndex][columnIndex];
                         go.transform.rotation = sm.rotation[bladeIndex][rowIndex][columnIndex];
-                        var matrix =  go.GetComponent<IMatrixPart>();
-                        Elements[bladeIndex][rowIndex][columnIndex] = matrix as T;
-                        matrix.MatrixId = sm.matrixID;
+                        var part =  go.GetComponent<IMatrixPart>();
+                        Elements[bladeIndex][rowIndex][columnIndex] = part as T;
+                        part.MatrixId = sm.matrixID;
                     }
                 }
             }

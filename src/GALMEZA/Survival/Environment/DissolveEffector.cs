@@ -127,8 +127,8 @@ namespace GALMEZA.Survival.Environment {
             while(disolveLevel < 0.99f) {
 
                 disolveLevel = Mathf.Lerp(disolveLevel, 1, Time.deltaTime);
-                foreach(var shared in _instancedMaterails) {
-                    shared.SetFloat(DISOLVE_LEVEL, disolveLevel);
+                foreach(var material in _instancedMaterails) {
+                    material.SetFloat(DISOLVE_LEVEL, disolveLevel);
                 }
 
                 yield return null;

@@ -79,12 +79,12 @@ namespace GALMEZA.Survival.Fishing
         private IEnumerator WaitForFish()
         {
             GameUIManager.Instance.SetActiveController<FishingUIController>().SetTitle("Wait for the bite.");
-            float pullRandom = _waitRange.RandomValue;
+            float waitLeft = _waitRange.RandomValue;
             // Stops waiting early once the session has been broken.
-            while (pullRandom > 0 && IsActive)
+            while (waitLeft > 0 && IsActive)
             {
                 yield return null;
-                pullRandom -= Time.deltaTime;
+                waitLeft -= Time.deltaTime;
             }
         }
 
@@ -93,11 +93,11 @@ namespace GALMEZA.Survival.Fishing
             var controller = UiController.SetActiveController<FishingPullUIController>();
             UiController.SetTitle("Fishing will end automatically in a minute.");
 
-            float pullRandom = _fishingMaxTime;
-            while (pullRandom > 0 && IsActive)
+            float timeLeft = _fishingMaxTime;
+            while (timeLeft > 0 && IsActive)
             {
                 yield return null;
-                pullRandom -= Time.deltaTime;
+                timeLeft -= Time.deltaTime;
             }
 
             EndFishing(true);

@@ -175,13 +175,13 @@ namespace GALMEZA.Survival.Packs
             }
             // Picks a matching slot to the right of the strip's current x, so the strip can reach
             // it by moving left.
-            var position = FindLocalPosition(rnd, root.position.x);
+            var stopSlot = FindLocalPosition(rnd, root.position.x);
             // Slow phase: each frame steps the gap divided by 25, capped at the current speed,
             // until the slot is within 25 units of targetDot. A 500 unit gap moves 20 per frame,
             // clamped to 5 at minimum speed.
-            while (Math.Abs(position.position.x - targetDot.position.x) > 25)
+            while (Math.Abs(stopSlot.position.x - targetDot.position.x) > 25)
             {
-                root.position -= Vector3.right * Mathf.Clamp(Math.Abs(position.position.x - targetDot.position.x) / 25, 0, _slideSpeed.CurrentValue);
+                root.position -= Vector3.right * Mathf.Clamp(Math.Abs(stopSlot.position.x - targetDot.position.x) / 25, 0, _slideSpeed.CurrentValue);
 
                 if (root.localPosition.x < -(root.rect.width / 2) - slotOffset)
                 {

@@ -198,15 +198,15 @@ namespace GALMEZA.Survival.QuestSystem
         /// "StatsHealth|30|False" fires at 25 and "StatsHealth|30|True" does not. Equality with the
         /// threshold never matches.
         /// </summary>
-        private bool DoCheck(float statValue, bool compare, float curStat)
+        private bool DoCheck(float thresholdPercent, bool compare, float curStat)
 		{
 			if (compare)
 			{
-                return curStat * 100f > statValue;
+                return curStat * 100f > thresholdPercent;
 			}
 			else
 			{
-                return curStat * 100f < statValue;
+                return curStat * 100f < thresholdPercent;
 			}
 		}
     }

@@ -247,8 +247,8 @@ namespace GALMEZA.Survival.QuickSlots
         private void OnSaveHandler(int id)
         {
             // Empty slots are saved as -1, which OnLoadHandler skips when restoring.
-            String a = XmlSerial.GetXML(new SavedData { SaveId = _awalibleSlots.Select(x => x == null ? -1 : x.Id).ToArray() });
-            DataBasePrefs.WriteKey(SAVE_DATA_KEY, a);
+            String xml = XmlSerial.GetXML(new SavedData { SaveId = _awalibleSlots.Select(x => x == null ? -1 : x.Id).ToArray() });
+            DataBasePrefs.WriteKey(SAVE_DATA_KEY, xml);
         }
 
         private void OnLoadHandler(int id)

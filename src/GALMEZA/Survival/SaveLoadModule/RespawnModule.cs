@@ -53,9 +53,9 @@ namespace GALMEZA.Survival.SaveLoadModule
             }
             // The deadline is saved as local time text; Load parses it in the current culture
             // first.
-            var t = TimeManager.CurrentDateTime.AddSeconds(RespawnTime).ToString();
-            Debug.Log("[RespawnModule] -> Save " + gameObject.name + " | Id : " + _handlerId + " | RespawnTime : " + t);
-            DataBasePrefs.WriteKey(Scene + _handlerId, t);
+            var deadline = TimeManager.CurrentDateTime.AddSeconds(RespawnTime).ToString();
+            Debug.Log("[RespawnModule] -> Save " + gameObject.name + " | Id : " + _handlerId + " | RespawnTime : " + deadline);
+            DataBasePrefs.WriteKey(Scene + _handlerId, deadline);
         }
 
 

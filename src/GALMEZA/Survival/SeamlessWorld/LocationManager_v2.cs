@@ -161,8 +161,8 @@ namespace GALMEZA.Survival.SeamlessWorld
                 yield return null;
             }
 
-            Transform temp = PersonInput.Instance.transform;
-            _oldPos = Vector3.Scale(temp.position, Vector3.forward + Vector3.right);
+            Transform playerTransform = PersonInput.Instance.transform;
+            _oldPos = Vector3.Scale(playerTransform.position, Vector3.forward + Vector3.right);
             var ws = FindScenesToLoad(_oldPos);
             if (ws.Length > 0)
             {
@@ -171,7 +171,7 @@ namespace GALMEZA.Survival.SeamlessWorld
             ToLoadCount = ToLoadScenes.Count;
             // Player is set last so Update does not run ChangeWorld before the first load has
             // started.
-            player = temp;
+            player = playerTransform;
             _waitButton = null;
         }
 

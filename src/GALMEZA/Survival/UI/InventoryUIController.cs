@@ -341,13 +341,13 @@ namespace GALMEZA.Survival.UI
             }
 
             slot.Clear();
-            var s = AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.inventoryStorage.SlotsCount;
+            var usedSlots = AutoSingletonMonoBehaviour<ItemStorageManager>.Instance.inventoryStorage.SlotsCount;
 
             // The label shows used slots over the limit, for example "21/20"; when over the limit
             // it is drawn in pink.
-            slot.Init($"{s}/{ItemStorageManager.INVENTORY_LIMIT}", plusSprite, Color.white);
+            slot.Init($"{usedSlots}/{ItemStorageManager.INVENTORY_LIMIT}", plusSprite, Color.white);
 
-            if (s > ItemStorageManager.INVENTORY_LIMIT)
+            if (usedSlots > ItemStorageManager.INVENTORY_LIMIT)
                 slot.SetTextColor(Color.red/2f + Color.white/2f);
 
             slot.BackdroundColor = Color.clear;

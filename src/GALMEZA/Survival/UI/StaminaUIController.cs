@@ -73,11 +73,11 @@ namespace GALMEZA.Survival.UI
 
         private IEnumerator DrowFailIndication()
         {
-            var temp = tintImage.color;
-            _tintColorBeforeFlash = temp;
+            var colorBeforeFlash = tintImage.color;
+            _tintColorBeforeFlash = colorBeforeFlash;
             tintImage.color = _lowColor;
             // Fades back to the color saved before the flash over one unit of the fade call.
-            yield return tintImage.ColorFade(temp, 1);
+            yield return tintImage.ColorFade(colorBeforeFlash, 1);
             // Clearing the reference lets the next failure start a new flash.
             _drowFailIndication = null;
         }

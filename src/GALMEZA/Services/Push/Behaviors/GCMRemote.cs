@@ -120,8 +120,8 @@ namespace GALMEZA.Services.Push.Behaviors {
         /// <summary>
         /// A piece with no '=' throws on points[1]; for "a=b=c" only "b" is kept as the value.
         /// </summary>
-        KeyValuePair<string, string> GetFromMessage(string pattern) {
-            var points = pattern.Split('=');
+        KeyValuePair<string, string> GetFromMessage(string pair) {
+            var points = pair.Split('=');
             for (int i = 0; i < points.Length; i++) {
                 points[i] = points[i].Trim();
             }

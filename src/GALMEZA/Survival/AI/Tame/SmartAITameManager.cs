@@ -92,8 +92,8 @@ namespace GALMEZA.Survival.AI.Tame {
             smartAi.OnDieHandler -= RemoveTame;
             TamedGroup.RemoveMember(smartAi);
 
-            TamedAnimalSaveData nanimal = new TamedAnimalSaveData(smartAi.SmartAiTame);
-            DataBaseManager.GameDataBase.Delete(nanimal);
+            TamedAnimalSaveData tamedAnimalState = new TamedAnimalSaveData(smartAi.SmartAiTame);
+            DataBaseManager.GameDataBase.Delete(tamedAnimalState);
         }
 
         private void Save(int id)

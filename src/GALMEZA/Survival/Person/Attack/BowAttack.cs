@@ -31,13 +31,13 @@ namespace GALMEZA.Survival.Person.Attack
         {
             // An attack cannot start without an equipped supply for this weapon; the player gets a
             // 3-second tip.
-            var bl = EquipController.Instance.GetEquipedSupply(PlayerAttack.EquipedWeapon) != null;
-            if (!bl)
+            var hasSupply = EquipController.Instance.GetEquipedSupply(PlayerAttack.EquipedWeapon) != null;
+            if (!hasSupply)
             {
                 TipsManager.Instance.AddTip("There is no Arrows equiped.", 3, TipsManager.TipType.Notification);
             }
 
-            return bl;
+            return hasSupply;
         }
 
 
@@ -49,9 +49,9 @@ namespace GALMEZA.Survival.Person.Attack
         {
             var supply = EquipController.Instance.GetEquipedSupply(PlayerAttack.EquipedWeapon);
 
-            var dt = SmartPool.Instance.Spawn(Resources.Load("Items/" + supply.Name) as GameObject, ArrowDot.position,
+            var arrowObject = SmartPool.Instance.Spawn(Resources.Load("Items/" + supply.Name) as GameObject, ArrowDot.position,
                                   ArrowDot.rotation, ArrowDot);
-            activeArrow = dt.GetComponent<ArrowScript>();
+            activeArrow = arrowObject.GetComponent<ArrowScript>();
             if (activeArrow == null)
             {
                 Debug.LogError("ArrowScript Not Found");

@@ -28,13 +28,13 @@ namespace GALMEZA.Survival.Person.Attack
 
         public override bool CanStart(Animator animator)
         {
-            var bl = EquipController.Instance.GetEquipedSupply(PlayerAttack.EquipedWeapon) != null;
-            if (!bl)
+            var hasSupply = EquipController.Instance.GetEquipedSupply(PlayerAttack.EquipedWeapon) != null;
+            if (!hasSupply)
             {
                 TipsManager.Instance.AddTip("There is no Bolts equiped.", 3, TipsManager.TipType.Notification);
             }
 
-            return bl;
+            return hasSupply;
         }
 
 
@@ -46,9 +46,9 @@ namespace GALMEZA.Survival.Person.Attack
         {
             var sup = EquipController.Instance.GetEquipedSupply(PlayerAttack.EquipedWeapon);
 
-            var dt = SmartPool.Instance.Spawn("Items/" + sup.Name, ArrowDot.position,
+            var boltObject = SmartPool.Instance.Spawn("Items/" + sup.Name, ArrowDot.position,
                                        ArrowDot.rotation, ArrowDot);
-            activeArrow = dt.GetComponent<ArrowScript>();
+            activeArrow = boltObject.GetComponent<ArrowScript>();
             if (activeArrow == null)
             {
                 Debug.LogError("ArrowScript Not Found");

@@ -43,13 +43,13 @@ namespace GALMEZA.Survival.Person.Attack
 
         public override bool CanStart(Animator Animator)
         {
-            var bl = EquipController.Instance.GetEquipedSupply(PlayerAttack.EquipedWeapon) != null;
-            if (!bl)
+            var hasSupply = EquipController.Instance.GetEquipedSupply(PlayerAttack.EquipedWeapon) != null;
+            if (!hasSupply)
             {
                 TipsManager.Instance.AddTip("Wrong Supply Equiped.", 3, TipsManager.TipType.Notification);
             }
 
-            return bl;
+            return hasSupply;
         }
 
         /// <summary>

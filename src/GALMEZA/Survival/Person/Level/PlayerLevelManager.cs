@@ -161,8 +161,8 @@ namespace GALMEZA.Survival.Person.Level
             }
            
 
-            float dica = DataBasePrefs.GetKey<float>(EXPERIENCE_KEY);
-            _experience = dica > _experience ? dica : _experience;
+            float savedExperience = DataBasePrefs.GetKey<float>(EXPERIENCE_KEY);
+            _experience = savedExperience > _experience ? savedExperience : _experience;
         }
 
         public void UpdateUI()

@@ -102,17 +102,17 @@ namespace GALMEZA.Survival.UI.Helper
                     var _craftRecepiesUIController = _CraftingMenuUIController.GetController<CraftRecepiesUIController>();
                     // Finds the recipe slot whose result is the "StoneAxe" id; each slot's click
                     // data is cast to CraftPivot.
-                    var _itemIdRecieped = _craftRecepiesUIController._spawner.GetSlot(x =>
+                    var recipeSlot = _craftRecepiesUIController._spawner.GetSlot(x =>
                     {
                         CraftPivot record = (CraftPivot)x.OnClickData;
                         return record.ResultId == GameConveter.ToId("StoneAxe");
                     });
 
-                    if (_itemIdRecieped == null)
+                    if (recipeSlot == null)
                         return null;
 
-                    Debug.Log("CRAFT SLOT POSITION " + _itemIdRecieped.transform.position);
-                    return new List<GameObject>() { _itemIdRecieped.gameObject };
+                    Debug.Log("CRAFT SLOT POSITION " + recipeSlot.transform.position);
+                    return new List<GameObject>() { recipeSlot.gameObject };
                 default:
                     return null;
             }

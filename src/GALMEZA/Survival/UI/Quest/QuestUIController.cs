@@ -169,10 +169,10 @@ namespace GALMEZA.Survival.UI.Quest
                 return;
             }
             
-            var newState = quests.First();
-            if (newState != null)
+            var firstQuest = quests.First();
+            if (firstQuest != null)
             {
-                _infoView.ShowInfo(newState);
+                _infoView.ShowInfo(firstQuest);
             }
         }
 

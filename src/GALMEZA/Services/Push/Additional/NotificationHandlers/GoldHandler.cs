@@ -26,9 +26,9 @@ namespace GALMEZA.Services.Push.Additional.NotificationHandlers
 
         private bool HandleGold(RemoteData data)
         {
-            string index = GetValueFromData(data, GOLD_DATA_KEY);
+            string dayValue = GetValueFromData(data, GOLD_DATA_KEY);
 
-            if (!string.IsNullOrEmpty(index))
+            if (!string.IsNullOrEmpty(dayValue))
             {
                 // The "day" value is only checked for presence; its content is never used.
                 DailyBonusData.AddDay(1);
@@ -67,10 +67,10 @@ namespace GALMEZA.Services.Push.Additional.NotificationHandlers
         /// </summary>
         private string GetValueFromData(RemoteData data, string key)
         {
-            string index = string.Empty;
-            data.recievedData.TryGetValue(key, out index);
+            string value = string.Empty;
+            data.recievedData.TryGetValue(key, out value);
 
-            return index;
+            return value;
         }
     }
 }

@@ -213,8 +213,7 @@ public class BundlesLoader : SingletonMonoBehaviour<BundlesLoader>
 		else
 			bundle = sceneName.ToLower();
 		bundle = bundle.ToLower();
-		var async = AssetBundleManager.LoadLevelAsync(bundle, sceneName, mode == LoadSceneMode.Additive);
-		yield return async;
+		yield return AssetBundleManager.LoadLevelAsync(bundle, sceneName, mode == LoadSceneMode.Additive);
 	}
 
 	#region INITIALIZE_MANIFEST

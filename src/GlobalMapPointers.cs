@@ -66,8 +66,7 @@ public class GlobalMapPointers : SingletonMono<GlobalMapPointers>
 
     public void AddTracking(Transform tracking, IslandInfo info)
     {
-        bool r = SpawnedPointers.ContainsKey(tracking);
-        if (!r)
+        if (!SpawnedPointers.ContainsKey(tracking))
         {
             var pointer =AutoSingletonMonoBehaviour<SmartPool>.Instance.Spawn(Prefab, tracking.position + (Vector3.up * 25), Quaternion.identity);
             var pointerUI = pointer.GetComponent<PointerUIController>();
@@ -90,8 +89,7 @@ public class GlobalMapPointers : SingletonMono<GlobalMapPointers>
     /// </summary>
     public void RemoveTracking(Transform tracking)
     {
-        bool r = SpawnedPointers.ContainsKey(tracking);
-        if (r)
+        if (SpawnedPointers.ContainsKey(tracking))
         {
             AutoSingletonMonoBehaviour<SmartPool>.Instance.Despawn(SpawnedPointers[tracking]);
             SpawnedPointers.Remove(tracking);

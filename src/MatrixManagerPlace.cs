@@ -66,9 +66,7 @@ public partial class MatrixManager
     /// </summary>
     public void DeleteElement(BuildObject placeItem)
     {
-        Matrix<BuildObject> matr = FindMatrixById(placeItem.MatrixId);
-
-        matr.RemoveElement(placeItem);
+        FindMatrixById(placeItem.MatrixId).RemoveElement(placeItem);
     }
 
     //Replace

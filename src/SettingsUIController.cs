@@ -60,8 +60,6 @@ public class SettingsUIController : UIController
 	public void SetGraphicLevel(Slider slider)
 	{
 		// Slider value is truncated to an integer quality level, e.g. 2.9 becomes 2.
-		int what = (int)slider.value;
-
-		AutoSingletonMonoBehaviour<SettingsController>.Instance.SetGraphic(what);
+		AutoSingletonMonoBehaviour<SettingsController>.Instance.SetGraphic((int)slider.value);
 	}
 }

@@ -32,8 +32,7 @@ public class SpriteManager : SingletonMono<SpriteManager>
     /// </summary>
     private void RequestAtlas(string tag, System.Action<SpriteAtlas> callback)
     {
-        SpriteAtlas a = Resources.Load<SpriteAtlas>(tag);
-        callback(a);
+        callback(Resources.Load<SpriteAtlas>(tag));
     }
 
     [ContextMenu("Init")]

@@ -229,8 +229,7 @@ namespace GALMEZA.Survival.AI {
                 {
                     continue;
                 }
-                var smartAISaveData = new SmartAISaveData(smartAi);
-                smartAISaveDatas.Add(smartAISaveData);
+                smartAISaveDatas.Add(new SmartAISaveData(smartAi));
             }
 
             DataBaseManager.GameDataBase.Write(smartAISaveDatas, true);

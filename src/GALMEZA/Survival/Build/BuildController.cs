@@ -409,10 +409,9 @@ namespace GALMEZA.Survival.Build
                     return;
                 }
                 
-                Quaternion quaternion = step.RotationStep;
                 // Applied last in ConnectCheck's product, so each step turns the piece relative to
                 // its snapped orientation.
-                PlacingData.AdditiveRotation *= quaternion;
+                PlacingData.AdditiveRotation *= step.RotationStep;
             }
         }
     }

@@ -187,7 +187,7 @@ namespace GALMEZA.Survival.DataBase
                                         x.Count,
                                         x.HandlerId,
                                         records.Where(chest => chest.HandlerId == x.HandlerId)
-                                        .IndexOf(rec => (ChestRecord)rec == x), x.Durability)).ToList();
+                                        .IndexOf(rec => rec == x), x.Durability)).ToList();
 
                              Instance._gameDataBase.Write(itemRecords, true);
 

@@ -113,9 +113,8 @@ namespace GALMEZA.Survival.GameOver
 		{
 			get
 			{
-				Vector3 pos = default;
 				// Reads the stored "F3" text back into a vector, starting from a zero default.
-				return DataBasePrefs.GetKey<string>(SPAW_LOCATION_KEY).ToVector(pos);
+				return DataBasePrefs.GetKey<string>(SPAW_LOCATION_KEY).ToVector(default);
 			}
 			set
 			{

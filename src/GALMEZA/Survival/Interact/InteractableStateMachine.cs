@@ -154,9 +154,7 @@ namespace GALMEZA.Survival.Interact
             {
                 // With more than one active member the generic menu icon is shown, not the current
                 // member's icon.
-                var state = ActiveCount > 1 ? MenuIconPath : finiteStateMachine.CurrentState.StateID.IconName;
-                
-                return state;
+                return ActiveCount > 1 ? MenuIconPath : finiteStateMachine.CurrentState.StateID.IconName;
             }
         }
         

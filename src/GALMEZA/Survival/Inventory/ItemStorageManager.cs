@@ -339,7 +339,7 @@ namespace GALMEZA.Survival.Inventory {
                 createdRec.Count += addRecord.Count;
             } else if (storage.HasEmptySlot) {
                 createdRec = new ItemRecord(addRecord);
-                createdRec.HandlerId = (int)storage.HandlerId;
+                createdRec.HandlerId = storage.HandlerId;
                 // A new stack goes to the lowest empty slot of the storage.
                 createdRec.SlotId = storage.MinimalEmptySlotId;
             }

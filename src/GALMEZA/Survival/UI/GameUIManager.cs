@@ -20,7 +20,7 @@ namespace GALMEZA.Survival.UI
             get
             {
                 if (!_instance)
-                    _instance = FindObjectOfType<GameUIManager>() as GameUIManager;
+                    _instance = FindObjectOfType<GameUIManager>();
                 return _instance;
             }
             private set => _instance = value;

@@ -86,8 +86,7 @@ namespace GALMEZA.Survival.UI
 
         public void SetActivePanel(GameObject go)
         {
-            var controller = SetActiveController(go);
-            activeController = controller;
+            activeController = SetActiveController(go);
         }
 
         public override void SetActive(bool state)

@@ -46,9 +46,7 @@ namespace GALMEZA.Survival.Boating.GlobalMap
             // 2.5.
             _material.mainTextureScale = new Vector2(_agent.remainingDistance / 100, 1);
 
-            var val = _data.Progress;
-
-            var endPos = _data.EvaluetePosition(val);
+            var endPos = _data.EvaluetePosition(_data.Progress);
             // Repositions the boat on every call, so it follows _data.Progress rather than
             // steering by itself.
             BoatManager.Instance.boatController.NavMeshMovePosition(endPos);

@@ -15,9 +15,9 @@ public class SettingsController : AutoSingletonMonoBehaviour<SettingsController>
     /// Constructor arguments are sound, sensitivity, graphics quality, autosave period and shader
     /// LOD.
     /// </summary>
-    public SettingsSerializable SettingsCurrent = new SettingsSerializable(true, 0.5f, 2, 60,120);
+    public SettingsSerializable SettingsCurrent = new SettingsSerializable(true, 0.5f, 2, AUTOSAVE_DEFAULT_PERIOD,120);
     public SettingsSerrializer _settingsSave = new SettingsSerrializer("settings.xml");
-    private static readonly SettingsSerializable SettingsDefault = new SettingsSerializable(true, 0.5f, 2, 60, 120);
+    private static readonly SettingsSerializable SettingsDefault = new SettingsSerializable(true, 0.5f, 2, AUTOSAVE_DEFAULT_PERIOD, 120);
     /// <summary>
     /// Same as the defaults but with quality 0 and doubled autosave period and shader LOD. Because
     /// SetGraphic derives the LOD from quality, the 240 is replaced by 0, clamped up to 100.

@@ -168,8 +168,7 @@ namespace GALMEZA.Survival.Interact
 
         public void SetTime()
         {
-            // Must match WAIT_HOURS, which the fill calculation uses.
-            GrowTime = TimeManager.CurrentDateTime.AddHours(24);
+            GrowTime = TimeManager.CurrentDateTime.AddHours(WAIT_HOURS);
         }
 
         public void CheckSavedData()

@@ -70,9 +70,9 @@ namespace GALMEZA.Survival.Person.Attack
             if (!_currentWeapon)
                 return;
 
-            // Hits are skipped while animator layer 2 is blending, so a peak event during a
+            // Hits are skipped while the attack layer is blending, so a peak event during a
             // transition deals no damage.
-            if (_playerAttack.Animator.IsInTransition(2))
+            if (_playerAttack.Animator.IsInTransition(Constants.AnimatorLayers.ATTACK_LAYER))
             {
                 Debug.Log("[AttackCombo]  IsInTransition");
                 return;

@@ -374,9 +374,9 @@ namespace GALMEZA.Survival.Person.Attack
                 return false;
             }
 
-            // An attack may start only while animator layer 2 is in its "Default" state, which
+            // An attack may start only while the attack layer is in its "Default" state, which
             // blocks a new attack during an ongoing one.
-            if (!Animator.GetCurrentAnimatorStateInfo(2).IsName("Default"))
+            if (!Animator.GetCurrentAnimatorStateInfo(Constants.AnimatorLayers.ATTACK_LAYER).IsName("Default"))
             {
                 return false;
             }

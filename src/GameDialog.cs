@@ -172,9 +172,9 @@ public class GameDialog : UIController
     /// </summary>
     public string GetTitle(ErrorType error)
     {
-        string r = null;
-        errorString.TryGetValue(error, out r);
-        if (string.IsNullOrEmpty(r))
+        string message = null;
+        errorString.TryGetValue(error, out message);
+        if (string.IsNullOrEmpty(message))
         {
             Debug.LogError("Cant Get Text By ErrorType: " + error);
         }
@@ -183,13 +183,13 @@ public class GameDialog : UIController
 
     public string GetMessage(ErrorType error)
     {
-        string r = null;
-        errorString.TryGetValue(error, out r);
-        if (string.IsNullOrEmpty(r))
+        string message = null;
+        errorString.TryGetValue(error, out message);
+        if (string.IsNullOrEmpty(message))
         {
             Debug.LogError("Cant Get Text By ErrorType: " + error);
         }
-        return r;
+        return message;
     }
 
 }

@@ -11,7 +11,7 @@ public class MeshChange : MonoBehaviour
     [SerializeField]
     GameObject cut_obj;
 
-    int i = 0;
+    int currentCut = 0;
 
     [SerializeField] Vector3 deltaCut = Vector3.zero;
 
@@ -42,14 +42,14 @@ public class MeshChange : MonoBehaviour
     public void Next()
     {
         // Stops at the last renderer and does not wrap around.
-        i++;
-        i = Mathf.Clamp(i, 0, renderers.Length - 1);
+        currentCut++;
+        currentCut = Mathf.Clamp(currentCut, 0, renderers.Length - 1);
         
          foreach (var r in renderers)
         {
           
             if (r == null) continue;
-            r.enabled = renderers[i] == r;
+            r.enabled = renderers[currentCut] == r;
         }
 
     }
@@ -61,7 +61,7 @@ public class MeshChange : MonoBehaviour
 
     public int GetCurrentCut()
     {
-        return i;
+        return currentCut;
     }
 
     public Vector3 GetCutPosition()

@@ -50,9 +50,9 @@ public class SettingsSerrializer
         }
 
         FileStream oFileStream = new FileStream(Path, FileMode.Open);
-        SettingsSerializable tmp = (SettingsSerializable) oSerializer.Deserialize(oFileStream);
+        SettingsSerializable settings = (SettingsSerializable) oSerializer.Deserialize(oFileStream);
         oFileStream.Close();
-        return tmp;
+        return settings;
     }
 
     /// <summary>
@@ -66,10 +66,10 @@ public class SettingsSerrializer
 
         FileStream oFileStream = new FileStream(Path, FileMode.Open);
         XmlSerializer oSerializer = new XmlSerializer(typeof(SettingsSerializable));
-        SettingsSerializable tmp = (SettingsSerializable) oSerializer.Deserialize(oFileStream);
+        SettingsSerializable settings = (SettingsSerializable) oSerializer.Deserialize(oFileStream);
         // Applies the loaded settings through the controller singleton before returning true.
-        SettingsController.Instance.SetupSettings(tmp);
-        Debug.Log("[SaveLoadSetting] Deserialization..." + tmp);
+        SettingsController.Instance.SetupSettings(settings);
+        Debug.Log("[SaveLoadSetting] Deserialization..." + settings);
         oFileStream.Close();
         return true;
 
@@ -86,9 +86,9 @@ public class SettingsSerrializer
             }
 
             FileStream oFileStream = new FileStream(Path, FileMode.Open);
-            SettingsSerializable tmp = (SettingsSerializable) oSerializer.Deserialize(oFileStream);
+            SettingsSerializable settings = (SettingsSerializable) oSerializer.Deserialize(oFileStream);
             oFileStream.Close();
-            return tmp;
+            return settings;
         }
     }
 }

@@ -23,7 +23,7 @@ namespace GALMEZA.Portable.CrossPromo
 			public Sprite BannerSprite;
 			public IEnumerator LoadImage(Action<Banner> callback = null)
 			{
-				yield return Base.WWWLoad(ImageURL, progress => {}, progress => Debug.Log("Load Image Error .. " + progress), (Texture2D texture) => {
+				yield return Base.WWWLoad(ImageURL, progress => {}, error => Debug.Log("Load Image Error .. " + error), (Texture2D texture) => {
 					BannerSprite = texture.ToSprite();
 					if (callback != null)
 						callback(this);

@@ -31,15 +31,15 @@ namespace GALMEZA.Survival.Build {
 			// Strips Unity's "(Clone)" suffix, e.g. "Floor(Clone)" becomes "Floor", so the name
 			// matches the resource id used on load.
 			var buildName = go.name.Split('(')[0];
-			var buildObject = new SerialObject(instanceId, buildName, go) ;
+			var serialObject = new SerialObject(instanceId, buildName, go) ;
        
-			DataBaseManager.GameDataBase.WriteSingle(buildObject, true);
+			DataBaseManager.GameDataBase.WriteSingle(serialObject, true);
 		}
         
 		public void Remove(GameObject go, int instanceId) {
 			var buildName = go.name.Split('(')[0];
-			var buildObject = new SerialObject(instanceId, buildName, go) ;
-			DataBaseManager.GameDataBase.Delete(buildObject);
+			var serialObject = new SerialObject(instanceId, buildName, go) ;
+			DataBaseManager.GameDataBase.Delete(serialObject);
 		}
 
 		public bool HasObject(int instanceId) {

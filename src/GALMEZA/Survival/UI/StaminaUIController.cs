@@ -73,11 +73,10 @@ namespace GALMEZA.Survival.UI
 
         private IEnumerator DrowFailIndication()
         {
-            var colorBeforeFlash = tintImage.color;
-            _tintColorBeforeFlash = colorBeforeFlash;
+            _tintColorBeforeFlash = tintImage.color;
             tintImage.color = _lowColor;
             // Fades back to the color saved before the flash over one unit of the fade call.
-            yield return tintImage.ColorFade(colorBeforeFlash, 1);
+            yield return tintImage.ColorFade(_tintColorBeforeFlash, 1);
             // Clearing the reference lets the next failure start a new flash.
             _drowFailIndication = null;
         }

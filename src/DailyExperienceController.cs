@@ -1,5 +1,5 @@
 using System;
-using System.Globalization;
+using GALMEZA.Patterns;
 using GALMEZA.Portable.Singletons;
 using GALMEZA.Reusable.Scriptable;
 using GALMEZA.Reusable.Scriptable.Powerups;
@@ -40,10 +40,7 @@ public class DailyExperienceController : MonoBehaviour {
             
             // The time is written and read back with the default culture format; a culture change
             // between the two can make parsing fail, in which case the bonus is treated as due.
-            DateTime exp;
-            if (!DateTime.TryParse(time, out exp) &&
-                !DateTime.TryParse(time, CultureInfo.InvariantCulture, DateTimeStyles.None, out exp))
-                exp = DateTime.MinValue;
+            DateTime exp = time.ToDateTime();
             if (DateTime.Compare(TimeManager.CurrentDateTime, exp)>=0)
             {
                 _effect.ApplyTo(PlayerLevelManager.Instance.gameObject);

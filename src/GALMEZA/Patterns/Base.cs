@@ -114,6 +114,18 @@ namespace GALMEZA.Patterns
         }
 
         /// <summary>
+        /// Parses a time written by DateTime.ToString, in the current culture or else the invariant
+        /// one; text that parses in neither gives DateTime.MinValue, a time already passed.
+        /// </summary>
+        public static DateTime ToDateTime(this string value)
+        {
+            DateTime result;
+            if (!DateTime.TryParse(value, out result))
+                DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out result);
+            return result;
+        }
+
+        /// <summary>
         /// Parses "(x, y, z)" as written by Vector3.ToString; unparsable text gives defaultValue.
         /// </summary>
         public static Vector3 ToVector(this string value, Vector3 defaultValue = default(Vector3))

@@ -1,6 +1,6 @@
 using System;
-using System.Globalization;
 using System.Linq;
+using GALMEZA.Patterns;
 using GALMEZA.Reusable.Scriptable;
 using GALMEZA.Survival.AI.Tame;
 using GALMEZA.Survival.DataBase;
@@ -244,8 +244,7 @@ namespace GALMEZA.Survival.AI
             {
                 // Text written under another culture that does not parse reads as a time already
                 // passed.
-                if (!DateTime.TryParse(data.RespawnTime, out var dateTime))
-                    DateTime.TryParse(data.RespawnTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out dateTime);
+                var dateTime = data.RespawnTime.ToDateTime();
                 // While the stored respawn time has not yet passed, the creature is removed for
                 // this session.
                 if (DateTime.Compare(TimeManager.CurrentDateTime, dateTime) <= 0)

@@ -1,7 +1,7 @@
 using System;
-using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
+using GALMEZA.Patterns;
 using GALMEZA.Portable;
 using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.Singletons;
@@ -248,8 +248,7 @@ namespace GALMEZA.Survival.AI {
                 if (smartAIInScene && !String.IsNullOrEmpty(recs[i].RespawnTime)) {
                     // Text written under another culture that does not parse reads as a time
                     // already passed.
-                    if (!DateTime.TryParse(recs[i].RespawnTime, out var nextRespawnTime))
-                        DateTime.TryParse(recs[i].RespawnTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out nextRespawnTime);
+                    DateTime nextRespawnTime = recs[i].RespawnTime.ToDateTime();
                     // A respawn time equal to or later than the current game time removes the
                     // creature from the scene.
                     if (DateTime.Compare(TimeManager.CurrentDateTime, nextRespawnTime) <= 0) { //RespawnTime Not Passed -> Kill

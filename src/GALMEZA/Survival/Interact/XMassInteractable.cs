@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using GALMEZA.Patterns;
@@ -231,9 +230,7 @@ namespace GALMEZA.Survival.Interact
                     // Cached after the first read, and reads through _instanceSave, which must
                     // already be set. Text written under another culture that does not parse reads
                     // as a time already passed.
-                    var text = DataBasePrefs.GetKey<string>(XMAS_KEY + _instanceSave.HandlerId);
-                    if (!DateTime.TryParse(text, out _growTime))
-                        DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out _growTime);
+                    _growTime = DataBasePrefs.GetKey<string>(XMAS_KEY + _instanceSave.HandlerId).ToDateTime();
                 }
                 return _growTime;
             }

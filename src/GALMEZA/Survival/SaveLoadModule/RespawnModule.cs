@@ -1,5 +1,5 @@
 using System;
-using System.Globalization;
+using GALMEZA.Patterns;
 using GALMEZA.SaveSystem.Database;
 using GALMEZA.Survival.Environment;
 using GALMEZA.Portable.Pool;
@@ -78,12 +78,7 @@ namespace GALMEZA.Survival.SaveLoadModule
             }
             
             // Text written under another culture may not parse; the deadline is then treated as passed.
-            DateTime date;
-            if (!DateTime.TryParse(dataString, out date) &&
-                !DateTime.TryParse(dataString, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
-            {
-                date = DateTime.MinValue;
-            }
+            var date = dataString.ToDateTime();
 
             // Still before the deadline: the object stays gone this session.
             if ( DateTime.Compare(TimeManager.CurrentDateTime, date) <= 0) 

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using GALMEZA.Patterns;
 using GALMEZA.Portable.Pool;
@@ -188,9 +187,7 @@ namespace GALMEZA.Survival.Interact.Farm
                 // culture that does not parse reads as a time already passed.
                 if (_growTime == default(DateTime))
                 {
-                    var text = DataBasePrefs.GetKey<string>(FARM_KEY + _instanceSave.HandlerId);
-                    if (!DateTime.TryParse(text, out _growTime))
-                        DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out _growTime);
+                    _growTime = DataBasePrefs.GetKey<string>(FARM_KEY + _instanceSave.HandlerId).ToDateTime();
                 }
                 return _growTime;
             }

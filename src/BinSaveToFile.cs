@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.IO;
 using System.Runtime.Serialization;
@@ -125,7 +126,7 @@ public class BinSaveToFile
             // of being deserialized.
             if ( fileStream.Length > 1 )
             {
-                BinaryFormatter bf = new BinaryFormatter();
+                BinaryFormatter bf = new BinaryFormatter { Binder = new SaveTypesBinder() };
                 obj = bf.Deserialize(fileStream);
             }
         }
@@ -139,5 +140,28 @@ public class BinSaveToFile
             fileStream.Close();
         }
         return obj;
+    }
+
+    /// <summary>
+    /// Lets the formatter build only what save files hold: the game's own types, primitives,
+    /// strings, dates, Hashtable and arrays of these. Any other type stops the load.
+    /// </summary>
+    private sealed class SaveTypesBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            var type = Type.GetType(typeName + ", " + assemblyName);
+            var element = type;
+            while (element != null && element.IsArray)
+            {
+                element = element.GetElementType();
+            }
+            if (element == null || !(element.Assembly == typeof(BinSaveToFile).Assembly || element.IsPrimitive || element == typeof(string)
+                || element == typeof(object) || element == typeof(decimal) || element == typeof(DateTime) || element == typeof(Hashtable)))
+            {
+                throw new SerializationException("Type not allowed in a save file: " + typeName);
+            }
+            return type;
+        }
     }
 }

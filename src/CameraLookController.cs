@@ -11,7 +11,7 @@ public class CameraLookController : MonoBehaviour
 	public string InputXAxis = "Horizontal";
 	public string InputYAxis = "Vertical";
 	/// <summary>
-	/// This limit is never applied, so pitch is not clamped.
+	/// Pitch, read as -180..180, is held within this limit, so the view never passes straight up or down.
 	/// </summary>
 	public RangedFloat _angleYLimit = new RangedFloat(-60f, 60f);
 	public float Sensitivity = 3f;
@@ -26,7 +26,9 @@ public class CameraLookController : MonoBehaviour
 		// unit of input.
 		targetEulerAngles *= Time.deltaTime * Sensitivity;
 
-		// Adds the delta to the current Euler angles. Roll can build up because nothing resets z.
-		transform.rotation = Quaternion.Euler(targetEulerAngles + transform.rotation.eulerAngles);
+		// Adds the delta to the current Euler angles, then clamps the pitch.
+		var eulerAngles = targetEulerAngles + transform.rotation.eulerAngles;
+		eulerAngles.x = Mathf.Clamp(eulerAngles.x > 180f ? eulerAngles.x - 360f : eulerAngles.x, _angleYLimit.MinValue, _angleYLimit.MaxValue);
+		transform.rotation = Quaternion.Euler(eulerAngles);
 	}
 }

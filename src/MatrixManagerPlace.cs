@@ -39,12 +39,12 @@ public partial class MatrixManager
         // and the next call fails.
         matrix = FindMatrixById(rootItem.MatrixId);
 
-        // Runs before the piece is written into the grid, so FindIndexes sees its old cell or none
-        // and falls back to Vector3.zero.
-        InitialzeElement(matrix, placeItem, rootItem);
-
         // The dot's delta is truncated to whole cells; 1.9 becomes 1.
         matrix.ExpandMatrixWithElement((int)dot.MatrixLocalDelta.x, (int)dot.MatrixLocalDelta.y, (int)dot.MatrixLocalDelta.z, placeItem, rootItem);
+
+        // Runs after the piece is written into the grid, so FindIndexes finds its new cell and the
+        // joints around it are hidden.
+        InitialzeElement(matrix, placeItem, rootItem);
     }
 
     public void InitialzeElement(Matrix<BuildObject> matrix, BuildObject element, BuildData root)

@@ -205,6 +205,15 @@ namespace Game.Tests
                 host.Play("tap " + Menu + "Chest/TakeAll");
                 Assert.Equal(0, DataBaseManager.GameDataBase.Table<ItemRecord>().Count(x => x.HandlerId == 100));
                 Assert.Equal(6, Item(14000100).Count);
+
+                // After a larger chest, the slot group holds only the small chest's slots.
+                var small = GALMEZA.Survival.Chests.ChestController.Instance.ActiveChest;
+                small.capacity = 8;
+                GALMEZA.Survival.Chests.ChestController.Instance.OpenUI(small);
+                small.capacity = 4;
+                GALMEZA.Survival.Chests.ChestController.Instance.OpenUI(small);
+                var group = Get(GameObject.Find(Menu + "Chest").GetComponent<GALMEZA.Survival.Chests.UI.ChestUIController>(), "_buttonGroup");
+                Assert.Equal(4, ((System.Collections.IList)Get(group, "_buttons")).Count);
             }
         }
 

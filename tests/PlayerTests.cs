@@ -79,6 +79,11 @@ namespace Game.Tests
                 Assert.NotEqual(0f, player.eulerAngles.y);
                 Assert.Equal(player.eulerAngles.y, GameObject.Find("PlayerTarget").transform.eulerAngles.y, 3);
                 Assert.Equal(-player.eulerAngles.y * 1.6f, compass.localPosition.x, 2);
+
+                // Looking up stops at the pitch limit, 60 degrees.
+                orbit.rotation = Quaternion.Euler(-58f, 0f, 0f);
+                host.Play("axis Vertical 1", "wait 1", "axis Vertical 0");
+                Assert.Equal(300f, orbit.eulerAngles.x, 1);
             }
         }
 
@@ -150,7 +155,8 @@ namespace Game.Tests
                 host.Play("wait 20");
                 Assert.InRange(health.CurrentValue, 268f, 273f);
 
-                host.Play("tap " + Hud + "Boosts/Speedup");
+                // A second speed-up replaces the first instead of compounding it.
+                host.Play("tap " + Hud + "Boosts/Speedup", "tap " + Hud + "Boosts/Speedup");
                 Assert.Equal(1.5f, GameScene.Player.GetComponent<PersonController>().Speed.CurrentValue);
             }
         }
@@ -198,6 +204,9 @@ namespace Game.Tests
                 }
 
                 Assert.Equal(1, Item(14000300).Count);
+                // The bite put the pull's image at a random spot within its limits.
+                var spot = ((RectTransform)GameObject.Find("Canvas/GameUI").transform.Find("Fishing/Pull/Rotate")).anchoredPosition.x;
+                Assert.True(spot != 0f && spot >= -200f && spot <= 200f);
                 Assert.True(Events.IsEventRecived("GetItem14000300"));
                 Assert.False(FishingSystem.Instance.IsActive);
                 Assert.Contains("Hud/Stats", host.Play("show " + Hud + "Stats"));
@@ -355,6 +364,8 @@ namespace Game.Tests
 
                 SaveController.Instance.SaveAll(SaveController.GlobalSaveId);
                 Assert.Equal("DailyExperience,PremiumAccount", DataBasePrefs.GetKey<string>("EFFECTS_ID"));
+                // The pool is kept under the handler id, which a new session's asset has too.
+                Assert.Equal(95f, DataBasePrefs.GetKey<float>("DailyExperience"));
 
                 // The pool left comes back the same day and is full again a day later.
                 const string bonus = "tap " + Hud + "Effects/Effect", effects = "show " + Hud + "Effects";

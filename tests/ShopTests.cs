@@ -160,6 +160,7 @@ namespace Game.Tests
                 var config = StoreSaleController.Instance.GetFistConfig();
                 Assert.Equal("coins500", config.SKU);
                 Assert.True(config.Active);
+                Assert.True(config.IsAvailable());
                 Assert.Contains("coins500", PlayerPrefs.GetString("SALE_CFG"));
             }
         }

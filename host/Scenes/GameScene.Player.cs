@@ -226,6 +226,7 @@ namespace Host
             var pull = Controller<FishingPullUIController>(fishing, "Pull");
             Make.Set(pull, "_pullButton", Make.Button("Pull", pull.transform, pull.Pull));
             Make.Set(pull, "rotateImage", Make.Ui("Rotate", pull.transform).transform);
+            Make.Set(pull, "randomLimitsVector2", new Vector4 { x = -200f, y = 200f, z = -100f, w = 100f });
             Make.Set(pull, "tip", Make.Text("Tip", pull.transform, "Pull!").gameObject);
             var swipe = Controller<FishingSwipeUIController>(fishing, "Swipe");
             Make.Set(swipe, "_fillProgress", Make.Image("Fill", swipe.transform));
@@ -268,10 +269,11 @@ namespace Host
                 Make.Set(regeneration, "_totalHeal", 60f);
                 Make.Set(regeneration, "_time", 30f);
                 heal.HealValue = 100f;
+                Make.Set(speed, "_handlerId", "Speedup");
                 speed.SpeedFactor = 1.5f;
             }
             Manager<GameEffectsManager>();
-            Make.Set(Manager<EffectsSavesManager>(), "_possibleEffects", new System.Collections.Generic.List<SimpleContiniousEffect> { bonus, premium, regeneration });
+            Make.Set(Manager<EffectsSavesManager>(), "_possibleEffects", new System.Collections.Generic.List<SimpleContiniousEffect> { bonus, premium, regeneration, speed });
             Make.Set(Manager<DailyExperienceController>(), "_effect", bonus);
             Make.Set(Manager<PremiumAccountEffectController>(), "_effect", premium);
 

@@ -20,6 +20,16 @@ namespace GALMEZA.Reusable
             _maxValue = maxValue;
         }
 
+        public float MinValue
+        {
+            get { return _minValue; }
+        }
+
+        public float MaxValue
+        {
+            get { return _maxValue; }
+        }
+
         public float RandomValue
         {
             get { return UnityEngine.Random.Range(_minValue, _maxValue); }

@@ -14,15 +14,16 @@ namespace GALMEZA.StoreSale
     {
         public string SKU;
         public bool Active;
-        public DateTime StartDate;
-        public DateTime EndDate;
+        // Kept as the config's "dd.MM.yyyy" text, which JsonUtility can fill; a DateTime it can't.
+        public string StartDate;
+        public string EndDate;
 
         public SaleConfig(string sku, string active, string startDate, string endDate)
         {
             this.SKU = sku;
             this.Active = active == "1";
-            this.StartDate = this.GetDate(startDate);
-            this.EndDate = this.GetDate(endDate);
+            this.StartDate = startDate;
+            this.EndDate = endDate;
         }
 
         DateTime GetDate(string date)
@@ -36,12 +37,12 @@ namespace GALMEZA.StoreSale
 
         public bool IsAvailable()
         {
-            return DateTime.Compare(DateTime.Now, StartDate) >= 0 && DateTime.Compare(DateTime.Now, EndDate) < 0;
+            return DateTime.Compare(DateTime.Now, this.GetDate(StartDate)) >= 0 && DateTime.Compare(DateTime.Now, this.GetDate(EndDate)) < 0;
         }
 
         public TimeSpan GetTimeToEnd()
         {
-            return EndDate - DateTime.Now;
+            return this.GetDate(EndDate) - DateTime.Now;
         }
 
         public string GetTimer()

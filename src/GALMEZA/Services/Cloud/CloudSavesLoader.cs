@@ -113,10 +113,9 @@ namespace GALMEZA.Services.Cloud {
             }
             foreach (var f in saveFiles) {
                 // Loads run asynchronously; each snapshot is written as it arrives through
-                // WriteData.
+                // WriteData, which then rereads the wallet.
                 CloudServicesManager.Instance.LoadData(f.Key, WriteData);
             }
-            Wallet.Load();
         }
 
         void WriteData(GP_Snapshot Snapshot) {
@@ -129,6 +128,7 @@ namespace GALMEZA.Services.Cloud {
             SaveController.DropCache();
             // The slot holds the restored save now, so the next player start loads it.
             SaveController.IsNewGame = false;
+            Wallet.Load();
             Debug.Log("[CloudSavesLoader] Fetching data complete. " + Snapshot.meta.Title);
         }
     }

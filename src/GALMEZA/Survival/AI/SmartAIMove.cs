@@ -36,14 +36,14 @@ namespace GALMEZA.Survival.AI
         }
 
         /// <summary>
-        /// Speed is reset before the animator is looked up, so the serialized _animator reference
-        /// must already be assigned.
+        /// The animator is looked up before the speed is reset, so an empty serialized _animator
+        /// reference is filled first.
         /// </summary>
         public void Awake()
         {
+            _animator = GetComponentInChildren<Animator>();
             _agent.speed = 0;
             _animator.SetFloat("Speed", CalculateAnimatorSpeed(_agent.speed));
-            _animator = GetComponentInChildren<Animator>();
         }
 
         [ContextMenu("Initialize")]
@@ -172,12 +172,12 @@ namespace GALMEZA.Survival.AI
                 return;
             }
 
-            // Requests within 0.1 of the current speed are ignored, which spares a coroutine on
-            // every Execute call.
+            // The target is taken first, so a running coroutine heads for it; requests within 0.1
+            // of the current speed start no coroutine, which spares one on every Execute call.
+            _targetSpeed = targetSpeed;
             if (Mathf.Abs(_agent.speed - targetSpeed) < 0.1f) return;
 
 
-            _targetSpeed = targetSpeed;
             // One coroutine at a time; a running one simply picks up the new _targetSpeed.
             if (_lerpingSpeed == null)
             {

@@ -56,10 +56,10 @@ namespace GALMEZA.Survival.Fishing
 
         private void Randomize()
         {
+            // Resets localPosition before the random anchor is set, so the random spot stays.
+            rotateImage.localPosition = Vector3.zero;
             // The vector's x/y bound the horizontal range and z/w the vertical one.
             rotateImage.anchoredPosition = new Vector3(Random.Range(randomLimitsVector2.x, randomLimitsVector2.y), Random.Range(randomLimitsVector2.z, randomLimitsVector2.w));
-            // Resets localPosition right after the random anchor is set.
-            rotateImage.localPosition = Vector3.zero;
         }
     }
 }

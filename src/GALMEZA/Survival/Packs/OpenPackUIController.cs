@@ -279,9 +279,9 @@ namespace GALMEZA.Survival.Packs
                 }
             }
 
-            // Reached when the list is empty or float rounding leaves the last running sum below
-            // the roll.
-            return null;
+            // Reached when the list is empty (null) or float rounding leaves the last running sum
+            // below the roll (the last item, whose share the roll fell in).
+            return ActiveBalances.pairs.pairs.LastOrDefault();
         }
     }
 }

@@ -45,20 +45,20 @@ namespace GALMEZA.Reusable.Scriptable.Powerups
         }
 
         /// <summary>
-        /// The save key is the instance ID of the asset.
+        /// The save key is the asset's HandlerId, which stays the same from one session to the next.
         /// </summary>
-        public override void Save() => GALMEZA.SaveSystem.Database.DataBasePrefs.WriteKey(this.GetInstanceID().ToString(), Data.LastExperience);
+        public override void Save() => GALMEZA.SaveSystem.Database.DataBasePrefs.WriteKey(HandlerId, Data.LastExperience);
 
         public override void Load()
         {
-            if (GALMEZA.SaveSystem.Database.DataBasePrefs.HasKey(this.GetInstanceID().ToString()))
+            if (GALMEZA.SaveSystem.Database.DataBasePrefs.HasKey(HandlerId))
             {
                 Data.LastExperience =
-                    GALMEZA.SaveSystem.Database.DataBasePrefs.GetKey<float>(this.GetInstanceID().ToString());
+                    GALMEZA.SaveSystem.Database.DataBasePrefs.GetKey<float>(HandlerId);
             }
         }
 
-        public override void Delete() => GALMEZA.SaveSystem.Database.DataBasePrefs.DeleteKey(this.GetInstanceID().ToString());
+        public override void Delete() => GALMEZA.SaveSystem.Database.DataBasePrefs.DeleteKey(HandlerId);
 
         public override void Exit()
         {

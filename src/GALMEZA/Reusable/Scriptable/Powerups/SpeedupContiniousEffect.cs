@@ -10,18 +10,28 @@ namespace GALMEZA.Reusable.Scriptable.Powerups
     {
         public float SpeedFactor;
 
+        private ISpeed _speedImplementation;
+
         /// <summary>
-        /// Does not call the base, so this effect is never registered with GameEffectsManager or
-        /// saved.
+        /// Registers with GameEffectsManager; the base ApplyTo reverts an earlier application first.
         /// </summary>
         public override void ApplyTo(GameObject go)
         {
-            var speedImplementation = go.GetComponent<ISpeed>();
-            if (speedImplementation != null)
+            base.ApplyTo(go);
+            _speedImplementation = go.GetComponent<ISpeed>();
+            if (_speedImplementation != null)
             {
-                // Example: speed 5 with factor 1.5 becomes 7.5; a second application compounds it
-                // to 11.25.
-                speedImplementation.Speed.CurrentValue *= this.SpeedFactor;
+                // Example: speed 5 with factor 1.5 becomes 7.5, however often it is applied.
+                _speedImplementation.Speed.CurrentValue *= this.SpeedFactor;
+            }
+        }
+
+        public override void Revert()
+        {
+            if (_speedImplementation != null)
+            {
+                _speedImplementation.Speed.CurrentValue /= this.SpeedFactor;
+                _speedImplementation = null;
             }
         }
     }

@@ -145,6 +145,8 @@ namespace GALMEZA.Survival.AI.Tame {
             List<SmartAI> found = TamedGroup.ActiveAIs.Where(x => string.Equals(x.InstanceSave.Scene, sceneName, System.StringComparison.CurrentCultureIgnoreCase)).ToList();
             foreach (var animal in found)
             {
+                // The pooled copy may be reused, so its death no longer concerns this tame.
+                animal.OnDieHandler -= RemoveTame;
                 TamedGroup.RemoveMember(animal);
                 SmartPool.Instance.Despawn(animal.gameObject);
             }

@@ -158,12 +158,13 @@ namespace GALMEZA.Survival.Chests.UI {
                 InitializeSlot(records[i]);
             }
 
-            // The button group is rebuilt after spawning so it covers the slots just added.
-            _buttonGroup.Init(_chestSlots.Select(x => x.GetComponent<GameButton>()));
-
             // Runs after records are placed so slots beyond capacity that still hold an item
             // survive.
             DespawnExtras(chestBase);
+
+            // The button group is rebuilt after spawning and despawning so it covers exactly the
+            // slots kept.
+            _buttonGroup.Init(_chestSlots.Select(x => x.GetComponent<GameButton>()));
         }
 
         public void DespawnExtras(ChestBase chestBase) {

@@ -14,15 +14,15 @@ using Zenject;
 namespace GALMEZA.Survival.HelperSystem.Actions
 {
     /// <summary>
-    /// Same use-input wait as phase 3, for the TutorialPhase4 message; Execute does not reset its
-    /// static flag.
+    /// Same use-input wait as phase 3, for the TutorialPhase4 message; Execute resets its static
+    /// flag before waiting.
     /// </summary>
     public class ActionTutorialPhase4 : AbstractHelperAction
     {
         private const int DEFAULT_CANVAS_ORDER = 10;
 
         /// <summary>
-        /// Never reset here, so once set true later runs complete on the first frame of waiting.
+        /// Static, so the flag is shared by every instance; Execute resets it before waiting.
         /// </summary>
         public static bool _isUseClicked;
 
@@ -34,6 +34,7 @@ namespace GALMEZA.Survival.HelperSystem.Actions
 
         public override void Execute()
         {
+            _isUseClicked = false;
             HelperController.Instance.UIController.SetCanvasOrder(DEFAULT_CANVAS_ORDER);
 
             HelperController.Instance.StartCoroutine(WaitCoroutine());
